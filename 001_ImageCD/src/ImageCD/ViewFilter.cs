@@ -1,0 +1,4 @@
+namespace ImageCD {
+	//BoxにおいてViewに影響する内容を見せる
+	public enum ViewFilter { None,Pale,Test2 }
+}

@@ -1,0 +1,11 @@
+namespace DropTray.Act
+{
+    /// <summary>
+    /// Direction of an undo-list step.
+    /// </summary>
+    internal enum ActClass
+    {
+        Undo,
+        Redo
+    }
+}
