@@ -14,7 +14,7 @@ namespace DalnoBex {
 			Extend_Cms.Show_ControlUnder(SetNewDropDown(CreateHost(ctrl)), sender);
 		}
 
-		public static ToolStripDropDown GetDDStraight(Control ctrl) {
+		public static ToolStripDropDown GetDDStraight(this Control ctrl) {
 			return SetNewDropDown(CreateHost(ctrl));
 		}
 

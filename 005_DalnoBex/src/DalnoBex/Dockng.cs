@@ -14,7 +14,7 @@ namespace DalnoBex {
 
 
 		//対象とそれよりｘｐｘ大きい範囲にフィット
-		public static void SetRangeFit(Control under, Control main, Control sub, int subLen, SetPtn ptnE) {
+		public static void SetRangeFit(this Control under, Control main, Control sub, int subLen, SetPtn ptnE) {
 			// Only single-side patterns are accepted; any pattern that has bits in common with All
 			// throws.
 			var ptn = new SetPtnC(ptnE);
@@ -82,7 +82,7 @@ namespace DalnoBex {
 			c.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 		}
 
-		public static void SetAllFit(Control under, Control main) {
+		public static void SetAllFit(this Control under, Control main) {
 			main.Left = 0;
 			main.Top = 0;
 			main.Width = under.Width;
@@ -94,16 +94,16 @@ namespace DalnoBex {
 
 	public static class MyDockingP {
 
-		public static void SetFirst(Control under, Control on, BordPtn ptn) {
+		public static void SetFirst(this Control under, Control on, BordPtn ptn) {
 			on.Parent = under;
 			SetTouchAnc(under, on, ptn);
 		}
-		public static void SetFirst(Control under, Control on, int difX, int difY, BordPtn ptn) {
+		public static void SetFirst(this Control under, Control on, int difX, int difY, BordPtn ptn) {
 			on.Parent = under;
 			SetTouchAnc(under, on, ptn);
 			SlideXY(on, difX, difY, ptn);
 		}
-		public static void SetFirst(Control under, Control on, int difX, int difY, int w, int h, BordPtn ptn) {
+		public static void SetFirst(this Control under, Control on, int difX, int difY, int w, int h, BordPtn ptn) {
 			on.Parent = under;
 			//setWH
 			on.Width = w;
@@ -117,7 +117,7 @@ namespace DalnoBex {
 		/// The four values are margins from each edge, e.g. an under width of 300 with difX 10 and
 		/// difR 20 gives a width of 270.
 		/// </summary>
-		public static void SetFirstPad(Control under, Control on, int difX, int difY, int difR, int difB, BordPtn ptn) {
+		public static void SetFirstPad(this Control under, Control on, int difX, int difY, int difR, int difB, BordPtn ptn) {
 			on.Parent = under;
 			Extend_Ciontrol.LocatRect(on, difX, difY, under.Width - (difX + difR), under.Height - (difY + difB));
 			SetAnchor(on, ptn);

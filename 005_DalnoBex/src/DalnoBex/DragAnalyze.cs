@@ -13,7 +13,7 @@ namespace DalnoBex
         /// <summary>
         /// ファイルドロップしてるかだけを判定
         /// </summary>
-        public static void CursorChange(DragEventArgs e)
+        public static void CursorChange(this DragEventArgs e)
         {
             if (IsFileDrop(e))
             {
@@ -62,7 +62,7 @@ namespace DalnoBex
             return files.ToArray();
         }
 
-        public static string TryGetOneDropFile(DragEventArgs e)
+        public static string TryGetOneDropFile(this DragEventArgs e)
         {
             if (IsFileDrop(e))
             {

@@ -63,7 +63,7 @@ namespace DalnoBex
 		/// <summary>
 		/// b is the pen width in pixels.
 		/// </summary>
-		public static Pen GetPen(Color c, byte alpha, int b)
+		public static Pen GetPen(Color c, byte alpha, int b = 1)
 		{
 			return new Pen(Color.FromArgb(alpha, c.R, c.G, c.B), b);
 		}

@@ -21,7 +21,7 @@ namespace DalnoBex
 			return output;
 		}
 
-		public static void AddItem(ContextMenuStrip cms, string name, Action act)
+		public static void AddItem(this ContextMenuStrip cms, string name, Action act)
 		{
 			cms.Items.Add(GetItem(name, act));
 		}

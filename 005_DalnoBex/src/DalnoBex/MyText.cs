@@ -24,7 +24,7 @@ namespace DalnoBex
         /// <summary>
         /// Calls ToString on each element, so a null element throws.
         /// </summary>
-        public static string CommonJoin<T>(T tank, string interval) where T : System.Collections.ICollection
+        public static string CommonJoin<T>(this T tank, string interval) where T : System.Collections.ICollection
         {
             List<string> alls = new List<string>();
             foreach (var v in tank)

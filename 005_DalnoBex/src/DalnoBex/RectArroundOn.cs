@@ -27,7 +27,7 @@ namespace DalnoBex
 			return (rect.X , rect.Y , rect.Right , rect.Bottom);
 		}
 
-		public static (int,int,int,int) GetLTWH(Rectangle rect)
+		public static (int,int,int,int) GetLTWH(this Rectangle rect)
 		{
 			return (rect.X , rect.Y , rect.Width , rect.Height);
 		}
