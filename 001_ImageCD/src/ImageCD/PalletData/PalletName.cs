@@ -150,9 +150,9 @@ namespace ImageCD.PalletData
             {
                 var op = all ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
                 var dic = new Dictionary<string, string>();
-                // The "*.itp" pattern can also match longer extensions, so the exact-extension
-                // test below is what keeps only .itpd and .itpa.
-                foreach (var f in Directory.GetFiles(top, "*.itp", op))
+                // "*.itp*" lists every palette file; the exact-extension test below keeps only
+                // .itpd and .itpa.
+                foreach (var f in Directory.GetFiles(top, "*.itp*", op))
                 {
                     var type = Path.GetExtension(f);
                     if (type == ".itpd" || type == ".itpa")

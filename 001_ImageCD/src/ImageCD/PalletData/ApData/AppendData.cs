@@ -149,8 +149,8 @@ namespace ImageCD.PalletData.ApData
                 if (left == "Curve")
                 {
                     var scc = new DalnoBex.SineCurver();
-                    // The pattern is set before use, so a "B" curve always uses the IN shape.
-                    scc.MyPtn = DalnoBex.SineCurver.ConvPtn.IN;
+                    // The pattern is set before use, so a "B" curve always uses the Normal shape.
+                    scc.MyPtn = DalnoBex.SineCurver.ConvPtn.Normal;
                     // 連続移動の中間値を取る
                     if (code == "A")
                     {

@@ -9,7 +9,7 @@ namespace ImageCD.PalletData.Group {
 		public int Start;
 		public int Len;
 		public string Name;
-		public PalletGroup(int s,int l,string n) { Start=s; Len=l; Name=n; }
+		public PalletGroup(int s,int l,string n = null) { Start=s; Len=l; Name=n; }
 		public int Right { get { return Start+Len-1; } }
 
 	}//Class
