@@ -5,7 +5,6 @@ using System.Linq;
 using ImageCD;
 using ImageConvert;
 using ImageConvert.ByteImages;
-using ImageConvert.Extension;
 using PsdConvert;
 using IceDatas;
 using GeneralR;

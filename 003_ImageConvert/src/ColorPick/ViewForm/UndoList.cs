@@ -16,8 +16,8 @@ namespace ColorPick.ViewForm {
                 // Index 4 holds the new colour and index 5 the previous one; undo restores the
                 // previous.
                 var cr = undo ? (System.Drawing.Color)data[5] : (System.Drawing.Color)data[4];
-                    // Passing setUndo true keeps the replayed edit from being recorded again.
-                    view.acColorSet(x, ln, cr, setUndo: true);
+                    // Passing fromUndo true keeps the replayed edit from being recorded again.
+                    view.acColorSet(x, ln, cr, fromUndo: true);
             } catch {
                 return false;
             }
@@ -30,7 +30,7 @@ namespace ColorPick.ViewForm {
                 var x = (int)data[2];
                 // Index 3 holds the new name and index 4 the previous one.
                 var nm = undo ? (string)data[4] : (string)data[3];
-                view.acNameChange(x, nm, setUndo: true);
+                view.acNameChange(x, nm, fromUndo: true);
 
              } catch {
                 return false;
@@ -95,8 +95,8 @@ namespace ColorPick.ViewForm {
         /// on direction. Unknown patterns return false.
         /// </summary>
         public static bool Do(DoData data, bool vctUndo) {
-            if(data.Ptrn == UndoPtrn.Cation) return ColorSet((object[])data.Data, vctUndo);
-            if(data.Ptrn == UndoPtrn.Name) return HeadName((object[])data.Data, vctUndo);
+            if(data.Ptrn == UndoPtrn.ColorSet) return ColorSet((object[])data.Data, vctUndo);
+            if(data.Ptrn == UndoPtrn.HeadName) return HeadName((object[])data.Data, vctUndo);
             if(data.Ptrn == UndoPtrn.LineInsert) {
                 if(vctUndo) return LineInsert((object[])data.Data);
                 return LineDelete((object[])data.Data);
@@ -155,13 +155,13 @@ namespace ColorPick.ViewForm {
         public void SetColorSet(System.Windows.Forms.Control parent, OnePalletView view, int x, int y, System.Drawing.Color c, System.Drawing.Color memo) {
 
             var data = new object[] { parent, view, x, y, c, memo };
-            var doData = new DoData(UndoPtrn.Cation, data);
+            var doData = new DoData(UndoPtrn.ColorSet, data);
             base.NewDataSet(doData);
         }
 
         public void SetHeadName(System.Windows.Forms.Control parent, OnePalletView view, int x, string name, string memo) {
             var data = new object[] { parent, view, x, name, memo };
-            var doData = new DoData(UndoPtrn.Name, data);
+            var doData = new DoData(UndoPtrn.HeadName, data);
             base.NewDataSet(doData);
         }
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using GeneralR;
 using DalnoBex;
-using ImageCD.File;
 using ImageCD.PalletData.ApData;
 
 namespace ImageConvert.PalletRuns

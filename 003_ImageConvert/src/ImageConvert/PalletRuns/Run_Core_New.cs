@@ -2,6 +2,8 @@ using DalnoBex;
 using GeneralR;
 using ImageCD;
 using ImageCD.PalletData;
+using IceDatas;
+using ApData = ImageCD.PalletData.ApData;
 using System.Collections.Generic;
 
 namespace ImageConvert.PalletRuns
@@ -133,7 +135,7 @@ namespace ImageConvert.PalletRuns
             int color = 0;
             foreach (var lp in stack)
             {
-                if (nm.NData.Apnd.TryGetOneColor(lp.Name, true, ref color))
+                if (nm.NData.Apnd.TryGetOneColor(lp.Name, true, out color))
                     cstm.StackItem(new Compositer.CstmOneColor(color));//一色系にしたいのか?
 
                 if (nm.NData.Apnd.TryGetOne(lp.Name, typeof(ApData.ConvertLineData)) is ApData.ConvertLineData cnd)

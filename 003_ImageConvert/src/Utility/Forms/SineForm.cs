@@ -111,7 +111,7 @@ namespace Utility.Forms {
 
             if(str == "Normal") this.ptn = SineCurver.ConvPtn.Normal;
             if(str == "Dual") this.ptn = SineCurver.ConvPtn.Dual;
-            if(str == "Triple") this.ptn = SineCurver.ConvPtn.Triple;
+            if(str == "Triple") this.ptn = SineCurver.ConvPtn.Three;
             if(str == "OneHalf") this.ptn = SineCurver.ConvPtn.OneHalf;
             if(str == "None") this.ptn = SineCurver.ConvPtn.None;
             MyRefresh();

@@ -5,17 +5,9 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using ImageCD.PalletData;
-using ImageCD.ColorRowTangDat;
-using GeneralD.Paint;
-using static GeneralD.SwitchD;
-using GeneralD;
-using GeneralD.Influences;
 using GeneralR;
 using DalnoBex;
-using DalnoBex.Str;
-using Pl = DalnoBex.PublicO.LangPublic;
 using SysPath = DalnoBex.SysPath;
-using DalnoBex.Forms;
 
 namespace ColorPick.ViewForm.Append
 {
@@ -470,7 +462,7 @@ namespace ColorPick.ViewForm.Append
             tb.Font = new Font("ＭＳ ゴシック", 13);
             tb.WordWrap = false;
             tb.ScrollBars = ScrollBars.Both;
-            MyDockingS.SetFirst(this, tb, BordPtn.コンテ全, 0, 0, 0, 30);
+            MyDockingS.SetFirst(this, tb, BordPtn.All, 0, 0, 0, 30);
             // Cancel sits 90 pixels to the right of OK, and both sit 3 pixels above the bottom
             // edge.
             int rsh = 60, bottomEdge = -3;
@@ -478,11 +470,11 @@ namespace ColorPick.ViewForm.Append
             bt = new Button();
             ((Button)bt).DialogResult = DialogResult.OK;
             bt.Text = "OK";
-            MyDockingS.SetFirst(this, bt, BordPtn.LRbtn, rsh, bottomEdge);
+            MyDockingS.SetFirst(this, bt, BordPtn.LB, rsh, bottomEdge);
             bt = new Button();
             ((Button)bt).DialogResult = DialogResult.Cancel;
             bt.Text = "キャンセル";
-            MyDockingS.SetFirst(this, bt, BordPtn.LRbtn, rsh + 90, bottomEdge);
+            MyDockingS.SetFirst(this, bt, BordPtn.LB, rsh + 90, bottomEdge);
         }
         internal string[] GetStrings()
         {
