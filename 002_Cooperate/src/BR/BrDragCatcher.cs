@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Cooperate.MyRoot;
-using DalnoBex.Extend_Ciontrol;
+using static DalnoBex.Extend_Ciontrol;
 
 namespace Cooperate.BR
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using DalnoBex.Extend_Once;
+using static DalnoBex.Extend_Once;
 
 namespace Cooperate.BR
 {

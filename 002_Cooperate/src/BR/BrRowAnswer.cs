@@ -1,5 +1,5 @@
 using System;
-using DalnoBex.Extend_Once;
+using static DalnoBex.Extend_Once;
 
 namespace Cooperate.BR
 {

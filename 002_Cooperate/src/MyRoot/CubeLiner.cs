@@ -4,7 +4,6 @@ using Root = Cooperate.MyRoot.RootRecterV;
 
 using IceDatas;
 
-using IRco = IceDatas.IRect<int>;
 using System.Drawing;
 
 namespace Cooperate.MyRoot {

@@ -1,4 +1,3 @@
-using D2;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

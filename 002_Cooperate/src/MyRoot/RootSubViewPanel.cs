@@ -3,7 +3,6 @@ using System.Drawing;
 using DalnoBex; //ExtendControl
 using ImageCD;
 
-using CellDrop = ImageCD.CellDraw;
 using IceDatas;
 using ImageConvert;
 using System.Drawing.Drawing2D;
@@ -60,7 +59,7 @@ namespace Cooperate.MyRoot {
 				var core = i.ToView();
 				var pos = core.Pos;
 				var can = core.Img;
-				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
+				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.None);
 			}
 
 			// The red rectangle marks the header's area as placed in the view.

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using D2;
 
 namespace Cooperate.SC
 {

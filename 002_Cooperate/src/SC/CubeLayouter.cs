@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using D2;
 
 namespace Cooperate.SC
 {

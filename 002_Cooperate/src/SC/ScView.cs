@@ -70,7 +70,7 @@ namespace Cooperate.SC
             foreach (var cld in img.InObjects())
             { 
                 var sp = cld.ToView();
-                ImageDrawD.DrawToView(g, sp.Img, sp.Pos, new PointF(cW, cH), viewZoom, ViewFilter.none);
+                ImageDrawD.DrawToView(g, sp.Img, sp.Pos, new PointF(cW, cH), viewZoom, ViewFilter.None);
             }
 
             float sw = sz.Width * viewZoom;

@@ -5,12 +5,6 @@ using System.Windows.Forms;
 
 using DalnoBex;
 using GeneralR;
-using Cube;
-using Merge;
-using Chan;
-using TurnSelect;
-using MenCommon;
-using SelectSupport;
 
 using CooperationMiles = System.EventHandler;
 using CD_Control = System.Windows.Forms.Control;

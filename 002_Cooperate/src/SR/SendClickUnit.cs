@@ -5,19 +5,11 @@ using System.Windows.Forms;
 
 using DalnoBex;
 using GeneralR;
-using Cube;
-using Merge;
-using Chan;
-using TurnSelect;
-using MenCommon;
-using SelectSupport;
 using System.IO;
 
 using CooperationMiles = System.EventHandler;
 using CD_Control = System.Windows.Forms.Control;
 
-using CD = SendReceive.Common;
-using PartsSupport;
 
 namespace Cooperate.SR
 {

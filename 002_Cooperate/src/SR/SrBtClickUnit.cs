@@ -4,12 +4,6 @@ using System.Windows.Forms;
 
 using DalnoBex;
 using GeneralR;
-using Cube;
-using Merge;
-using Chan;
-using TurnSelect;
-using MenCommon;
-using SelectSupport;
 
 
 namespace Cooperate.SR

@@ -1,7 +1,3 @@
-using Cube;
-using Merge;
-using CD = CenterDialog.Common;
-using CenterDialog;
 
 namespace Cooperate.SR
 {

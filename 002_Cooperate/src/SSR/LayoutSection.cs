@@ -1,5 +1,5 @@
-using Cooperate.DalnoBex;
-using Cooperate.GeneralR;
+using DalnoBex;
+using GeneralR;
 
 namespace Cooperate.SSR;
 

@@ -1,8 +1,8 @@
 using System.Linq;
 using System;
 
-using Cooperate.DalnoBex;
-using Cooperate.GeneralR;
+using DalnoBex;
+using GeneralR;
 
 namespace Cooperate.SSR;
 

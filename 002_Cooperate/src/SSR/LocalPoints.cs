@@ -1,4 +1,4 @@
-using Cooperate.GeneralR; 
+using GeneralR; 
 
 namespace Cooperate.SSR;
 

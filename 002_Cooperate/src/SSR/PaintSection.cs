@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Cooperate.DalnoBex;
+using DalnoBex;
 
 namespace Cooperate.SSR;
 

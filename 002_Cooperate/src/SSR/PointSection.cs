@@ -1,6 +1,6 @@
 using System.Drawing;
 using System.Linq;
-using Cooperate.DalnoBex;
+using DalnoBex;
 
 namespace Cooperate.SSR;
 

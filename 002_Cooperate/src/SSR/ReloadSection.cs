@@ -1,4 +1,4 @@
-using Cooperate.DalnoBex;
+using DalnoBex;
 using System.Windows.Forms;
 
 namespace Cooperate.SSR;
@@ -9,7 +9,7 @@ namespace Cooperate.SSR;
 internal class ReloadSection : SsSection
 {
     // Property 
-    Cooperate.DalnoBex.MyLabel lb { get; set; }
+    DalnoBex.MyLabel lb { get; set; }
 
     internal override void Prepare()
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Cooperate.DalnoBex;
-using Cooperate.GeneralR;
+using DalnoBex;
+using GeneralR;
 
 namespace Cooperate.SSR;
 

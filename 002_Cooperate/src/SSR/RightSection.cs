@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Cooperate.DalnoBex;
-using Cooperate.GeneralR;
+using DalnoBex;
+using GeneralR;
 
 namespace Cooperate.SSR;
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GeneralU;
 using System.Drawing.Drawing2D;
 
 namespace Cooperate.SSR

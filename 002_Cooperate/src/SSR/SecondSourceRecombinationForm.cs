@@ -10,7 +10,6 @@ using IceDatas;
 
 using static System.Windows.Forms.MouseButtons;
 
-using PngLoader=PngConvert.PngImageLoader;
 
 namespace Cooperate.SSR {
 	public class SecondSourceRecombinationForm : MockForm {

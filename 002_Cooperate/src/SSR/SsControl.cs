@@ -5,7 +5,6 @@ using DalnoBex;
 using Point = System.Drawing.Point;
 using static System.Windows.Forms.MouseButtons;
 using static System.Windows.Forms.Keys;
-using static ImageConvert.ImageCombine;
 using Draw = DalnoBex.DrawTemp;
 
 using BankLoad = ImageConvert.BankLoad.BankLoader;

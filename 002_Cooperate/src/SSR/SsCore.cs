@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using DalnoBex;
 using BankLoad = ImageConvert.BankLoad.BankLoader;
 using ImageCD;
-using static ImageConvert.ImageCombine;
 
 namespace Cooperate.SSR {
 	internal class SsCore {

@@ -1,4 +1,3 @@
-using static ImageConvert.ImageCombine;
 
 namespace Cooperate.SSR {
 	//	正のデータ

@@ -3,7 +3,6 @@ using GeneralR;
 using ImageCD;
 using System.Drawing;
 using System.Windows.Forms;
-using GeneralU;
 
 namespace Cooperate.SSR
 {
@@ -90,7 +89,7 @@ namespace Cooperate.SSR
             {
                 // When the current selection is not a right-side code, it is first switched to
                 // frame mode and reset to X 0 and Y -2 before any stepping.
-                sele.Code.Set(SelectCode.Coder.Frame);
+                sele.Code.Set(3);
                 sele.Cross.SetXY(0, -2);
             }
         }

@@ -1,4 +1,3 @@
-using ControlPlus;
 using System;
 using System.Collections.Generic;
 

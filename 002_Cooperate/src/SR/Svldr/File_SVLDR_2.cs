@@ -1,5 +1,4 @@
 using System;
-using Cooperate.Basics;
 using Cooperate.MyRoot;
 using System.Drawing;
 using ImageCD;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.IO;
-using Cooperate.Basics;
 using System.Drawing;
 using ImageCD;
 using Cooperate.MyRoot;

@@ -1,5 +1,4 @@
 using System.IO;
-using Cooperate.Basics;
 using System.Drawing;
 
 

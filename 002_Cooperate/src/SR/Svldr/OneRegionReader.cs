@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Cooperate.Basics;
 using System.Drawing;
 
 
