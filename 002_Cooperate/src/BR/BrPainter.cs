@@ -12,7 +12,7 @@ namespace Cooperate.BR
     {
         private BrData Data;
         private BrDataLocal DataL;
-        private DcOption Dc = new DcOption(DcState.Fill);
+        private DcOption Dc = new DcOption { IsNameDraw = true };
 
         #region コンストラクタ
         internal BrPainter(BrData data, BrDataLocal dataL)

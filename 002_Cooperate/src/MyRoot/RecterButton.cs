@@ -25,7 +25,7 @@ namespace Cooperate.MyRoot {
 			var br = (On ? BlackBrush : LightGrayBrush);
 			g.DrawString(Name, Font9, br, rect);
 
-			var pn = (On ? Pen : PreGrayPen);
+			var pn = (On ? DrawTool.Pen : PreGrayPen);
 			g.DrawRectangle(pn, rect);
 		}
 

@@ -8,6 +8,7 @@ using DrawTool = DalnoBex.DrawTool;
 using IceDatas;
 using ImageCD;
 using ImageConvert;
+using DalnoBex;
 
 namespace Cooperate.MyRoot {
 	internal static class RootDraw {
@@ -85,7 +86,7 @@ namespace Cooperate.MyRoot {
 			float param2 = 0;
 
 			var ddd = new DrawParamsData(viewSize, headSize, 0);
-			ddd.GetParams1(ref param1, ref param2);
+			ddd.GetParams1(out param1, out param2);
 
 			foreach(var i in img.InObjects()) {
 				var core = i.ToView();
@@ -112,7 +113,7 @@ namespace Cooperate.MyRoot {
 			float param2 = 0;
 
 			var ddd = new DrawParamsData(viewSize, headSize, pad);
-			ddd.GetParams1(ref param1, ref param2);
+			ddd.GetParams1(out param1, out param2);
 
 			foreach(var dt in datas) {
 				var pos = new Pos(dt.XY);

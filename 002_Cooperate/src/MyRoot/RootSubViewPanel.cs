@@ -53,7 +53,7 @@ namespace Cooperate.MyRoot {
 
 			// A padding of 3 keeps the red outline inside the view's edge.
 			var ddd = new DrawParamsData(view.Size, header, 3);
-			ddd.GetParams1(ref param1, ref param2);
+			ddd.GetParams1(out param1, out param2);
 
 			foreach(var i in img.InObjects()) {
 				var core = i.ToView();

@@ -123,7 +123,7 @@ namespace Cooperate.OM{
 			var g     = e.Graphics;
 
 			var vRect = Extend_Ciontrol.GetDrawRect(PicMain);
-			MyRoot.RootDraw.SubViewNewDraw(g,views,projectsize,rectsize,DIV.NewView);
+			MyRoot.RootDraw.SubViewNewDraw(g,views,projectsize,rectsize,3);
         }
 
 		private void btSubmit_Click(object sender,EventArgs e){
@@ -285,7 +285,7 @@ namespace Cooperate.OM{
 			/// root when the path is empty, and null when no file is loaded.
 			/// </summary>
 			internal CipeBank GetLastBank(){
-				var cBank = prnt.Data.Bank;
+				CipeBank cBank = prnt.Data.Bank;
 				var open = prnt.Data.OpenTree.GetTree();
 				if(cBank != null){
 					var tr = new BankTraser(cBank);

@@ -12,7 +12,7 @@ namespace Cooperate.SR
         /// Every shape offsets by b, which is 15% of the rectangle height truncated to int; for a
         /// height of 40, b is 6, so b/2 is 3 and b/3 is 2.
         /// </summary>
-        internal static Point[] Layer6(Rectangle r)
+        internal static Point[] Layer6(this Rectangle r)
         {
             // With a height under 7, b truncates to 0 and the shape collapses to the plain
             // rectangle outline.
@@ -28,7 +28,7 @@ namespace Cooperate.SR
         /// Nine points traced as one open line, so the last four add the inner fold after the outer
         /// outline rather than closing the shape.
         /// </summary>
-        internal static Point[] BankOpen8(Rectangle r)
+        internal static Point[] BankOpen8(this Rectangle r)
         {
             int b = (int)(r.Height * difRatio);
             return new Point[] {
@@ -46,7 +46,7 @@ namespace Cooperate.SR
         /// Like BankOpen8 but the inner edge sits at one b below the top instead of four, so the
         /// flap appears shut.
         /// </summary>
-        internal static Point[] BankClose8(Rectangle r)
+        internal static Point[] BankClose8(this Rectangle r)
         {
             int b = (int)(r.Height * difRatio);
             return new Point[] {
@@ -63,7 +63,7 @@ namespace Cooperate.SR
         /// Returns two copies of the same five-point outline: the first shifted down by half of
         /// dif, the second shifted right by dif, giving the lower and side faces of a recess.
         /// </summary>
-        internal static Point[][] DeepIn(Rectangle r)
+        internal static Point[][] DeepIn(this Rectangle r)
         {
             int dif = (int)(r.Height * difRatio);
             // Integer halving; with dif of 6 the shift is 3, with dif of 1 it is 0 and the lower
@@ -83,7 +83,7 @@ namespace Cooperate.SR
         /// A closed five-point outline with the top-right corner cut, suitable for FillPolygon
         /// behind the bank lines.
         /// </summary>
-        internal static Point[] BankCForFill(Rectangle r)
+        internal static Point[] BankCForFill(this Rectangle r)
         {
             int b = (int)(r.Height * difRatio);
             return new Point[] {

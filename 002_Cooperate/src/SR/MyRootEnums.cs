@@ -20,11 +20,12 @@ namespace Cooperate.SR
     {
         Secret = 1, r2 = 2, r3 = 4, r4 = 8,
         Compo = 16, SendR = 32, Return = 64, xxx = 128,
-        None = 0
+        None = 0,
+        Ptn0 = Secret, Ptn1 = r2, Ptn2 = r3, Ptn3 = r4, Spread = Compo, Action = SendR, Hide = Return
     }
 
     internal enum MapPart
     {
-        Cont, Head, Compo, Empty, Unknown
+        Cont, Head, Compo, Empty, Unknown, Exit = Cont, OurSelf = Cont
     }
 }

@@ -37,7 +37,7 @@ namespace Cooperate.SR
         {
             var rgs = new List<RegionData>();
             rgs.AddRange(data.Groups.Select(gp => gp.Region));
-            rgs.AddRange(data.Sends.Select(gp => gp.Region));
+            rgs.AddRange(data.SendList);
             rgs.Add(lcl.SelectRegion);;
             return rgs;
         }

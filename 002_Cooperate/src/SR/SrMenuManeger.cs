@@ -51,7 +51,7 @@ namespace Cooperate.SR
 
             switch (lcl.Meady.Ptn)
             {
-                case MeadyPtn.Normal:
+                case MeadyPtn.Main:
                     Point address = lcl.Meady.Address;
                     // An empty Point means no cell was pressed, so no items are added.
                     if (address.IsEmpty == false)

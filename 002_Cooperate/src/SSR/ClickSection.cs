@@ -169,7 +169,7 @@ namespace Cooperate.SSR
             {
                 Lcl.Drag.Mode = code.IsBorderS ?
                     PreDragMode.BorderS
-                    : PreDragMode.Border
+                    : PreDragMode.BorderV
                     ;
 
                 var c = Lcl.Panels.MainA;

@@ -50,7 +50,7 @@ internal class LayoutSection : SsSection
         LocalControls con = Lcl.Controls;
         var bt = con.BtTest;
         bt.Text = "test";
-        p.B2. SetFirst(bt, 12, 10, 90, 35, BordPtn.DR);
+        p.B2. SetFirst(bt, 12, 10, 90, 35, BordPtn.RB);
         // The test button re-lays the main grid points and repaints it.
         bt.Click += (s, e) => { Uni.Rel.MainRePoint(); };
         con.State.DockOn(p.C0_State);
@@ -66,7 +66,7 @@ internal class LayoutSection : SsSection
         p.C2_Pop.Width = 250;
 
         var tn = c.TurnBt;
-        p.MainA.SetFirst(tn, 0, 0, 15, 40, BordPtn.UL);
+        p.MainA.SetFirst(tn, 0, 0, 15, 40, BordPtn.LT);
         tn.Click += (s, e) =>
         {
             // On flips first, so the new state decides pop in or out.

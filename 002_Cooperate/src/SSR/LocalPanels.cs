@@ -22,12 +22,12 @@ namespace Cooperate.SSR
         internal UserControl C2_Pop { get; } = new UserControl();
 
         internal UserControl R3_Border { get; }
-            = new MyBorderPlus(G.BordPtn.UpLeft);
+            = new MyBorderPlus(G.BordPtn.Left);
         internal UserControl R3_Main { get; } = new G.MyEmptyControl();
         internal UserControl C3Main { get; } = new G.MyEmptyControl();
 
         internal UserControl C3_Border { get; }
-            = new MyBorderPlus(G.BordPtn.DownUp);
+            = new MyBorderPlus(G.BordPtn.Bottom);
 
         internal UserControl B2 { get; } = new UserControl();
         internal UserControl B2_Right { get; } = new UserControl();

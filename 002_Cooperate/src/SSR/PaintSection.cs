@@ -14,7 +14,7 @@ internal class PaintSection : SsSection
     internal override void Prepare()
     {
         LocalPanels p = Lcl.Panels;
-        MyDraws.Bord.AddEvent(p.B2_Right, BordPtn.L);
+        MyDraws.Bord.AddEvent(p.B2_Right, BordPtn.Left);
         MyDraws.Bord.AddEvent(p.R3_Border, BordPtn.All);
         MyDraws.Bord.AddEvent(p.R3_Main, BordPtn.All);
         p.MainA .Paint += (s, e) => { MainPaint  (e.Graphics, ((Control)s) .GetDrawRect()); };

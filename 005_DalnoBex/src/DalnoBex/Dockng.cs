@@ -117,7 +117,7 @@ namespace DalnoBex {
 		/// The four values are margins from each edge, e.g. an under width of 300 with difX 10 and
 		/// difR 20 gives a width of 270.
 		/// </summary>
-		public static void SetFirstPad(this Control under, Control on, int difX, int difY, int difR, int difB, BordPtn ptn) {
+		public static void SetFirstPad(this Control under, Control on, int difX, int difY, int difR, int difB, BordPtn ptn = BordPtn.All) {
 			on.Parent = under;
 			Extend_Ciontrol.LocatRect(on, difX, difY, under.Width - (difX + difR), under.Height - (difY + difB));
 			SetAnchor(on, ptn);

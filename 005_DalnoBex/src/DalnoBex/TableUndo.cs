@@ -8,7 +8,8 @@ namespace DalnoBex
     {
         None,
         Left, Right, Top, Bottom,
-        LT, RT, LB, RB
+        LT, RT, LB, RB,
+        LeftTop = LT, RightTop = RT, LeftBottom = LB, RightBottom = RB
     }
     public enum UndoPtrn
     {

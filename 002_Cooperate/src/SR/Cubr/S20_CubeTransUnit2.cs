@@ -48,7 +48,7 @@ namespace Cooperate.SR.Cubr
         internal bool InnerMove(SrCube cb,Point address,SrData data,SrUnit unit,out Point p)
         {
             p = Point.Empty;
-            if( PreAddress.GetPart(address) != AddressPart.Cont )
+            if( PreAddress.GetPart(address) != MapPart.Cont )
             {
                 return false;
             }

@@ -80,7 +80,7 @@ namespace Cooperate.SR.Sndr
             PP.End();
 
             unit.Rel.State("byte変換━━");
-            var list = targets.Select(v => CipeConvert.ViewToByte(v)).ToList();
+            var list = targets.Select(v => CipeConvert.ViewToByte(v)).ToList<CipeData>();
 
             Operation_Psd(path, list);
         }

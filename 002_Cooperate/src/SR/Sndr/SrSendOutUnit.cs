@@ -60,7 +60,7 @@ namespace Cooperate.SR.Sndr
             }
 
             // Views are converted to byte data because the file writer takes byte data.
-            var list = targets.Select(v => CipeConvert.ViewToByte(v)).ToList();
+            var list = targets.Select(v => CipeConvert.ViewToByte(v)).ToList<CipeData>();
 
             var bank = new CipeBankPS();
             bank.Datas = list;
