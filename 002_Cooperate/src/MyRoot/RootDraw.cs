@@ -8,6 +8,7 @@ using DrawTool = DalnoBex.DrawTool;
 using IceDatas;
 using ImageCD;
 using ImageConvert;
+using DalnoBex;
 
 namespace Cooperate.MyRoot {
 	internal static class RootDraw {
@@ -85,13 +86,13 @@ namespace Cooperate.MyRoot {
 			float param2 = 0;
 
 			var ddd = new DrawParamsData(viewSize, headSize, 0);
-			ddd.GetParams1(ref param1, ref param2);
+			ddd.GetParams1(out param1, out param2);
 
 			foreach(var i in img.InObjects()) {
 				var core = i.ToView();
 				var pos = core.Pos;
 				var can = core.Img;
-				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
+				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.None);
 			}
 
 			var rea = ddd.GetDrawRectF();
@@ -112,12 +113,12 @@ namespace Cooperate.MyRoot {
 			float param2 = 0;
 
 			var ddd = new DrawParamsData(viewSize, headSize, pad);
-			ddd.GetParams1(ref param1, ref param2);
+			ddd.GetParams1(out param1, out param2);
 
 			foreach(var dt in datas) {
 				var pos = new Pos(dt.XY);
 				var can = dt.Img;
-				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
+				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.None);
 			}
 
 			var rea = ddd.GetDrawRectF();

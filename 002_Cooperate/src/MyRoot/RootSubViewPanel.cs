@@ -3,7 +3,6 @@ using System.Drawing;
 using DalnoBex; //ExtendControl
 using ImageCD;
 
-using CellDrop = ImageCD.CellDraw;
 using IceDatas;
 using ImageConvert;
 using System.Drawing.Drawing2D;
@@ -54,13 +53,13 @@ namespace Cooperate.MyRoot {
 
 			// A padding of 3 keeps the red outline inside the view's edge.
 			var ddd = new DrawParamsData(view.Size, header, 3);
-			ddd.GetParams1(ref param1, ref param2);
+			ddd.GetParams1(out param1, out param2);
 
 			foreach(var i in img.InObjects()) {
 				var core = i.ToView();
 				var pos = core.Pos;
 				var can = core.Img;
-				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
+				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.None);
 			}
 
 			// The red rectangle marks the header's area as placed in the view.
