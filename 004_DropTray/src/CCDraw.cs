@@ -3,11 +3,11 @@ using System.Linq;
 using System.Drawing;
 using System.Windows;
 
-using DalnoBex.Extend_Rectangle;
-using DalnoBex.DrawTemp;
+using static DalnoBex.Extend_Rectangle;
+using static DalnoBex.DrawTemp;
 using DropTray.Raws;
 using DropTray.Datas;
-using DalnoBex.DrawTool;
+using static DalnoBex.DrawTool;
 
 namespace DropTray
 {
@@ -52,8 +52,8 @@ namespace DropTray
 
         private static void Draw_Invisible(Graphics g,Rectangle rect, Color DC, byte alpha)
         {
-            Point lt = rect.CornerPoint(left: true, top: true);
-            Point rb = rect.CornerPoint(left: false, top: false);
+            Point lt = rect.CornerPoint(Left: true, Top: true);
+            Point rb = rect.CornerPoint(Left: false, Top: false);
 
             var penRed = new Pen(Color.FromArgb(alpha, Color.Red));
             // Alpha is halved so the outline stays fainter than the red diagonal, e.g. 255 gives
@@ -98,8 +98,8 @@ namespace DropTray
             int sideWidth = rect.Width / 10;
             int sideHeight = rect.Height;
 
-            Point lt = rect.CornerPoint(left: true, top: true);
-            Point rb = rect.CornerPoint(left: false, top: false);
+            Point lt = rect.CornerPoint(Left: true, Top: true);
+            Point rb = rect.CornerPoint(Left: false, Top: false);
 
             // The vertical arms run the full height, so the two brackets join at the opposite
             // corners.
@@ -121,10 +121,10 @@ namespace DropTray
 
             int right = rect.Right - width;
 
-            Point lt = rect.CornerPoint(left: true, top: true);
-            Point lb = rect.CornerPoint(left: true, top: false);
-            Point rt = rect.CornerPoint(left: false, top: true);
-            Point rb = rect.CornerPoint(left: false, top: false);
+            Point lt = rect.CornerPoint(Left: true, Top: true);
+            Point lb = rect.CornerPoint(Left: true, Top: false);
+            Point rt = rect.CornerPoint(Left: false, Top: true);
+            Point rb = rect.CornerPoint(Left: false, Top: false);
 
             Point rt_L = new Point(right, rect.Y);
             // The arrow tip sits on the right edge at mid height.
@@ -207,7 +207,7 @@ namespace DropTray
             int right = x + w - len;
             int bottom = y + h - len;
 
-            if (OutMode == OutPutMode.None)
+            if (OutMode == OutPutMode.Non)
             {
                 // None fills the square, Each draws a horizontal bar through its middle, and any
                 // other mode draws a diagonal from top right to bottom left.

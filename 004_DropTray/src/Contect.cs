@@ -51,6 +51,7 @@ namespace DropTray
         InvalWithCheck = Inval | WithCheck,
         ReloadWithCheck = ReLoad | WithCheck,
         None = 0,
+        Check = WithCheck, reDraw = Inval, SizeChange = ReLoad,
     }
     /// <summary>
     /// Keys for the top-level elements fetched through IceTop.Get.

@@ -107,7 +107,7 @@ namespace DropTray
         /// </summary>
         public static Object Get(IceTopElm ptn)
         {
-            if (ptn == IceTopElm.TopMain) return IceForm.MainForm;
+            if (ptn == IceTopElm.TopForm) return IceForm.MainForm;
             if (ptn == IceTopElm.TopFree) return IceForm.Free;
             if (ptn == IceTopElm.TopRaw) return IceForm.Free.Raw;
             // The "as" cast gives null when the current Raw is not a MainTray, so TopTray can

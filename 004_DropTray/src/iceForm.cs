@@ -8,7 +8,6 @@ using System.IO;
 
 using DropTray.Rawser;
 using DropTray.Files;
-using DropTray.Parts.Menu;
 using DropTray.OnView;
 using DropTray.Datas;
 using DropTray.Raws;

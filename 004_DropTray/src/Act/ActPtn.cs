@@ -18,5 +18,6 @@ namespace DropTray.Act
         State,
         Other,
         Error,
+        Value = Len,
     }
 }

@@ -1,4 +1,4 @@
-using DropTray.IceDatas;
+using IceDatas;
 using DropTray.Parts;
 using DropTray.Raws;
 using System;

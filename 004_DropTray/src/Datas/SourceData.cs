@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DropTray.Datas.Sc;
-using DropTray.Detail.Others;
 using DropTray.Files;
 using DropTray.Raws;
 using DropTray.Raws.Joint;

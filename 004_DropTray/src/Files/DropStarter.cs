@@ -1,11 +1,8 @@
-using Binary.Definitions;
 using DropTray.Datas;
 using DropTray.Files;
 using DropTray.Freeze;
-using DropTray.Infras;
 using DropTray.Raws;
 using DropTray.Raws.Joint;
-using Reversers;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 using DropTray.Forms;
+using DropTray.Raws;
 using DropTray.Rawser;
-using Reversers;
 using System.IO;
 using System.Windows.Forms;
 

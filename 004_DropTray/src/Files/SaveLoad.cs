@@ -40,7 +40,7 @@ namespace DropTray.Files
 			{ typeof( Table.Line_ForDual), "Line_FD" },
 			{ typeof( Table.Cube_ForDual ), "Cube_FD" },
 			{ typeof( WrapBGLine ), "LineBG" },
-			{ typeof( Test.FreeLine ), "FreeL" },
+			{ typeof( Raws.Test.FreeLine ), "FreeL" },
 
 			{ typeof( OldLine ), "Line" },
 			{ typeof( OpenLine ), "OpenLine" },

@@ -17,5 +17,6 @@ namespace DropTray.Files
         OldEnd,
 
         State,
+        iiS = Word,
     }
 }

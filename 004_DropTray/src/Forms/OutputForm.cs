@@ -29,7 +29,7 @@ namespace DropTray.Forms
         {
             InitializeComponent();
            
-            OutPutData dd = ln.GetParentData() as OutPutData;
+            OutPutData dd = ln.GetParentData(RawsData.OutData) as OutPutData;
             // Parent data that is not OutPutData cannot supply the saved settings, so construction
             // fails.
             if (dd == null) throw new Exception();

@@ -35,5 +35,6 @@ namespace DropTray.Freeze
         Head,
         Top,
         None,
+        Main = Content,
     }
 }

@@ -1,8 +1,6 @@
 using DropTray.Raws;
-using DropTray.Raws.Analyze;
+using DropTray.OnView;
 using DropTray.Rawser.Analyze;
-using DropTray.Rawser.Positioning;
-using DropTray.StateMode;
 using DalnoBex;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,5 +1,3 @@
-using DropTray.Raws.Coder;
-using DropTray.StateMode;
 using DalnoBex;
 using System.Drawing;
 

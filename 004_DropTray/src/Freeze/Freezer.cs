@@ -6,7 +6,6 @@ using DropTray.Act;
 using DropTray.Parts;
 using DropTray.Raws.Joint;
 using IceDatas;
-using DropTray.Raws.Coder;
 using DalnoBex;
 using DropTray.Rawser;
 using DropTray.OnView;

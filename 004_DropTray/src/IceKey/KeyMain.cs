@@ -45,7 +45,7 @@ namespace DropTray.IceKey
 
 		private static void Down_Raw(KeyEventArgs e, RawBar tray, MapPoint operate)
 		{
-			if (operate.Map == TemplatePosType.Item)
+			if (operate.Map == MapName.Content)
 			{
 				tray.KeyDown(operate.ToPoint, e);
 				IceForm.ReFree(OnView.ViewReflect.Freeze);
@@ -156,7 +156,7 @@ namespace DropTray.IceKey
 		/// KeyCheck compares only the key code and ignores modifiers; KeyCheckM tests that all bits
 		/// of the given modifier are set.
 		/// </summary>
-		public static bool KeyCheck(Keys data, Keys code) => (data & Keys.KeyCode) == code;
+		public static bool KeyCheck(this Keys data, Keys code) => (data & Keys.KeyCode) == code;
 		public static bool KeyCheckM(Keys data, Keys code) => (data & code) == code;
 	}
 

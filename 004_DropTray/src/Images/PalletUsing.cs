@@ -117,7 +117,7 @@ namespace DropTray.Images
 			AddTrayPallet(tol, raw, name, adCode);
 			var tf = new ToolStripMenuItem("--フィルター--"); tf.Enabled = false;
 			tol.DropDownItems.Add(tf);
-			string[] names = PalletFilterCode.CodeList_Full;
+			var names = PalletFilterCode.CodeList_Full;
 			foreach (var i in names)
 			{
 				tol.DropDownItems.Add(GetManuItemOne(i, raw, null, i, name, adCode));

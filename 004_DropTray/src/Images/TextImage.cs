@@ -1,4 +1,3 @@
-using DalnoBex.PaintThings;
 using IceDatas;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -2,22 +2,20 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using DalnoBex.DrawTemp;
+using static DalnoBex.DrawTemp;
 using DropTray.OnView.Rects;
 using DropTray.Freeze;
 using ImageCD;
 using IceDatas;
 using DalnoBex;
-using DalnoBex.Extend_Rectangle;
-using DalnoBex.Extend_Cms;
+using static DalnoBex.Extend_Rectangle;
+using static DalnoBex.Extend_Cms;
 using ImageConvert;
-using DalnoBex.DrawTool;
+using static DalnoBex.DrawTool;
 using DropTray.Parts;
 using DropTray.Raws;
 using DropTray.Datas;
-using DropTray._Scr;
-using UnTy.UserCuts;
-using DalnoBex.ImageSizes;
+using static DalnoBex.ImageSizes;
 using PsdConvert;
 
 
@@ -223,7 +221,7 @@ namespace DropTray.OnView
         internal static void Start(Graphics g,DropTray.Freeze.Freezer free)
         {
             // Any other reflect value throws.
-            if (Reflect == ViewReflect.Core)
+            if (Reflect == ViewReflect.Freeze)
             {
                 Core(g, free);
             }

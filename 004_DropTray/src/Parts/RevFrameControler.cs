@@ -5,7 +5,6 @@ namespace DropTray.Parts
 
     using System.Drawing;
     using DropTray.Raws.Joint;
-    using DropTray.View;
 
     /// <summary>
     /// Frame-offset stepper with four buttons: -3, -1, +1, +3, with the value shown in the gap

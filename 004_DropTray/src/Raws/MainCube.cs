@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using DropTray.Contexts;
 using DropTray.Raws.Joint;
 
 namespace DropTray.Raws

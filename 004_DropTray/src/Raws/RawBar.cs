@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
 
-using DropTray.Contexts;
 using DropTray.Rawser;
 using DropTray.Files;
 using DropTray.Datas;

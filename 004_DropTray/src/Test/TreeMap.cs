@@ -14,7 +14,7 @@ namespace DropTray.Test
         public static List<List<int>> TrayToIntJag(JointRaw item)
         {
             List<List<int>> rows = new List<List<int>>();
-            var info = item.RSInfo();
+            var info = item.RSInfo(false);
             if (info.IsSideJoin)
             {
                 var count_row = item.RowCount;

@@ -7,6 +7,7 @@ using IceDatas;
 
 using DropTray.Datas;
 using DropTray.OnView;
+using DropTray.Raws;
 
 namespace DropTray.Files.Out
 {

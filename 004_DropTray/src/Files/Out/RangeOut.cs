@@ -235,14 +235,14 @@ namespace DropTray.Files.Out
         }
 
         /// <summary>
-        /// Renders at the output size and, when Itozako is set, saves the filtered copy in place of
+        /// Renders at the output size and, when Ralvilor is set, saves the filtered copy in place of
         /// the raw render.
         /// </summary>
         static void CompAndSave(ViewBank bank, string path, Datas.OutPutSecond second)
         {
             using (var bmp = bank.OutPutImage(second.ImgSize))
             {
-                if (second.Itozako)
+                if (second.Ralvilor)
                 {
                     using (var bmpC = ImageCD.ImageDrawSecond.ItoFilteringImg(bmp))
                     {

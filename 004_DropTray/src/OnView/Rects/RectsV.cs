@@ -26,7 +26,7 @@ namespace DropTray.OnView.Rects
         internal static void PosModeMouseDown(MouseEventArgs e, PictureBox view, OnViewMode vMode)
         {
             // While a reflect mode is set, raw-mode dragging is blocked entirely.
-            if (CoreDraw.Reflect != default(ReflectMode) && ViewState.IsRawMode) return;
+            if (CoreDraw.Reflect != default(ViewReflect) && ViewState.IsRawMode) return;
             var p = new Point(e.X, e.Y);
             oprtMode = CheckPosMode(p);
             // A right-button press starts the precise mode, which scales every move to 30 percent.

@@ -1,6 +1,5 @@
-using DalnoBex.DrawTool;
-using DalnoBex.Extend_Cms;
-using DalnoBex.Extend_Enum;
+using static DalnoBex.DrawTool;
+using static DalnoBex.Extend_Cms;
 using System;
 using System.Drawing;
 using System.Security.AccessControl;

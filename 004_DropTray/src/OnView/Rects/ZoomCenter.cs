@@ -1,6 +1,5 @@
-using DalnoBex.Extend_Cms;
-using DalnoBex.Extend_Enum;
-using DalnoBex.Extend_Once;
+using static DalnoBex.Extend_Cms;
+using static DalnoBex.Extend_Once;
 using System.Drawing;
 using System.Security.AccessControl;
 using System.Windows.Forms;

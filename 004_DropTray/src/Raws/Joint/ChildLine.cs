@@ -1,14 +1,7 @@
 using System;
 using DropTray.Freeze;
-using DropTray.Raws.Data;
 using DropTray.Raws.OldLines;
-using DalnoBex.Extend;
 using IceDatas;
-using ImageCD.Draws;
-using ImageCD.Holds;
-using ImageCD.IceParams;
-using ImageCD.IceTools;
-using DropTray.Rawser.Joins;
 using DropTray.Rawser;
 
 
@@ -143,7 +136,7 @@ namespace DropTray.Raws.Joint
 		{
 			base.ContentDraw(g, map, sp);
 			if (HeadView) DrawRect.OneHead(g, HeadRect, this);
-			CCDraw.Draw_Empty(g, CoverRect, Hide: false, CrossRed: System.Drawing.Color.Red, Alpha: 255);
+			CCDraw.Draw_Empty(g, CoverRect, Cross: false, DC: System.Drawing.Color.Red, alpha: 255);
 		}
 
 		#endregion

@@ -2,10 +2,7 @@ using System.IO;
 using System.Windows.Forms;
 using DropTray.Act;
 using DropTray.Parts;
-using DropTray.Raws.Data;
 using DropTray.Raws.Joint.Table;
-using DropTray.Raws.Window;
-using DropTray.Rawser.Joins;
 using IceDatas;
 
 namespace DropTray.Raws.Joint

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using DropTray.Raws.Data;
-using DropTray.Raws.Window;
 using DropTray.Rawser;
-using DropTray.Rawser.Joins;
 using IceDatas;
 
 

@@ -2,12 +2,7 @@ using System.Collections.Generic;
 using IceDatas;
 using DropTray.Freeze;
 using DropTray.Rawser;
-using DropTray.Rawser.Joins;
 using DropTray.Rawser.Analyze;
-using ImageCD.Draws;
-using ImageCD.Holds;
-using ImageCD.IceParams;
-using ImageCD.IceTools;
 
 
 namespace DropTray.Raws.Joint
@@ -222,7 +217,7 @@ namespace DropTray.Raws.Joint
 				{
 					// A fresh search info is built for each row, with ForCrossLine set so that
 					// cross items are returned.
-					RawSearchInfo info = RSInfo(View: false);
+					RawSearchInfo info = RSInfo(false);
 					info.ForCrossLine = true;
 					CrossFade.ContentDraw_CrossDraw(GetCrossRaws(i, info), g);
 				}

@@ -7,10 +7,6 @@ using DropTray.Act;
 using DropTray.Datas;
 using DropTray.Freeze;
 using DropTray.Parts;
-using DropTray.Parts.ControlExp;
-using DropTray.Raws.Data;
-using DropTray.Raws.Window;
-using DropTray.Rawser.Joins;
 using IceDatas;
 
 namespace DropTray.Raws.Joint

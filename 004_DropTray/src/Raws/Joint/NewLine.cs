@@ -1,10 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
-using DropTray.Raws.Data;
 using DropTray.Raws.OldLines;
-using DropTray.Raws.Window;
 using IceDatas;
-using DropTray.Rawser.Joins;
 using DropTray.Rawser;
 
 namespace DropTray.Raws.Joint

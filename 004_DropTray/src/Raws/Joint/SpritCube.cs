@@ -1,10 +1,4 @@
-using DropTray.Raws.Data;
 using DalnoBex;
-using ImageCD.Draws;
-using ImageCD.Holds;
-using ImageCD.IceParams;
-using ImageCD.IceTools;
-using DropTray.Rawser.Joins;
 using DropTray.Rawser;
 
 namespace DropTray.Raws.Joint

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using IceDatas;
 using DalnoBex;
-using DropTray.Raws.Window;
 using DropTray.Rawser;
-using DropTray.Rawser.Joins;
 using DropTray.Rawser.Analyze;
 using DropTray.Act;
 

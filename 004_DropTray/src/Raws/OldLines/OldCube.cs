@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using DropTray.Control;
 using DropTray.Datas;
 using DropTray.Freeze;
 using DropTray.Rawser;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using ImageConvert.PalletRuns;
 using DropTray.Act;
-using DropTray.Control;
 using DropTray.Datas;
 using DropTray.Files;
 using DropTray.Rawser;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.IO;
-using CD;
 using DropTray.Rawser;
 namespace DropTray.Raws.OldLines {
 	class Ray : OldRaw {

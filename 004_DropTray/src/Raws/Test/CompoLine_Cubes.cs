@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using DropTray.Datas;
 using DropTray.Raws.Joint;
-using DropTray.Control;
 using DropTray.Raws.Test;
 
 namespace DropTray.Raws.Test {

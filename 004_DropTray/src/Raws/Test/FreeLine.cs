@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
-using CD;
 using DropTray.Datas;
 using DropTray.Files;
 using DropTray.Freeze;
@@ -11,7 +10,6 @@ using DropTray.Raws.Joint;
 using IceDatas;
 using DropTray.Rawser;
 using DropTray.Raws.OldLines;
-using DropTray.Raws.Splits;
 
 namespace DropTray.Raws.Test {
 	class FreeLine : JointPrime {

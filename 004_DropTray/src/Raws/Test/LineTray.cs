@@ -2,13 +2,11 @@ using System.Windows.Forms;
 using ImageConvert.PalletRuns;
 using DropTray.Act;
 using IceDatas;
-using DropTray.Control;
 using DropTray.Raws.Joint;
 using DropTray.Datas;
 using DropTray.Files;
 using DropTray.Rawser;
 using DropTray.Freeze;
-using DropTray.Raws.Splits;
 
 namespace DropTray.Raws.Test {
 	class LineTray : JointRaw_Row {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using DropTray.Act;
 using DropTray.Freeze;
-using DropTray.OperateAfter;
 using DropTray.Raws;
 using DropTray.Raws.Joint;
 using DropTray.Raws.Test;

@@ -1,5 +1,4 @@
 using DropTray.Act;
-using DalnoBex.PaintThings;
 using System;
 using System.IO;
 using System.Linq;
