@@ -71,6 +71,8 @@ namespace DropTray.Files
             {                
                 if(tank == null) 
                     tank = new List<string>();
+                // DropStartCheck and IceForm_Shown both queue the command line; a path opens once.
+                if (tank.Contains(path)) return true;
 
                 tank.Add(path);
                 return true;
