@@ -1,11 +1,8 @@
-using Binary.Definitions;
 using DropTray.Datas;
 using DropTray.Files;
 using DropTray.Freeze;
-using DropTray.Infras;
 using DropTray.Raws;
 using DropTray.Raws.Joint;
-using Reversers;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,6 +71,8 @@ namespace DropTray.Files
             {                
                 if(tank == null) 
                     tank = new List<string>();
+                // DropStartCheck and IceForm_Shown both queue the command line; a path opens once.
+                if (tank.Contains(path)) return true;
 
                 tank.Add(path);
                 return true;
