@@ -11,6 +11,11 @@ namespace DropTray
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            if (DalnoBex.MyDropStart.TryGetStartWord() != null)
+            {
+                Cooperate.CoopStartAssign.Start();
+                return;
+            }
             if (DropStarter.DropStartCheck() == StartRunForms.Pallet)
             {
                 ImageCD.IceConnect.PalletTop = ProjectPath.PalletFolder;
