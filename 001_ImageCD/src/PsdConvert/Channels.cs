@@ -157,7 +157,7 @@ namespace PsdConvert
                 RLEMode mode = RLEMode.Ready;
                 for (int i = 0; i < zuruValues.Length; i++)
                 {
-                    if (index * 4 + 4 + 1 > bt.Length) break;
+                    if (index * 4 + 4 > bt.Length) break;
 
                     if (mode == RLEMode.Ready)
                     {

@@ -422,8 +422,6 @@ namespace ColorPick.ViewForm.Append
             this.btApp.Left = cont.Right - btApp.Width - 1;
             this.btApp.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.btApp.Click += (s, e) => LabelAppend_Click(s, e);
-            // The button starts hidden, so the toggle cannot be reached until something shows it.
-            this.btApp.Visible = false;
             this.ResumeLayout(false);
         }
 
