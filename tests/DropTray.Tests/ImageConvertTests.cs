@@ -235,5 +235,18 @@ namespace DropTray.Tests
                 Assert.Equal(0, bmp.GetPixel(7, 0).A);
             }
         }
+
+        [Fact]
+        public void BankAssign_ReadsOnlyReadingSlots_AlignedFrontOrBack()
+        {
+            var layers = new PsdData(LayeredPsd(TempDir())).Layers;
+            var front = new ReadBlockBank(true) { Blocks = { new ReadBlock(false), new ReadBlock(true) } };
+            var got = BankLoader.Assign(layers, front, null);
+            Assert.Null(got.Datas[0]);
+            Assert.Equal("grp", got.Datas[1].Name);
+
+            var back = new ReadBlockBank(true) { IsFrontShift = false, Blocks = { new ReadBlock(true) } };
+            Assert.Equal("grp", BankLoader.Assign(layers, back, null).Datas.Single().Name);
+        }
     }
 }
