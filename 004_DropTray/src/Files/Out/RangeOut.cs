@@ -144,7 +144,7 @@ namespace DropTray.Files.Out
                 }
                 
                 path = head + numst;
-                path = FolderName + '\\' + path + ".png";
+                path = Path.Combine(FolderName, path + ".png");
 
                 //　画像データセット
                 var imgB = new ViewBank();
@@ -206,7 +206,7 @@ namespace DropTray.Files.Out
                     path = second.OutHead + numst;
                 }
 
-                path = second.OutFolder + '\\' + path + ".png";
+                path = Path.Combine(second.OutFolder, path + ".png");
 
                 //　データ抽出
                 var imgB = new ViewBank();
@@ -368,9 +368,7 @@ namespace DropTray.Files.Out
                     filename.CopyTo(0, nameStrs, 0, i);
                     var nameStr = new string(nameStrs);
 
-                    // The path is joined with '\\' directly, so a bare file name with no folder
-                    // gives a path that starts with a backslash.
-                    var info = directory + '\\' + nameStr + (new string(num2strs))　+ extension;
+                    var info = Path.Combine(directory, nameStr + (new string(num2strs))　+ extension);
 
                     if (File.Exists(info))
                     {

@@ -16,7 +16,7 @@ namespace DropTray.OnView.Rects
 
         /// <summary>
         /// Allocated on first draw, so CheckPosMode before any RectsDraw would fail on null; index
-        /// 2k is handle k's knob, 2k+1 its track, and 4 and 5 are the width and height bars.
+        /// (int)mode is that handle's knob, +1 its track, and 4 and 5 are the width and height bars.
         /// </summary>
         static Rectangle[] rects;
 
@@ -108,11 +108,11 @@ namespace DropTray.OnView.Rects
             var m = PoprtMode.Ready;
             // Later tests override earlier ones, so where rectangles overlap the width and height
             // bars win, then alpha, then zoom.
-            if (rects[(int)PoprtMode.Point * 2].Contains(p)) m = PoprtMode.Point;
-            if (rects[(int)PoprtMode.Zoom * 2].Contains(p)) m = PoprtMode.Zoom;
-            if (rects[(int)PoprtMode.Zoom * 2 + 1].Contains(p)) m = PoprtMode.Zoom;
-            if (rects[(int)PoprtMode.Alpha * 2].Contains(p)) m = PoprtMode.Alpha;
-            if (rects[(int)PoprtMode.Alpha * 2 + 1].Contains(p)) m = PoprtMode.Alpha;
+            if (rects[(int)PoprtMode.Point].Contains(p)) m = PoprtMode.Point;
+            if (rects[(int)PoprtMode.Zoom].Contains(p)) m = PoprtMode.Zoom;
+            if (rects[(int)PoprtMode.Zoom + 1].Contains(p)) m = PoprtMode.Zoom;
+            if (rects[(int)PoprtMode.Alpha].Contains(p)) m = PoprtMode.Alpha;
+            if (rects[(int)PoprtMode.Alpha + 1].Contains(p)) m = PoprtMode.Alpha;
             // Indices 4 and 5 are written literally; they must stay in step with _XYRects.
             if (rects[4].Contains(p)) m = PoprtMode.PointWidth;
             if (rects[5].Contains(p)) m = PoprtMode.PointHeight;
@@ -135,7 +135,7 @@ namespace DropTray.OnView.Rects
             {
                 // Dragging half the zoom track's height changes zoom by 1; with a 400 px track, dy
                 // = 20 gives dH = 0.1. Downward drag lowers zoom.
-                var dH = dy / (rects[(int)PoprtMode.Zoom * 2 + 1].Height / 2);
+                var dH = dy / (rects[(int)PoprtMode.Zoom + 1].Height / 2);
                 // Falls back to a plain zoom change when the centered zoom does not apply.
                 if (!ZoomCenter.ZoomoveChange(ref pos, dH)) pos.PrimeZoom -= dH;
             }
@@ -155,7 +155,7 @@ namespace DropTray.OnView.Rects
             }
             // A full track-height drag upward adds 100 to alpha, while _AlphaRects places the knob
             // by PrimeAlpha as a 0–1 fraction of the height.
-            if (mode == PoprtMode.Alpha) pos.Alpha += (-(dy / rects[(int)PoprtMode.Alpha * 2 + 1].Height * 100));
+            if (mode == PoprtMode.Alpha) pos.Alpha += (-(dy / rects[(int)PoprtMode.Alpha + 1].Height * 100));
             memo = new Point(e.X, e.Y);
             return pos;
         }
@@ -188,13 +188,13 @@ namespace DropTray.OnView.Rects
                 // top and bottom margin.
                 var w = viewW / 9;
                 var mg = h / 10;
-                rects[(int)PoprtMode.Zoom * 2 + 1] = new Rectangle(memo, mg, w, h - 2 * mg);
+                rects[(int)PoprtMode.Zoom + 1] = new Rectangle(memo, mg, w, h - 2 * mg);
                 var size = new Size(w * 4 / 5, 30);
                 var m = memo + (w / 2);
-                var r = rects[(int)PoprtMode.Zoom * 2 + 1];
+                var r = rects[(int)PoprtMode.Zoom + 1];
                 // A PrimeZoom of 2 puts the knob at the track top and 1 at its middle.
                 var my = r.Bottom - ((r.Height / 2) * pos.PrimeZoom);
-                rects[(int)PoprtMode.Zoom * 2] = new Rectangle(new Point(m, (int)my), size).ToCenter();
+                rects[(int)PoprtMode.Zoom] = new Rectangle(new Point(m, (int)my), size).ToCenter();
 
                 memo = memo + w;
 
@@ -205,12 +205,12 @@ namespace DropTray.OnView.Rects
             {
                 var w = viewW / 9;
                 var mg = h / 10;
-                rects[(int)PoprtMode.Alpha * 2 + 1] = new Rectangle(memo, mg, w, h - 2 * mg);
+                rects[(int)PoprtMode.Alpha + 1] = new Rectangle(memo, mg, w, h - 2 * mg);
                 var size = new Size(w * 4 / 5, 30);
                 var m = memo + (w / 2);
-                var r = rects[(int)PoprtMode.Alpha * 2 + 1];
+                var r = rects[(int)PoprtMode.Alpha + 1];
                 var my = r.Bottom - (r.Height * pos.PrimeAlpha);
-                rects[(int)PoprtMode.Alpha * 2] = new Rectangle(new Point(m, (int)my), size).ToCenter();
+                rects[(int)PoprtMode.Alpha] = new Rectangle(new Point(m, (int)my), size).ToCenter();
 
                 memo = memo + w;
 
@@ -225,7 +225,7 @@ namespace DropTray.OnView.Rects
 
                 var clipZoom = ViewState.ViewZoom;
                 var vPos = ViewState.ViewPos;
-                rects[(int)PoprtMode.Point * 2 + 1] = new Rectangle(memo, 0, w, h);//白枠範囲
+                rects[(int)PoprtMode.Point + 1] = new Rectangle(memo, 0, w, h);//白枠範囲
                 var size = new Size((int)(w * 0.8 * vPos.PrimeZoom), (int)(h * 0.8 * vPos.PrimeZoom));
                 // Knob center is the view center plus the scaled offset; in raw mode the view
                 // offset and layer zoom are applied on top.
@@ -237,7 +237,7 @@ namespace DropTray.OnView.Rects
                     py = py + (int)(vPos.Point.Y * clipZoom);
                     size = new Size((int)(size.Width * pos.PrimeZoom), (int)(size.Height * pos.PrimeZoom));
                 }
-                rects[(int)PoprtMode.Point * 2] = new Rectangle(new Point(px, py), size).ToCenter();
+                rects[(int)PoprtMode.Point] = new Rectangle(new Point(px, py), size).ToCenter();
 
                 var my = h * 4 / 5;
                 var mx = memo + (w / 5);
