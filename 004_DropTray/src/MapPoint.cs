@@ -218,6 +218,7 @@ namespace DropTray
             get
             {
                 if (Map == MapName.None) return true;
+                if (Map == MapName.Content) return true;
                 if (Map == MapName.Compo) return true;
 
                 return false;
@@ -232,6 +233,7 @@ namespace DropTray
             get
             {
                 if (Map == MapName.None) return true;
+                if (Map == MapName.Content) return true;
                 if (Map == MapName.Head) return true;
 
                 return false;

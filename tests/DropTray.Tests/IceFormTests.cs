@@ -72,6 +72,14 @@ namespace DropTray.Tests
             Application.DoEvents();
         }
 
+        /// <summary>A left click on the Freezer in the middle of the row's i-th cube.</summary>
+        static void ClickCube(int i)
+        {
+            Free.Refresh();
+            Call(Free, "Freezer_MouseDown", Free, Mouse(Center(Row.GetRaws(RawsMode.Joint)[i].ContRect)));
+            Call(Free, "Freezer_MouseUp", Free, Mouse(Center(Row.GetRaws(RawsMode.Joint)[i].ContRect)));
+        }
+
         void Key(Keys k) => Call(form, "IceForm_KeyDown", form, new KeyEventArgs(k));
 
         static MapPoint At(MapName map, int frame)
@@ -211,7 +219,7 @@ namespace DropTray.Tests
         public void Job4_PositionMode_MoveZoomFade_NumericDialog_CopyPaste()
         {
             Show();
-            Free.OperatePoint = At(MapName.Content, 0);
+            ClickCube(0);
             var tc = Field<Parts.Tatch>(form, "tcPosMode");
             tc.On = true;
             Call(form, "tcPosMode_MouseDown", tc, Mouse(Point.Empty));
@@ -253,7 +261,8 @@ namespace DropTray.Tests
                 Assert.Equal(7m, Field<NumericUpDown>(dlg, "nY").Value);
 
             Key(Keys.C | Keys.Control);
-            Free.OperatePoint = At(MapName.Content, 2);
+            ClickCube(1);
+            Assert.Equal(2, Free.OperatePoint.Frame);
             Assert.Equal(Pos.Default, Free.CurrentPos);
             Key(Keys.V | Keys.Control);
             Assert.Equal(set, Free.CurrentPos);
