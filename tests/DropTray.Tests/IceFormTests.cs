@@ -277,7 +277,8 @@ namespace DropTray.Tests
         public void Job5_SaveLoad_RoundTrip()
         {
             Show();
-            SourceSet.RawScSet(Row, Psd());
+            Directory.CreateDirectory(Path.Combine(dir, "img"));
+            SourceSet.RawScSet(Row, Psd(Path.Combine("img", "src.psd")));
             var p = Row.Pos; p.PointX = 1; p.Zoom = 200; Row.Pos = p;
             Row.GetRaws(RawsMode.Joint)[1].Len = 4;
             Free.Raw.ViewSet.FPS = 12;

@@ -444,7 +444,7 @@ namespace DropTray.Files
 				}
 				// Walks up one level at a time, adding each folder name in front of the relative
 				// part.
-				string addDS = ( fileName.Length == 0 ) ? "" : "\\" + fileName;
+				string addDS = ( fileName.Length == 0 ) ? "" : Path.DirectorySeparatorChar + fileName;
 				fileName = Path.GetFileName( sameFolder ) + addDS;
 				sameFolder = Path.GetDirectoryName( sameFolder );
 			}
@@ -478,7 +478,7 @@ namespace DropTray.Files
 				if ( Path.GetFileName( readLine ).Length == 0 ) {
 					readLine = ( readLine.Length == 0 ) ? "" : Path.GetDirectoryName( readLine );
 				}
-				string dS = ( readLine.Length == 0 ) ? "" : "\\" + readLine;
+				string dS = ( readLine.Length == 0 ) ? "" : Path.DirectorySeparatorChar + readLine;
 				string fullpath = d + dS;
 				//保存時のフォルダ構造と ロード元のが違う時は強引に検索
 				if ( isD == false && File.Exists( fullpath ) == false ) {
