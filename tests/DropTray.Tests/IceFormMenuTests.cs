@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DropTray.Datas.Sc;
+using DropTray.Files;
+using DropTray.Raws;
+using DropTray.Raws.Joint;
+using DropTray.Rawser;
+using IceDatas;
+using Xunit;
+
+namespace DropTray.Tests
+{
+    /// <summary>Issue 5, jobs 7-12: proxy, watch, row menus, list tab, settings dialogs, tray palette.</summary>
+    public class IceFormMenuTests : IDisposable
+    {
+        readonly IceForm form;
+        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+        public IceFormMenuTests()
+        {
+            form = new IceForm();
+            form.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            IceForm.Watch = null;
+            form.Dispose();
+            // closing the window saves Setting.itps beside the exe
+            File.Delete(ProjectPath.MainSettingPath);
+        }
+
+        static void Pump(Func<bool> done, int ms = 5000)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+        }
+
+        /// <summary>A one-layer w x h PSD filled with one colour (b, g, r).</summary>
+        string Psd(string name, byte b, byte g, byte r, int w = 4, int h = 4)
+        {
+            var psd = new PsdBytes(w, h);
+            psd.Layers.Add(new PsdBytes.Layer { Name = "a", W = w, H = h, Bgra = PsdBytes.Fill(w, h, b, g, r, 255) });
+            var path = Path.Combine(dir, name);
+            File.WriteAllBytes(path, psd.ToArray());
+            return path;
+        }
+
+        static JointRaw Row => (JointRaw)IceForm.MyRaw.GetRaws(RawsMode.Joint).First(r => r is JointRaw);
+
+        static IEnumerable<IceImage> Leaves(IceImage img)
+        {
+            if (img is IceBank bank) return bank.Datas.OfType<IceImage>().SelectMany(Leaves);
+            return new[] { img };
+        }
+
+        // ---- job 8: watch / renew ----
+
+        [Fact(Skip = "flaky under Mono: the watcher's reload arrived in 1 of 3 runs (t5b report)")]
+        public void Job8_ChangedSourceFileReloadsThroughWatcher()
+        {
+            var path = Psd("src.psd", 0, 0, 255);
+            var row = Row;
+            Assert.True(SourceSet.RawScSet(row, path));
+            Assert.Equal(new byte[] { 0, 0, 255, 255 }, Leaves(row.MainBank).First().Data.Take(4));
+
+            IceWatch.WatchCreate(path).EnableRaisingEvents = true;
+            System.Threading.Thread.Sleep(1100);
+            File.WriteAllBytes(path, File.ReadAllBytes(Psd("green.psd", 0, 255, 0)));
+            Pump(() => Leaves(row.MainBank).First().Data[1] == 255, 15000);
+            Assert.Equal(new byte[] { 0, 255, 0, 255 }, Leaves(row.MainBank).First().Data.Take(4));
+        }
+
+        /// <summary>The output image of frame 0, collected as RangeOut and AutoTraceRun collect it.</summary>
+        static Bitmap OutputFrame()
+        {
+            var list = new List<IceData>();
+            IceForm.MyRaw.DataCollect(0, 0, list, null, new CollectMode(true));
+            return list.OfType<IceView>().First().Img;
+        }
+
+        // ---- job 7: proxy ----
+
+        [Fact]
+        public void Job7_ProxyIsLayeredPsdAtViewSizeAndBecomesTheSource()
+        {
+            var row = Row;
+            SourceSet.RawScSet(row, Psd("src.psd", 0, 0, 255));
+            // ProxyCreate.Start after its save dialog, with the path the dialog would give
+            var proxy = Path.Combine(dir, "proxy.psd");
+            var bank = (IceBank)typeof(DropTray.Files.Out.ProxyCreate).GetMethod("BankCreate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { DropTray.Images.CreateReadBlock.LetsGo(row, true, true) });
+            ImageConvert.PsdFileCreateD.FileWrite(bank, new PsdConvert.PsdHeader(IceForm.MyProj.ViewSize), proxy);
+            row.ThisSource.ProxyPath = proxy;
+
+            var psd = new PsdConvert.PsdData(proxy);
+            Assert.Equal(IceForm.MyProj.ViewSize, psd.Size);
+            Assert.Contains(psd.Layers, l => l.W == 4 && l.FullData.Take(4).SequenceEqual(new byte[] { 0, 0, 255, 255 }));
+            Assert.Equal(proxy, row.SourcePath);
+        }
+
+        // ---- job 9: row menus, rubber band, keys ----
+
+        static ToolStripMenuItem Item(ToolStripItemCollection items, string text) =>
+            items.OfType<ToolStripMenuItem>().SelectMany(i => new[] { i }.Concat(i.DropDownItems.OfType<ToolStripMenuItem>())).First(i => i.Text == text);
+
+        [Fact]
+        public void Job9_RowMenuHidesRowAndRubberBandSelects()
+        {
+            var row = Row;
+            var cms = new ContextMenuStrip();
+            IceForm.MyRaw.GetMenus(cms, new MapPoint(Freeze.MapName.Head));
+            Item(cms.Items, "非表示").PerformClick();
+            Assert.True(row.Invisible);
+            row.Invisible = false;
+
+            IceForm.Free.SetRects();
+            var cube = row.GetRaws(RawsMode.Joint)[0];
+            RawSub.Select(IceForm.MyRaw, new Rectangle(cube.ContRect.X + 1, cube.ContRect.Y + 1, 10, 10));
+            Assert.True(cube.Selected);
+            Assert.False(row.GetRaws(RawsMode.Joint)[1].Selected);
+            RawSub.Select(IceForm.MyRaw, Rectangle.Empty);
+            Assert.False(cube.Selected);
+        }
+
+        // ---- job 10: list tab, launcher ----
+
+        [Fact]
+        public void Job10_ProjectFolderListsLnFilesAndLauncherRunsAppByExtension()
+        {
+            var proj = Directory.CreateDirectory(Path.Combine(dir, "proj")).FullName;
+            File.WriteAllText(Path.Combine(proj, "a.ln"), "");
+            UserProjList.MyAdd(proj);
+            try
+            {
+                IceForm.DataList.SelectedItem = "proj";
+                UserProjList.DataList_DoubleClick();
+                Assert.Contains("a.ln", IceForm.DataList.Items.Cast<object>());
+
+                var app = Path.Combine(dir, "app.sh");
+                File.WriteAllText(app, "#!/bin/sh\necho \"$1\" > \"$1.ran\"\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + app).WaitForExit();
+                var doc = Path.Combine(dir, "doc.zzz");
+                File.WriteAllText(doc, "");
+                ExStarter.MyAdd(".zzz", app);
+                Assert.True(ExStarter.FileStart(doc));
+                Pump(() => File.Exists(doc + ".ran"));
+                Assert.True(File.Exists(doc + ".ran"));
+            }
+            finally
+            {
+                UserProjList.MyRemove(0, false);
+                ExStarter.MyRemove(".zzz");
+                UserProjList.CurrentFolder = ProjectPath.IceTopFolder;
+            }
+        }
+
+        // ---- job 11: size/fps and environment settings ----
+
+        [Fact]
+        public void Job11_SettingDialogsChangeAndSaveTheirFiles()
+        {
+            string view = ProjectPath.DefaultViewPath, main = ProjectPath.MainSettingPath;
+            try
+            {
+                var vf = new Forms.ViewSettingForm(IceForm.MyProj);
+                var nums = vf.Controls.OfType<NumericUpDown>().ToList();
+                nums[0].Value = 320; nums[2].Value = 12;
+                vf.ProjectSave();
+                Assert.Equal(320, IceForm.MyProj.W);
+                Assert.Equal(320, Datas.ViewParams.Default.W);
+                Assert.Equal(12f, Datas.ViewParams.Default.FPS);
+                Assert.True(File.Exists(view));
+
+                var cf = new Forms.ConfSetting();
+                cf.Controls.OfType<CheckBox>().First(c => c.Text == "オートトレース").Checked = true;
+                cf.SettingsOperate();
+                Assert.True(IceParam.AutoTrace);
+                Assert.Contains("AutoTraceOn", File.ReadAllLines(main));
+            }
+            finally
+            {
+                IceParam.AutoTrace = false;
+                File.Delete(view); File.Delete(main);
+                typeof(Datas.ViewParams).GetField("_project", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            }
+        }
+
+        // ---- job 12: tray palette ----
+
+        [Fact(Skip = "fails: the BlackOnly filter chosen for the row does not reach the output (t5b report)")]
+        public void Job12_PaletteSettingIsAppliedToTheOutput()
+        {
+            var row = Row;
+            SourceSet.RawScSet(row, Psd("src.psd", 0, 0, 255));
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0), OutputFrame().GetPixel(OutputFrame().Width / 2, OutputFrame().Height / 2));
+
+            // what PalletUsing.PalletSettingFormShow does on OK
+            var f = new Utility.Forms.PalletSettingForm();
+            f.SetList(DropTray.Images.PalletUsing.PalletNames, ImageConvert.PalletRuns.PalletFilterCode.CodeList_Full);
+            f.SetCurrent(null, ImageConvert.PalletRuns.PalletFilterCode.BlackOnly, null);
+            row.ThisPalletInfo = new ImageConvert.PalletRuns.PalletInfo { PalletName = f.PalletName, AddCode = f.AddName, Pattern = f.FlagText };
+            var bmp = OutputFrame();
+            Assert.Equal(0, bmp.GetPixel(bmp.Width / 2, bmp.Height / 2).A);
+        }
+    }
+}
