@@ -61,17 +61,20 @@ namespace DropTray.Tests
 
         // ---- job 8: watch / renew ----
 
-        [Fact(Skip = "flaky under Mono: the watcher's reload arrived in 1 of 3 runs (t5b report)")]
+        [Fact]
         public void Job8_ChangedSourceFileReloadsThroughWatcher()
         {
             var path = Psd("src.psd", 0, 0, 255);
+            // made before watching: the watcher sees the whole folder, and a change of another file there
+            // holds IceSub's button lock while its DoEvents drops the source's queued change
+            var green = File.ReadAllBytes(Psd("green.psd", 0, 255, 0));
             var row = Row;
             Assert.True(SourceSet.RawScSet(row, path));
             Assert.Equal(new byte[] { 0, 0, 255, 255 }, Leaves(row.MainBank).First().Data.Take(4));
 
             IceWatch.WatchCreate(path).EnableRaisingEvents = true;
             System.Threading.Thread.Sleep(1100);
-            File.WriteAllBytes(path, File.ReadAllBytes(Psd("green.psd", 0, 255, 0)));
+            File.WriteAllBytes(path, green);
             Pump(() => Leaves(row.MainBank).First().Data[1] == 255, 15000);
             Assert.Equal(new byte[] { 0, 255, 0, 255 }, Leaves(row.MainBank).First().Data.Take(4));
         }
