@@ -79,11 +79,11 @@ namespace DropTray.Tests
             Assert.Equal(new byte[] { 0, 255, 0, 255 }, Leaves(row.MainBank).First().Data.Take(4));
         }
 
-        /// <summary>The output image of frame 0, collected as RangeOut and AutoTraceRun collect it.</summary>
+        /// <summary>The output image of frame 0, collected as RangeOut.OutPut_First collects it.</summary>
         static Bitmap OutputFrame()
         {
             var list = new List<IceData>();
-            IceForm.MyRaw.DataCollect(0, 0, list, null, new CollectMode(true));
+            IceForm.MyRaw.DataCollect(0, 0, list, null, new CollectMode(true) { OutPut_Frame = true });
             return list.OfType<IceView>().First().Img;
         }
 
@@ -196,11 +196,18 @@ namespace DropTray.Tests
 
         // ---- job 12: tray palette ----
 
-        [Fact(Skip = "fails: the BlackOnly filter chosen for the row does not reach the output (t5b report)")]
+        [Fact]
         public void Job12_PaletteSettingIsAppliedToTheOutput()
         {
             var row = Row;
-            SourceSet.RawScSet(row, Psd("src.psd", 0, 0, 255));
+            // PalletRun works on banks: the cube's share must be a folder, not a single layer
+            var psd = new PsdBytes(4, 4);
+            psd.Layers.Add(new PsdBytes.Layer { Name = "</Layer group>", Section = 3 });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "a", W = 4, H = 4, Bgra = PsdBytes.Fill(4, 4, 0, 0, 255, 255) });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "g", Section = 1 });
+            var path = Path.Combine(dir, "src.psd");
+            File.WriteAllBytes(path, psd.ToArray());
+            SourceSet.RawScSet(row, path);
             Assert.Equal(Color.FromArgb(255, 255, 0, 0), OutputFrame().GetPixel(OutputFrame().Width / 2, OutputFrame().Height / 2));
 
             // what PalletUsing.PalletSettingFormShow does on OK
