@@ -107,6 +107,26 @@ namespace DropTray.Tests
             Assert.Equal(proxy, row.SourcePath);
         }
 
+        [Fact]
+        public void Job7_NewPaperIsBlankPsdWithBlackMarginAtViewSizeOverZoom()
+        {
+            // ImageOut.NewPsdCreate after its save dialog, with the path the dialog would give
+            var bmp = (Bitmap)typeof(DropTray.Files.Out.ImageOut).GetMethod("OutBlank_Image", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { 2f });
+            var bank = new IceBank();
+            bank.Datas.Add(new ZeroSizeData());
+            bank.Datas.Add(new IceByte(bmp, Point.Empty));
+            var path = Path.Combine(dir, "paper.psd");
+            ImageConvert.PsdFileCreateD.FileWrite(bank, new PsdConvert.PsdHeader(bmp.Size), path);
+
+            var psd = new PsdConvert.PsdData(path);
+            Assert.Equal(new Size(IceForm.MyProj.FullWidth / 2, IceForm.MyProj.FullHeight / 2), psd.Size);
+            Assert.Equal(0, psd.Layers[0].W);
+            var ly = psd.Layers[1];
+            Assert.Equal(new byte[] { 0, 0, 0, 255 }, ly.FullData.Take(4));
+            Assert.Equal(0, ly.FullData[((ly.H / 2 + 3) * ly.W + ly.W / 2 + 3) * 4 + 3]);
+        }
+
         // ---- job 9: row menus, rubber band, keys ----
 
         static ToolStripMenuItem Item(ToolStripItemCollection items, string text) =>
