@@ -151,6 +151,16 @@ namespace DropTray.Tests
             Assert.False(cube.Selected);
         }
 
+        [Fact]
+        public void Job9_DigitKeyOverCubeSetsItsNumber()
+        {
+            var cubes = Row.GetRaws(RawsMode.Joint);
+            // a click on the content at frame 3 of row 0, then the key as IceForm_KeyDown hands it on
+            Freeze.FrClicker.MarkersSetUp(IceForm.Free, new MapPoint(Freeze.MapName.Content) { Frame = 3, Row = 0 });
+            IceKey.KeyMain.Down_Start(new KeyEventArgs(Keys.D3), IceForm.Free);
+            Assert.Equal(new byte[] { 0, 3, 0 }, cubes.Select(c => c.Number));
+        }
+
         // ---- job 10: list tab, launcher ----
 
         [Fact]
