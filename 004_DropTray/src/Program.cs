@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using DropTray.Files;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DropTray.Tests")]
-
 namespace DropTray
 {
     static class Program
