@@ -1,0 +1,154 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Cooperate.OM;
+using Xunit;
+
+namespace DropTray.Tests
+{
+    public class CooperateTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static object F(object o, string n)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(n, All);
+                if (f != null) return f.GetValue(o);
+                var p = t.GetProperty(n, All);
+                if (p != null) return p.GetValue(o);
+            }
+            throw new MissingMemberException(o.GetType().Name, n);
+        }
+
+        static object Call(object o, string n, params object[] a)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var m = t.GetMethods(All).FirstOrDefault(x => x.Name == n && x.GetParameters().Length == a.Length);
+                if (m != null) return m.Invoke(o, a);
+            }
+            throw new MissingMemberException(o.GetType().Name, n);
+        }
+
+        static DragEventArgs Drop(string format, object data)
+            => new DragEventArgs(new DataObject(format, data), 0, 0, 0, DragDropEffects.All, DragDropEffects.Copy);
+
+        /// <summary>Raises the control's DragDrop event with one dropped file.</summary>
+        static void DropFile(Control c, string path) => Call(c, "OnDragDrop", Drop(DataFormats.FileDrop, new[] { path }));
+
+        static MouseEventArgs Mouse(int x, int y, MouseButtons b = MouseButtons.Left, int clicks = 1)
+            => new MouseEventArgs(b, clicks, x, y, 0);
+
+        static string TempDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+        /// <summary>16x16: "bg"; folder "grp" { "a", "b" }.</summary>
+        static string FolderPsd(string dir = null, string name = "src.psd")
+        {
+            var psd = new PsdBytes(16, 16);
+            psd.Layers.Add(new PsdBytes.Layer { Name = "bg", W = 16, H = 16, Bgra = PsdBytes.Fill(16, 16, 0, 0, 255, 255) });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "</Layer set>", Section = 3 });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "a", W = 8, H = 8, Bgra = PsdBytes.Fill(8, 8, 0, 255, 0, 255) });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "b", X = 8, Y = 8, W = 8, H = 8, Bgra = PsdBytes.Fill(8, 8, 255, 0, 0, 255) });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "grp", Section = 1 });
+            var path = Path.Combine(dir ?? TempDir(), name);
+            File.WriteAllBytes(path, psd.ToArray());
+            return path;
+        }
+
+        #region OneManege
+
+        /// <summary>The form with the panel at menu position i turned in through its left column.</summary>
+        static (OneManegeForm form, object lcl, Control panel) OmOpen(int i)
+        {
+            var form = new OneManegeForm();
+            form.Show();
+            var lcl = F(form, "lcl");
+            var rect = ((System.Drawing.Rectangle[])F(lcl, "MenuRects"))[i];
+            Call(F(lcl, "Left"), "OnMouseClick", Mouse(rect.X + 5, rect.Y + 5));
+            var main = (Panel)F(lcl, "MainOn");
+            return (form, lcl, main.Controls[0]);
+        }
+
+        [Fact]
+        public void OmStart_ButtonOpensProgramFolderThroughExplorerStandIn()
+        {
+            var log = Path.Combine(TempDir(), "explorer.log");
+            var path = Environment.GetEnvironmentVariable("PATH");
+            var stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs"));
+            Environment.SetEnvironmentVariable("PATH", stubs + ":" + path);
+            Environment.SetEnvironmentVariable("EXPLORER_STUB_LOG", log);
+            var (form, lcl, panel) = OmOpen(0);
+            try
+            {
+                Assert.IsType<OmStartControl>(panel);
+                Call(panel, "btExp_Click", null, EventArgs.Empty);
+                for (int i = 0; i < 50 && !File.Exists(log); i++) System.Threading.Thread.Sleep(100);
+                Assert.Equal(DalnoBex.SysPath.AppliFolder, File.ReadAllText(log).Trim());
+            }
+            finally
+            {
+                form.Dispose();
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("EXPLORER_STUB_LOG", null);
+            }
+        }
+
+        [Fact]
+        public void OmSourceAndSelect_DropGridPreviewOpenAllSendDragSaveLoad()
+        {
+            var (form, lcl, src) = OmOpen(2);
+            var bsd = Path.Combine(DalnoBex.SysPath.AppliFolder, "test.bsd");
+            try
+            {
+                var psd = FolderPsd();
+                DropFile(src, psd);
+                var data = F(src, "Data");
+                Assert.Equal(psd, F(data, "Path"));
+                var blocker = (Control)F(src, "Blocker");
+                blocker.Refresh();
+                // the top row holds bg and grp
+                var lines = F(data, "Lines");
+                Assert.Equal(1, Call(lines, "RowCount"));
+                var cube = (System.Drawing.Rectangle)F(((IList)Call(lines, "GetCubes", 0))[1], "Rect");
+                Call(blocker, "ScBlocker_MouseDown", Mouse(cube.X + 2, cube.Y + 2), false);
+                Assert.Equal("grp", ((ImageCD.CipeData)F(data, "ViewCipe")).Name);
+                Call(blocker, "ScBlocker_MouseDown", Mouse(cube.X + 2, cube.Y + 2), true);
+                Assert.Equal(2, Call(lines, "RowCount"));
+                var head = (System.Drawing.Rectangle)F(data, "HeadRect");
+                Call(blocker, "ScBlocker_MouseDown", Mouse(head.X + 2, head.Y + 2), false);
+                Assert.Same(F(data, "Bank"), F(data, "ViewCipe"));
+
+                Call(src, "btSubmit_Click", null, EventArgs.Empty);
+                var sel = (Control)F(lcl, "C1");
+                var all = F(sel, "Data");
+                var stock = F(all, "Stock");
+                var stockB = F(all, "StockB");
+                var item = ((IList)F(stock, "List"))[0];
+                Assert.Equal(psd, F(item, "Path"));
+                Assert.Equal("1", Call(F(item, "Tree"), "GetSaveString"));
+
+                Call(F(sel, "btSave"), "OnClick", EventArgs.Empty);
+                Assert.Contains(psd, File.ReadAllText(bsd));
+                Call(F(sel, "Drag"), "Catch_DragDrop", F(stockB, "Cont"),
+                    Drop("select", Activator.CreateInstance(item.GetType().Assembly.GetType("Cooperate.OM.SelectDragWrap"), All, null, new[] { item, stock }, null)));
+                Assert.Empty((IList)F(stock, "List"));
+                Assert.Same(item, ((IList)F(stockB, "List"))[0]);
+
+                Call(F(sel, "btLoad"), "OnClick", EventArgs.Empty);
+                Assert.Equal(psd, F(((IList)F(stock, "List"))[0], "Path"));
+                var copy = Path.Combine(TempDir(), "copy.bsd");
+                File.WriteAllText(copy, File.ReadAllText(bsd).Replace(psd, "other.psd"));
+                DropFile(sel, copy);
+                Assert.Equal("other.psd", F(((IList)F(stock, "List"))[0], "Path"));
+            }
+            finally { form.Dispose(); File.Delete(bsd); }
+        }
+
+        #endregion
+    }
+}
