@@ -149,6 +149,73 @@ namespace DropTray.Tests
             finally { form.Dispose(); File.Delete(bsd); }
         }
 
+        [Fact]
+        public void OmDisassemble_DroppedPngSplitsIntoColourPngsOrPsd()
+        {
+            var (form, lcl, dis) = OmOpen(3);
+            try
+            {
+                var dir = TempDir();
+                var png = Path.Combine(dir, "pic.png");
+                using (var b = new System.Drawing.Bitmap(4, 2))
+                {
+                    b.SetPixel(0, 0, System.Drawing.Color.Red);
+                    b.SetPixel(1, 0, System.Drawing.Color.Blue);
+                    b.Save(png);
+                }
+                DropFile(dis, png);
+                Assert.Equal(new[] { "blue.png", "red.png" }, Directory.GetFiles(Path.Combine(dir, "_colors")).Select(Path.GetFileName).OrderBy(x => x));
+                using (var red = new System.Drawing.Bitmap(Path.Combine(dir, "_colors", "red.png")))
+                    Assert.Equal(255, red.GetPixel(0, 0).A + red.GetPixel(1, 0).A);
+
+                ((RadioButton)((IList)F(F(dis, "pop"), "list"))[1]).Checked = true;
+                ((CheckBox)F(dis, "cbAllOut")).Checked = true;
+                DropFile(dis, png);
+                var psd = new PsdConvert.PsdData(Path.Combine(dir, "_colors.psd"));
+                Assert.Equal(9, psd.Layers.Count); // folder "pic" with the seven layers
+                Assert.Contains(psd.Layers, l => l.Name == "purple");
+            }
+            finally { form.Dispose(); }
+        }
+
+        [Fact]
+        public void OmBrush_DrawsAndErasesOnMaskWithBlurPreview()
+        {
+            var (form, lcl, bks) = OmOpen(4);
+            try
+            {
+                var core = F(bks, "Core");
+                var pb = (PictureBox)F(bks, "pictureBox1");
+                var mask = (byte[])F(F(core, "data"), "Bt");
+                var r = (System.Drawing.Rectangle)F(core, "myrect");
+                var at = Mouse(r.X + r.Width / 2, r.Y + r.Height / 2);
+                Call(pb, "OnMouseEnter", EventArgs.Empty);
+                System.Threading.Thread.Sleep(60);
+                Call(pb, "OnMouseMove", at);
+                Call(pb, "OnMouseDown", at);
+                Call(pb, "OnMouseUp", at);
+                int painted = mask.Count(x => x == 255);
+                Assert.True(painted > 100);
+
+                ((CheckBox)F(bks, "cbErase")).Checked = true;
+                Call(pb, "OnMouseDown", at);
+                Call(pb, "OnMouseUp", at);
+                Assert.Equal(0, mask.Count(x => x != 0));
+
+                ((CheckBox)F(bks, "cbErase")).Checked = false;
+                Call(pb, "OnMouseDown", at);
+                Call(pb, "OnMouseUp", at);
+                ((CheckBox)F(bks, "cbBKS")).Checked = true;
+                Call(pb, "OnMouseDown", Mouse(r.X + 2, r.Y + 2)); // no strokes while the blur is shown
+                Assert.Equal(painted, mask.Count(x => x == 255));
+                // The preview (GetBksImage) shows its timing in a MessageBox, so the blur it draws is taken directly.
+                var data = F(core, "data");
+                var blur = (byte[])Call(data, "GetBksBytesF", mask, new System.Drawing.Size(800, 600), 30);
+                Assert.True(blur.Count(x => x != 0) > painted && blur.Count(x => x == 255) < painted);
+            }
+            finally { form.Dispose(); }
+        }
+
         #endregion
     }
 }

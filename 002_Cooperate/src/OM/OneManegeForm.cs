@@ -33,6 +33,9 @@ namespace Cooperate.OM
                 { "Bks", lcl.C7 },
             };
 
+            // The panels stretch with the window (their parts are anchored; BksControl lays out its
+            // mask on a resize).
+            foreach (Control c in lcl.Dic.Values) c.Dock = DockStyle.Fill;
             lcl.MainOn.Dock = DockStyle.Fill;
             lcl.MainOn.AutoScroll = true;
             lcl.MainPanel.Dock = DockStyle.Fill;
