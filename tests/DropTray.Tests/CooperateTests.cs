@@ -217,5 +217,68 @@ namespace DropTray.Tests
         }
 
         #endregion
+
+        #region CoopTest windows
+
+        static Form SourcePage() => (Form)typeof(Cooperate.SourcePageForm).GetField("thisForm", All).GetValue(null);
+
+        [Fact]
+        public void FileStock_ListsDropsAsExistingOrLost_DoubleClickOpensSourcePage()
+        {
+            var fs = new Cooperate.FS.FileStockControl();
+            try
+            {
+                var psd = FolderPsd();
+                Call(fs, "OnDragDrop", Drop(DataFormats.FileDrop, new[] { psd, psd + ".lost" }));
+                var list = (IList)F(F(fs, "Data"), "List");
+                var found = (Control)list[list.Count - 2];
+                Assert.Equal(psd, Call(found, "GetAruPath"));
+                Assert.Null(Call(list[list.Count - 1], "GetAruPath"));
+
+                Call(found, "OnClick", EventArgs.Empty);
+                Call(found, "OnDoubleClick", EventArgs.Empty);
+                Assert.Equal(psd, F(F(F(SourcePage(), "cont"), "Data"), "LoadPath"));
+            }
+            finally { SourcePage()?.Dispose(); fs.Dispose(); }
+        }
+
+        [Fact]
+        public void SourcePage_CubesRowsIceBlockReferenceAndView()
+        {
+            var psd = FolderPsd();
+            Cooperate.SourcePageForm.ThisShow(psd);
+            var cont = (Control)F(SourcePage(), "cont");
+            var data = F(cont, "Data");
+            try
+            {
+                var cubes = ((IList)F(data, "Cubes")).Cast<Control>().ToList();
+                Assert.Equal(2, cubes.Count);
+                var grp = cubes.Single(c => F(c, "SetImage") is IceDatas.IceBank);
+                Call(grp, "OnDoubleClick", EventArgs.Empty);
+                var row = ((IList)F(data, "Lines"))[0];
+                Assert.Equal(2, ((IList)F(row, "Cubes")).Count);
+
+                var head = (Control)F(row, "Head");
+                var block = new DataObject("IceBlock", head);
+                var ice = new DragEventArgs(block, 0, 0, 0, DragDropEffects.All, DragDropEffects.Copy);
+                Assert.True((bool)typeof(IceDatas.IceBank).Assembly.GetType("DropTray.Files.IceDrop").GetMethod("CheckArgs", All).Invoke(null, new object[] { ice }));
+                Assert.Same(head, block.GetData("IceBlock"));
+
+                Call(head, "OnDoubleClick", EventArgs.Empty);
+                var refHead = (Control)F(((IList)F(data, "LinesS"))[0], "Head");
+                Call(refHead, "OnClick", EventArgs.Empty);
+                Assert.Equal(Call(F(refHead, "Refer"), "GetRefResult"), ((Label)F(data, "StateLabel")).Text);
+
+                Call(F(data, "ViewButton"), "OnClick", EventArgs.Empty);
+                Call(cubes[0], "OnClick", EventArgs.Empty);
+                Assert.Same(cubes[0], F(data, "ActiveCube"));
+                var view = (Control)F(data, "MyView");
+                Assert.True((bool)F(data, "SubViewActive"));
+                view.Refresh();
+            }
+            finally { (F(data, "MyView") as Control)?.FindForm()?.Dispose(); SourcePage().Dispose(); }
+        }
+
+        #endregion
     }
 }
