@@ -279,6 +279,47 @@ namespace DropTray.Tests
             finally { (F(data, "MyView") as Control)?.FindForm()?.Dispose(); SourcePage().Dispose(); }
         }
 
+        [Fact]
+        public void BankRecom_DroppedPsdsAreHeads_HeadDraggedToGridMakesLine_CellClickPreviews()
+        {
+            var ctl = (UserControl)Activator.CreateInstance(typeof(Cooperate.CoopTest).Assembly.GetType("Cooperate.BR.BankRecomControl"), true);
+            var form = new DalnoBex.MockForm(ctl);
+            form.Show();
+            try
+            {
+                var data = F(ctl, "Data");
+                var dataL = F(ctl, "DataL");
+                Call(ctl, "OnDragDrop", Drop(DataFormats.FileDrop, new[] { FolderPsd() }));
+                var heads = (IList)F(data, "HeadsL");
+                Assert.Single(heads);
+
+                // the head's core dragged over the grid and dropped on its first free cell
+                var core = F(heads[0], "ThisCore");
+                var right = (Control)F(dataL, "RightP");
+                var map = F(data, "BrMap");
+                var cell = Enumerable.Range(0, right.Width * right.Height).Select(i => new System.Drawing.Point(i % right.Width, i / right.Width))
+                    .First(p => (bool)Call(map, "TryContPoint", p.X, p.Y, null));
+                var screen = ctl.PointToScreen(new System.Drawing.Point(right.Left + cell.X + 2, right.Top + cell.Y + 2));
+                var word = (string)typeof(Cooperate.CoopTest).Assembly.GetType("Cooperate.BR.RootDrag").GetProperty("CoreWord", All).GetValue(null);
+                var drag = new DragEventArgs(new DataObject(word, core), 0, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.Link);
+                Call(ctl, "OnDragOver", drag);
+                Assert.Equal(DragDropEffects.Link, drag.Effect);
+                Call(ctl, "OnDragDrop", drag);
+                var lines = (IList)F(data, "LinesR");
+                var line = lines[lines.Count - 1];
+                Assert.Same(Call(core, "GetBank"), Call(F(F(line, "Head"), "ThisCore"), "GetBank"));
+                Assert.Equal(2, ((IList)F(line, "Cubes")).Count);
+
+                var cube = (System.Drawing.Rectangle)F(((IList)F(line, "Cubes"))[0], "Rect");
+                var panel = (Control)F(dataL, "Right");
+                Call(panel, "OnMouseDown", Mouse(cube.X + 2, cube.Y + 2));
+                Call(panel, "OnMouseUp", Mouse(cube.X + 2, cube.Y + 2));
+                Assert.Same(line, Call(F(data, "SlctData"), "GetLine"));
+                ((Control)F(dataL, "MyView")).Refresh();
+            }
+            finally { form.Dispose(); }
+        }
+
         #endregion
     }
 }
