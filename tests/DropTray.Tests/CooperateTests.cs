@@ -320,6 +320,73 @@ namespace DropTray.Tests
             finally { form.Dispose(); }
         }
 
+        [Fact]
+        public void SecondSourceRecombination_DroppedPsdGivesDocumentLayersRoute_RouteOnGrid_OutputTestWritesPsd()
+        {
+            // 出力テスト writes to SysPath2's fixed Windows folder; with CI's MONO_IOMAP=all Mono maps its backslashes
+            // to folders below the working directory, so that folder is made with forward slashes here.
+            var dash = DalnoBex.SysPath2.DashBoard;
+            var dir = Path.Combine(Environment.CurrentDirectory, Environment.GetEnvironmentVariable("MONO_IOMAP") == "all" ? dash.Replace('\\', '/') : dash);
+            var root = Path.Combine(Environment.CurrentDirectory, dash.Split('\\')[0]);
+            bool had = Directory.Exists(root);
+            Directory.CreateDirectory(dir);
+            Cooperate.CoopTest.SsrStart();
+            var form = Application.OpenForms.Cast<Form>().Last(f => f is Cooperate.SSR.SecondSourceRecombinationForm);
+            try
+            {
+                // anim { f1 { a, b }, f2 { c, d } }, bg
+                var psd = new PsdBytes(16, 16);
+                psd.Layers.Add(new PsdBytes.Layer { Name = "bg", W = 16, H = 16, Bgra = PsdBytes.Fill(16, 16, 9, 9, 9, 255) });
+                psd.Layers.Add(new PsdBytes.Layer { Name = "</Layer set>", Section = 3 });
+                foreach (var (f, a, b) in new[] { ("f1", "a", "b"), ("f2", "c", "d") })
+                {
+                    psd.Layers.Add(new PsdBytes.Layer { Name = "</Layer set>", Section = 3 });
+                    psd.Layers.Add(new PsdBytes.Layer { Name = a, W = 8, H = 8, Bgra = PsdBytes.Fill(8, 8, 0, 0, 255, 255) });
+                    psd.Layers.Add(new PsdBytes.Layer { Name = b, W = 8, H = 8, Bgra = PsdBytes.Fill(8, 8, 0, 255, 0, 255) });
+                    psd.Layers.Add(new PsdBytes.Layer { Name = f, Section = 1 });
+                }
+                psd.Layers.Add(new PsdBytes.Layer { Name = "anim", Section = 1 });
+                var path = Path.Combine(TempDir(), "anim.psd");
+                File.WriteAllBytes(path, psd.ToArray());
+
+                var ss = form.Controls[0];
+                Control Drops(Control c) => c.Controls.Cast<Control>().Select(k => k.AllowDrop ? k : Drops(k)).FirstOrDefault(k => k != null);
+                var right = Drops(ss);
+                DropFile(right, path);
+                // the right panel's click handler belongs to RightClickSection, which holds the window's data and units
+                var key = typeof(Control).GetField("MouseClickEvent", All).GetValue(null);
+                var sec = ((System.ComponentModel.EventHandlerList)F(right, "Events"))[key].Target;
+                var (data, lcl, uni) = (F(sec, "Dat"), F(sec, "Lcl"), F(sec, "Uni"));
+                var doc = ((IList)F(F(data, "Pox"), "List")).Cast<object>().Single();
+                Assert.Equal("anim", F(doc, "Head"));
+                var layers = ((System.Collections.Generic.List<GeneralR.ICipe>)Call(F(doc, "Cipe"), "InCdatas")).ToList();
+                Assert.Equal(new[] { "anim", "bg" }, layers.Select(c => c.Name).OrderBy(n => n));
+                Assert.True(((IDictionary)F(F(lcl, "Right"), "Rectic")).Contains(layers[0]));
+
+                Call(F(F(uni, "Rit"), "Img"), "AddRouteFromCipe", layers.Single(c => c.Name == "anim")); // the layer menu's 追加
+                var route = ((IList)F(F(data, "Rox"), "List")).Cast<object>().Single();
+                var r = (System.Drawing.RectangleF)((IDictionary)F(F(lcl, "Right"), "Rectic"))[route];
+                Call(right, "OnMouseDoubleClick", Mouse((int)(r.X + r.Width / 2), (int)(r.Y + r.Height / 2), MouseButtons.Left, 2));
+                var band = F(F(lcl, "Cipe"), "TopBand");
+                Assert.Equal(new[] { "f1", "f2", "a", "d" }, new[] { (0, 0), (1, 0), (0, 1), (1, 2) }.Select(p => (string)Call(band, "GetName", p.Item1, p.Item2)));
+
+                Call(F(uni, "Cip"), "CreateCipe"); // the grid menu's 出力テスト
+                var outPsd = Psd_O_Cipe(Path.Combine(dir, "TestOut.psd"));
+                Assert.Equal(new[] { "f1", "f2" }, outPsd.InCdatas().Select(c => c.Name).OrderBy(n => n));
+
+                // the grid column and the bottom strip (test button, preview) lie one above the other
+                var panels = F(lcl, "Panels");
+                Assert.True(((Control)F(panels, "C1")).Bottom <= ((Control)F(panels, "C1_Bottom")).Top);
+            }
+            finally
+            {
+                form.Dispose();
+                if (!had) Directory.Delete(root, true);
+            }
+        }
+
+        static GeneralR.ICipe Psd_O_Cipe(string path) => ImageCD.Psd_O_Cipe.Convert(PsdConvert.PsdTryLoader.Start(path));
+
         #endregion
     }
 }

@@ -296,14 +296,14 @@ namespace DalnoBex {
 				//both directions: the anchor is left as it is
 			} else if((ptn & SetPtn.Side) > 0) {
 				//サイド追従方向
-				if((ptn & SetPtn.Left) > 0) {
+				if((ptn & SetPtn.SideRev) > 0) {
 					c.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
 				} else {
 					c.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
 				}
 			} else if((ptn & SetPtn.Vert) > 0) {
 				//上下
-				if((ptn & SetPtn.Top) > 0) {
+				if((ptn & SetPtn.VertRev) > 0) {
 					c.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 				} else {
 					c.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -353,8 +353,8 @@ namespace DalnoBex {
 			SetLocat(under, sub, ptn);
 			main.Width = (ptn & SetPtn.Side) > 0 ? under.Width - sub.Width : sub.Width;
 			main.Height = (ptn & SetPtn.Vert) > 0 ? under.Height - sub.Height : sub.Height;
-			main.Left = ((ptn & SetPtn.Side) > 0 && (ptn & SetPtn.Left) > 0) ? sub.Width : 0;
-			main.Top = ((ptn & SetPtn.Vert) > 0 && (ptn & SetPtn.Top) > 0) ? sub.Height : 0;
+			main.Left = ((ptn & SetPtn.Side) > 0 && (ptn & SetPtn.SideRev) > 0) ? sub.Width : 0;
+			main.Top = ((ptn & SetPtn.Vert) > 0 && (ptn & SetPtn.VertRev) > 0) ? sub.Height : 0;
 			if(ancSet) {
 				SetAnchorAll(main);
 				SetAnchor(sub, ptn);
@@ -533,8 +533,8 @@ namespace DalnoBex {
 		public bool IsAll => (ptn & SetPtn.All) > 0;
 		public bool IsSide => (ptn & SetPtn.Side) > 0;
 		public bool IsVert => (ptn & SetPtn.Vert) > 0;
-		public bool IsLeft => (ptn & SetPtn.Left) > 0;
-		public bool IsTop => (ptn & SetPtn.Top) > 0;
+		public bool IsLeft => (ptn & SetPtn.SideRev) > 0;
+		public bool IsTop => (ptn & SetPtn.VertRev) > 0;
 		public bool IsRight => ((ptn & SetPtn.Side) > 0) && (ptn & SetPtn.SideRev) == 0;
 		public bool IsBottom => ((ptn & SetPtn.Vert) > 0) && (ptn & SetPtn.VertRev) == 0;
 	}
