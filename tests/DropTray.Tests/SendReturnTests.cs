@@ -1,0 +1,206 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DropTray.Tests
+{
+    /// <summary>
+    /// The SendReturn window (002 SR) driven through its own units. The units are internal, so they are
+    /// reached by name.
+    /// </summary>
+    public class SendReturnTests : IDisposable
+    {
+        const BindingFlags BF = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        readonly Cooperate.SR.SendReturnForm form = new Cooperate.SR.SendReturnForm();
+        readonly object unit, data, lcl;
+
+        public SendReturnTests()
+        {
+            var core = G(form.Controls[0], "Core");
+            unit = G(core, "SrUnit"); data = G(core, "SrData"); lcl = G(core, "SrLocal");
+        }
+
+        public void Dispose() { form.Dispose(); Directory.Delete(dir, true); }
+
+        /// <summary>Field or property by a dotted path.</summary>
+        static object G(object o, string path)
+        {
+            foreach (var n in path.Split('.'))
+            {
+                var t = o.GetType();
+                for (; t != null; t = t.BaseType)
+                {
+                    var f = t.GetField(n, BF); if (f != null) { o = f.GetValue(o); break; }
+                    var p = t.GetProperty(n, BF); if (p != null) { o = p.GetValue(o); break; }
+                }
+                if (t == null) throw new MissingMemberException(n);
+            }
+            return o;
+        }
+
+        static void S(object o, string path, object v)
+        {
+            int i = path.LastIndexOf('.');
+            if (i > 0) { o = G(o, path.Substring(0, i)); path = path.Substring(i + 1); }
+            var f = o.GetType().GetField(path, BF);
+            if (f != null) f.SetValue(o, v); else o.GetType().GetProperty(path, BF).SetValue(o, v);
+        }
+
+        static object C(object o, string path, params object[] a)
+        {
+            int i = path.LastIndexOf('.');
+            if (i > 0) { o = G(o, path.Substring(0, i)); path = path.Substring(i + 1); }
+            var m = o.GetType().GetMethod(path, BF, null, a.Select(x => x.GetType()).ToArray(), null)
+                ?? o.GetType().GetMethods(BF).Single(x => x.Name == path && x.GetParameters().Length == a.Length);
+            return m.Invoke(o, a);
+        }
+
+        static object[] L(object list) => ((IEnumerable)list).Cast<object>().ToArray();
+
+        static byte[] Px(int w, int h, byte r) => PsdBytes.Fill(w, h, 0, 0, r, 255);
+
+        /// <summary>16x16 canvas: bg; folder grp { a, folder sub { c }, b } (top of each list first).</summary>
+        string MapPsd()
+        {
+            var psd = new PsdBytes(16, 16);
+            psd.Layers.Add(new PsdBytes.Layer { Name = "bg", W = 16, H = 16, Bgra = Px(16, 16, 10) });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "</Layer set>", Section = 3 });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "b", W = 4, H = 4, Bgra = Px(4, 4, 20) });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "</Layer set>", Section = 3 });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "c", X = 4, W = 4, H = 4, Bgra = Px(4, 4, 30) });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "sub", Section = 1 });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "a", X = 8, W = 4, H = 4, Bgra = Px(4, 4, 40) });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "grp", Section = 1 });
+            var path = Path.Combine(dir, "map.psd");
+            File.WriteAllBytes(path, psd.ToArray());
+            return path;
+        }
+
+        void Load() => Assert.True((bool)C(unit, "GnL.Start.DropFileRun", MapPsd()));
+
+        string Cubes() => string.Join(" ", L(G(data, "Cubes")).Select(c => $"{G(c, "X")},{G(c, "Y")}:{G(c, "MyData.Name")}{((bool)G(c, "IsBank") ? "/" : "")}"));
+
+        Control Main => (Control)G(lcl, "Main");
+
+        /// <summary>Mouse event on the map surface, as the window gets it (Down, Move, Up, DoubleClick).</summary>
+        void M(string kind, int x, int y, MouseButtons b = MouseButtons.Left) =>
+            typeof(Control).GetMethod("OnMouse" + kind, BF).Invoke(Main, new object[] { new MouseEventArgs(b, 1, x, y, 0) });
+
+        void Drag(int x0, int y0, int x1, int y1, MouseButtons b = MouseButtons.Left)
+        {
+            M("Down", x0, y0, b); M("Move", x0 + (x1 - x0) / 2, y0 + (y1 - y0) / 2, b); M("Move", x1, y1, b); M("Move", x1, y1, b); M("Up", x1, y1, b);
+        }
+
+        /// <summary>Centre of the whole-map cell (x, y) (head column and top row included).</summary>
+        Point Cell(int x, int y)
+        {
+            var r = (Rectangle)C(lcl, "Pointer.GetRegion", x, y);
+            return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+        }
+
+        void Show() { form.Show(); Application.DoEvents(); }
+
+        [Fact]
+        public void Job4_Selection_CellBandColumnsRows()
+        {
+            Load(); Show();
+            var c = Cell(2, 2);
+            M("Down", c.X, c.Y); M("Up", c.X, c.Y);
+            Assert.Equal(new Point(2, 2), G(lcl, "SelectPoint"));
+            // the band ends on the closed folder "sub", so its hidden row (c) is taken in
+            Band(0, 0, 2, 3);
+            Assert.Equal(new Rectangle(0, 0, 1, 3), C(lcl, "SelectRegion.GetPointRect"));
+            Band(1, 0, 2, 0);
+            Assert.Equal(new Point(0, 1), C(lcl, "Slct.TopRegion.GetData"));
+            Assert.True((bool)G(lcl, "SelectRegion.IsEmpty"));
+            Band(0, 2, 0, 4);
+            Assert.Equal(new Point(1, 3), C(lcl, "Slct.HeadRegion.GetData"));
+            Assert.True((bool)G(lcl, "Slct.TopRegion.IsEmpty"));
+        }
+
+        /// <summary>Click on one of the window's rect buttons (lcl field name).</summary>
+        void Btn(string name, MouseButtons b = MouseButtons.Left)
+        {
+            var c = (Control)G(lcl, name);
+            foreach (var k in new[] { "Down", "Up" })
+                typeof(Control).GetMethod("OnMouse" + k, BF).Invoke(c, new object[] { new MouseEventArgs(b, 1, c.Width / 2, c.Height / 2, 0) });
+        }
+
+        /// <summary>Clicks the item of the menu the map would open now (after a right press).</summary>
+        void Menu(string text)
+        {
+            var cms = (ContextMenuStrip)C(G(unit, "MN"), "GetAssign");
+            cms.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text).PerformClick();
+            C(lcl, "Meady.Reset"); S(lcl, "Mode", Enum.Parse(G(lcl, "Mode").GetType(), "None"));
+        }
+
+        void Band(int x0, int y0, int x1, int y1) { var a = Cell(x0, y0); var b = Cell(x1, y1); Drag(a.X, a.Y, b.X, b.Y); }
+
+        static Point Mid(Rectangle r) => new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+
+        [Fact]
+        public void Job5_SendAndGroupRegions_MenusDoubleClickRect()
+        {
+            Load(); Show();
+            Band(0, 0, 2, 2);
+            Btn("BtCSend");
+            var sd = L(G(data, "SendList")).Single();
+            Assert.True((bool)G(lcl, "SelectRegion.IsEmpty"));
+            Application.DoEvents();
+            var head = (Rectangle)G(sd, "HeadRect");
+            Assert.False(((Rectangle)G(sd, "SdRect")).IsEmpty);
+
+            // double-click on its label turns it off and on
+            var h = Mid(head);
+            M("Down", h.X, h.Y); M("Up", h.X, h.Y); M("DoubleClick", h.X, h.Y);
+            Assert.False((bool)G(sd, "HighActive"));
+            M("DoubleClick", h.X, h.Y);
+            Assert.True((bool)G(sd, "HighActive"));
+
+            // label menu: group on, settings, delete
+            M("Down", h.X, h.Y, MouseButtons.Right);
+            Menu("グループオン");
+            Assert.True((bool)G(sd, "GroupOn"));
+            M("Down", h.X, h.Y, MouseButtons.Right);
+            Menu("設定");
+            Assert.True((bool)G(unit, "Prm.PanelTurn"));
+
+            // Rect mode: drag the right edge one column further
+            Btn("BtRect");
+            var dr = (Rectangle)G(sd, "Drawer");
+            var e = new Point(dr.Right - 2, dr.Y + dr.Height / 2);
+            var to = Cell(3, 1);
+            M("Move", e.X, e.Y); M("Down", e.X, e.Y); M("Move", to.X, e.Y); M("Up", to.X, e.Y);
+            Assert.Equal(new Rectangle(0, 0, 2, 1), C(sd, "GetPointRect"));
+            Btn("BtRect");
+
+            M("Down", h.X, h.Y, MouseButtons.Right);
+            Menu("削除");
+            Assert.Empty(L(G(data, "SendList")));
+
+            Band(0, 0, 1, 1);
+            Btn("BtCGroup");
+            var gp = L(G(data, "Groups")).Single();
+            Application.DoEvents();
+            var gh = Mid((Rectangle)G(gp, "HeadRect"));
+            M("Down", gh.X, gh.Y, MouseButtons.Right);
+            Menu("削除");
+            Assert.Empty(L(G(data, "Groups")));
+        }
+
+        [Fact]
+        public void Job1_NewMapFromPsd_TopLayersColumnsFoldersRows()
+        {
+            Load();
+            Assert.Equal("0,0:bg 1,0:grp/ 1,1:a 1,2:sub/ 1,3:c 1,4:b", Cubes());
+            Assert.Equal(new byte[] { 0, 1, 1, 2, 1 }, (byte[])C(data, "Floor.GetFloor"));
+            Assert.Equal(new Size(16, 16), G(data, "MySize"));
+        }
+    }
+}
