@@ -84,7 +84,7 @@ namespace DropTray.Tests
 
         void Load() => Assert.True((bool)C(unit, "GnL.Start.DropFileRun", MapPsd()));
 
-        string Cubes() => string.Join(" ", L(G(data, "Cubes")).Select(c => $"{G(c, "X")},{G(c, "Y")}:{G(c, "MyData.Name")}{((bool)G(c, "IsBank") ? "/" : "")}"));
+        string Cubes(object d = null) => string.Join(" ", L(G(d ?? data, "Cubes")).Select(c => $"{G(c, "X")},{G(c, "Y")}:{G(c, "MyData.Name")}{((bool)G(c, "IsBank") ? "/" : "")}"));
 
         Control Main => (Control)G(lcl, "Main");
 
@@ -192,6 +192,71 @@ namespace DropTray.Tests
             M("Down", gh.X, gh.Y, MouseButtons.Right);
             Menu("削除");
             Assert.Empty(L(G(data, "Groups")));
+        }
+
+        object Cube(string name) => L(G(data, "Cubes")).Single(c => (string)G(c, "MyData.Name") == name);
+
+        /// <summary>Red of the first pixel of a layer cube.</summary>
+        byte Red(string name) => ((ImageCD.CipeByte)G(Cube(name), "MyData")).Data[2];
+
+        /// <summary>Saves through the Save button over the project path (the path Save As would give).</summary>
+        string Save()
+        {
+            var tsd = Path.Combine(dir, "proj.tsd");
+            S(data, "LoadPath", tsd);
+            Btn("BtSave");
+            return tsd;
+        }
+
+        [Fact]
+        public void Job2_SaveTsdWithPieces_OpensTheSame()
+        {
+            Load(); Show();
+            Band(0, 0, 1, 1); Btn("BtCSend");
+            Band(1, 0, 1, 1); Btn("BtCGroup");
+            var tsd = Save();
+            Assert.NotEmpty(Directory.GetFiles(Path.Combine(dir, "proj"), "*.it"));
+
+            using (var f2 = new Cooperate.SR.SendReturnForm())
+            {
+                var u2 = G(G(f2.Controls[0], "Core"), "SrUnit"); var d2 = G(G(f2.Controls[0], "Core"), "SrData");
+                Assert.True((bool)C(u2, "GnL.Start.DropFileRun", tsd));
+                var before = Cubes();
+                var bytes = L(G(data, "Cubes")).Select(c => ((ImageCD.CipeByte)G(c, "MyData")).Data?.Sum(b => b)).ToArray();
+                var rects = L(G(data, "SendList")).Concat(L(G(data, "Groups")).Select(g => G(g, "Region"))).Select(r => C(r, "GetPointRect")).ToArray();
+                Assert.Equal(before, Cubes(d2));
+                Assert.Equal(bytes, L(G(d2, "Cubes")).Select(c => ((ImageCD.CipeByte)G(c, "MyData")).Data?.Sum(b => b)).ToArray());
+                Assert.Equal(rects, L(G(d2, "SendList")).Concat(L(G(d2, "Groups")).Select(g => G(g, "Region"))).Select(r => C(r, "GetPointRect")).ToArray());
+                Assert.Equal((byte[])C(data, "Floor.GetFloor"), (byte[])C(d2, "Floor.GetFloor"));
+                Assert.Equal(G(data, "MySize"), G(d2, "MySize"));
+            }
+        }
+
+        [Fact]
+        public void Job6_SendWritesRegionPsd_ReturnReadsItBack()
+        {
+            Load(); Show();
+            Band(0, 0, 2, 2); Btn("BtCSend");
+            var sd = L(G(data, "SendList")).Single();
+            S(sd, "Option.HeadName", "part"); // the name the name box would give
+            Save(); Application.DoEvents();
+            M("Down", Mid((Rectangle)G(sd, "SdRect")).X, Mid((Rectangle)G(sd, "SdRect")).Y); M("Up", 0, 0);
+            var psd = new PsdConvert.PsdData(Path.Combine(dir, "part.psd"));
+            Assert.Equal("bg,no name,a,grp", string.Join(",", psd.Layers.Select(l => l.Name)));
+
+            // edited outside: bg and a repainted, then Return
+            var ed = new PsdBytes(16, 16);
+            ed.Layers.Add(new PsdBytes.Layer { Name = "bg", W = 16, H = 16, Bgra = Px(16, 16, 99) });
+            ed.Layers.Add(new PsdBytes.Layer { Name = "</Layer set>", Section = 3 });
+            ed.Layers.Add(new PsdBytes.Layer { Name = "a", X = 8, W = 4, H = 4, Bgra = Px(4, 4, 77) });
+            ed.Layers.Add(new PsdBytes.Layer { Name = "grp", Section = 1 });
+            File.WriteAllBytes(Path.Combine(dir, "part.psd"), ed.ToArray());
+            Assert.Equal(10, Red("bg"));
+            var rt = Mid((Rectangle)G(sd, "RtRect"));
+            M("Down", rt.X, rt.Y); M("Up", 0, 0);
+            Assert.Equal(99, Red("bg"));
+            Assert.Equal(77, Red("a"));
+            Assert.Equal(20, Red("b"));
         }
 
         [Fact]
