@@ -194,7 +194,7 @@ namespace DropTray.Tests
             Assert.Empty(L(G(data, "Groups")));
         }
 
-        object Cube(string name) => L(G(data, "Cubes")).Single(c => (string)G(c, "MyData.Name") == name);
+        object Cube(string name) => L(G(data, "Cubes")).Single(c => ((ImageCD.CipeData)G(c, "MyData"))?.Name == name);
 
         /// <summary>Red of the first pixel of a layer cube.</summary>
         byte Red(string name) => ((ImageCD.CipeByte)G(Cube(name), "MyData")).Data[2];
@@ -257,6 +257,46 @@ namespace DropTray.Tests
             Assert.Equal(99, Red("bg"));
             Assert.Equal(77, Red("a"));
             Assert.Equal(20, Red("b"));
+        }
+
+        /// <summary>Right press on a whole-map cell, then the menu item.</summary>
+        void RightMenu(int x, int y, string item) { var c = Cell(x, y); M("Down", c.X, c.Y, MouseButtons.Right); M("Up", c.X, c.Y, MouseButtons.Right); Menu(item); }
+
+        int ViewRows() => (int)C(unit, "FL.Info.GetViewCount");
+
+        [Fact]
+        public void Job7_CubesAndRows()
+        {
+            Load(); Show();
+            RightMenu(3, 1, "レイヤー作成");
+            RightMenu(3, 2, "フォルダ作成");
+            Assert.Contains("2,0: 2,1:/", string.Join(" ", L(G(data, "Cubes")).Select(c => $"{G(c, "X")},{G(c, "Y")}:{((bool)G(c, "IsBank") ? "/" : "")}")));
+            RightMenu(3, 2, "レイヤーに変更");
+            RightMenu(3, 1, "削除");
+            Assert.Equal(new[] { "2,1,False" }, L(G(data, "Cubes")).Where(c => (int)G(c, "X") == 2).Select(c => $"{G(c, "X")},{G(c, "Y")},{G(c, "IsBank")}"));
+
+            // right-drag "a" from (2,2) to (4,2): the press readies it, the drop moves it
+            var a = Cube("a"); var from = Cell(2, 2); var to = Cell(4, 2);
+            M("Down", from.X, from.Y, MouseButtons.Right);
+            Assert.Equal("CubeDragReady", G(lcl, "Mode").ToString());
+            var drop = new DataObject("srCube", a); var sc = Main.PointToScreen(to);
+            foreach (var k in new[] { "main_DragOver", "main_DragDrop" })
+                C(G(unit, "Drager"), k, Main, new DragEventArgs(drop, 0, sc.X, sc.Y, DragDropEffects.Move, DragDropEffects.Move));
+            Assert.Equal("3,1", $"{G(a, "X")},{G(a, "Y")}");
+
+            // rows: open the closed folder row "sub" by double-clicking its head, filter, insert, delete
+            Assert.Equal(4, ViewRows());
+            var sub = Cell(0, 3);
+            M("Down", sub.X, sub.Y); M("Up", sub.X, sub.Y); M("DoubleClick", sub.X, sub.Y);
+            Assert.Equal(5, ViewRows());
+            M("Down", sub.X, sub.Y); M("Up", sub.X, sub.Y); M("DoubleClick", sub.X, sub.Y);
+            Assert.Equal(4, ViewRows());
+            RightMenu(0, 2, "フィルテスト");
+            Assert.Equal(1, G(L(G(data, "FiltList")).Single(), "Row"));
+            RightMenu(0, 5, "行を挿入");
+            Assert.Equal(5, ViewRows());
+            RightMenu(0, 5, "行を削除");
+            Assert.Equal(4, ViewRows());
         }
 
         [Fact]
