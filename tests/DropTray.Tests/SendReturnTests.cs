@@ -299,6 +299,61 @@ namespace DropTray.Tests
             Assert.Equal(4, ViewRows());
         }
 
+        int VpX() => (int)C(lcl, "VP.GetX");
+
+        void Key(Keys k) => typeof(Control).GetMethod("OnPreviewKeyDown", BF).Invoke(Main, new object[] { new PreviewKeyDownEventArgs(k) });
+
+        [Fact]
+        public void Job8_FramesStepAndPlay()
+        {
+            Load(); Show();
+            var c = Cell(1, 1);
+            M("Down", c.X, c.Y); M("Up", c.X, c.Y);
+            Assert.Equal(0, VpX());
+            Key(Keys.Right); Assert.Equal(1, VpX());
+            Key(Keys.Right); Assert.Equal(0, VpX()); // wraps over the two columns
+            Key(Keys.Left); Assert.Equal(1, VpX());
+
+            // Prev: the 41 ms timer steps the columns while the window runs
+            Btn("BtPrev");
+            var t0 = DateTime.Now; var seen = new System.Collections.Generic.HashSet<int>();
+            while ((DateTime.Now - t0).TotalMilliseconds < 1500) { Application.DoEvents(); seen.Add(VpX()); System.Threading.Thread.Sleep(5); }
+            Btn("BtPrev");
+            Assert.Equal(2, seen.Count);
+
+            // each column is shown for its length in ticks: Frames[0] = 2, column 1 unset -> the default
+            S(lcl, "DefaultFrame", 4); // the number the default-frame box gives
+            S(data, "Frames", new byte[] { 2 });
+            var steps = new System.Collections.Generic.List<int>();
+            var prev = G(unit, "Frm.Prev");
+            S(prev, "ChargeTime", 0);
+            for (int i = 0; i < 12; i++) { C(prev, "Tick"); steps.Add(VpX()); }
+            Assert.Equal("0,0,0,1,1,1,1,1,0,0,0,1", string.Join(",", steps));
+        }
+
+        [Fact]
+        public void Job9_OutputWholeMapAndSimpleTest()
+        {
+            Load(); Show();
+            Save();
+            // Output: the whole map as one region; the name is what the name box would give
+            var all = Activator.CreateInstance(G(data, "SendList").GetType().GetGenericArguments()[0], true);
+            C(all, "SetData", 0, 0, (int)C(unit, "FL.Info.GetXCount") - 1, (int)C(unit, "FL.Info.GetFullCount") - 1);
+            S(all, "Option.HeadName", "whole");
+            C(unit, "SD.SR.Send", all, false);
+            var psd = new PsdConvert.PsdData(Path.Combine(dir, "whole.psd"));
+            Assert.Equal("bg,no name,b,no name,c,sub,a,grp", string.Join(",", psd.Layers.Select(l => l.Name)));
+
+            // シンプルテスト: one flattened layer per column
+            var opt = Activator.CreateInstance(G(data, "OutSend").GetType(), true);
+            S(opt, "HeadName", "simple");
+            var street = Activator.CreateInstance(G(unit, "SD.Out").GetType().Assembly.GetType("Cooperate.SR.Sndr.SimpleOutStreet"), true);
+            C(street, "DataSet", data, lcl, unit); C(street, "Prepare", opt); C(street, "PP.PrepareLabel", C(unit, "Rel.GetState"));
+            C(street, "Operation");
+            var simple = new PsdConvert.PsdData(Path.Combine(dir, "simple.psd"));
+            Assert.Equal(2, simple.Layers.Count);
+        }
+
         [Fact]
         public void Job1_NewMapFromPsd_TopLayersColumnsFoldersRows()
         {

@@ -69,7 +69,7 @@ namespace Cooperate.SR.Sndr
 
         private void SimpleOut2(string path)
         {
-            var layerCount = unit.FL.Info.GetXCount() - 1;
+            var layerCount = unit.FL.Info.GetXCount();
             PP.Start(layerCount);
             var targets = new List<CipeView>();
             for (int i = 0; i < layerCount; i++)
