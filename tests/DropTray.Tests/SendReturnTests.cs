@@ -355,6 +355,30 @@ namespace DropTray.Tests
         }
 
         [Fact]
+        public void Job3_CanvasSizeThroughSizeBox()
+        {
+            Load(); Show();
+            Assert.Equal(new Size(16, 16), ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
+            // the size dialog's box (SizeChagner) gets "64" typed into its left half and "48" into its right
+            var sc = Activator.CreateInstance(G(unit, "GnL").GetType().Assembly.GetType("Cooperate.SR.SizeChagner"), BF, null, new object[] { G(data, "MySize") }, null);
+            var sv = G(sc, "sv");
+            C(sv, "EndToolStripInput", new TextBox { Text = "64" }, true);
+            C(sv, "EndToolStripInput", new TextBox { Text = "48" }, false);
+            var size = (Size)C(sc, "GetSize");
+            Assert.Equal(new Size(64, 48), size);
+            // what SizeChange does on OK
+            S(data, "MySize", size); C(unit, "Rel.Sub.SizeReload");
+            Assert.Equal(size, ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
+            Band(0, 0, 1, 1); Btn("BtCSend");
+            var sd = L(G(data, "SendList")).Single();
+            S(sd, "Option.HeadName", "sized");
+            Save();
+            C(unit, "SD.SR.Send", sd, false);
+            var psd = new PsdConvert.PsdData(Path.Combine(dir, "sized.psd"));
+            Assert.Equal(new Size(64, 48), psd.Size);
+        }
+
+        [Fact]
         public void Job1_NewMapFromPsd_TopLayersColumnsFoldersRows()
         {
             Load();
