@@ -352,6 +352,9 @@ namespace DropTray.Tests
             C(street, "Operation");
             var simple = new PsdConvert.PsdData(Path.Combine(dir, "simple.psd"));
             Assert.Equal(2, simple.Layers.Count);
+            var l0 = simple.Layers[0];
+            Assert.Equal("16,16,10", $"{l0.W},{l0.H},{l0.FullData[2]}");
+            Assert.Equal("12,4", $"{simple.Layers[1].W},{simple.Layers[1].H}"); // the folder column flattened into one layer
         }
 
         [Fact]

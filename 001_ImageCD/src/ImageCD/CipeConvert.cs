@@ -26,9 +26,7 @@ namespace ImageCD {
 
         public static List<CipeView> ToViewSet(CipeData data) {
             if (data != null) {
-                // Any CipeBank also passes this test, so a bank becomes one view of its own bytes
-                // and the RangeView branch is never reached.
-                if (data is CipeByte) {
+                if (data is CipeByte && !(data is CipeBank)) {
                     return new List<CipeView> { ByteToView(data as CipeByte) };
                 }
                 if (data is CipeBank) {
@@ -42,9 +40,7 @@ namespace ImageCD {
             var list = new List<CipeView>();
 
             foreach (var item in bank.Datas) {
-                // Here too a nested bank matches the CipeByte test first and is converted by its
-                // own bytes instead of being expanded.
-                if (item is CipeByte) {
+                if (item is CipeByte && !(item is CipeBank)) {
                     list.Add(ByteToView(item as CipeByte));
                 }
                 else if (item is CipeBank) {
