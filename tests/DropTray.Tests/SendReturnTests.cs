@@ -106,24 +106,6 @@ namespace DropTray.Tests
 
         void Show() { form.Show(); Application.DoEvents(); }
 
-        [Fact]
-        public void Job4_Selection_CellBandColumnsRows()
-        {
-            Load(); Show();
-            var c = Cell(2, 2);
-            M("Down", c.X, c.Y); M("Up", c.X, c.Y);
-            Assert.Equal(new Point(2, 2), G(lcl, "SelectPoint"));
-            // the band ends on the closed folder "sub", so its hidden row (c) is taken in
-            Band(0, 0, 2, 3);
-            Assert.Equal(new Rectangle(0, 0, 1, 3), C(lcl, "SelectRegion.GetPointRect"));
-            Band(1, 0, 2, 0);
-            Assert.Equal(new Point(0, 1), C(lcl, "Slct.TopRegion.GetData"));
-            Assert.True((bool)G(lcl, "SelectRegion.IsEmpty"));
-            Band(0, 2, 0, 4);
-            Assert.Equal(new Point(1, 3), C(lcl, "Slct.HeadRegion.GetData"));
-            Assert.True((bool)G(lcl, "Slct.TopRegion.IsEmpty"));
-        }
-
         /// <summary>Click on one of the window's rect buttons (lcl field name).</summary>
         void Btn(string name, MouseButtons b = MouseButtons.Left)
         {
@@ -143,6 +125,104 @@ namespace DropTray.Tests
         void Band(int x0, int y0, int x1, int y1) { var a = Cell(x0, y0); var b = Cell(x1, y1); Drag(a.X, a.Y, b.X, b.Y); }
 
         static Point Mid(Rectangle r) => new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+
+        object Cube(string name) => L(G(data, "Cubes")).Single(c => ((ImageCD.CipeData)G(c, "MyData"))?.Name == name);
+
+        /// <summary>Red of the first pixel of a layer cube.</summary>
+        byte Red(string name) => ((ImageCD.CipeByte)G(Cube(name), "MyData")).Data[2];
+
+        /// <summary>Saves through the Save button over the project path (the path Save As would give).</summary>
+        string Save()
+        {
+            var tsd = Path.Combine(dir, "proj.tsd");
+            S(data, "LoadPath", tsd);
+            Btn("BtSave");
+            return tsd;
+        }
+
+        /// <summary>Right press on a whole-map cell, then the menu item.</summary>
+        void RightMenu(int x, int y, string item) { var c = Cell(x, y); M("Down", c.X, c.Y, MouseButtons.Right); M("Up", c.X, c.Y, MouseButtons.Right); Menu(item); }
+
+        int ViewRows() => (int)C(unit, "FL.Info.GetViewCount");
+
+        int VpX() => (int)C(lcl, "VP.GetX");
+
+        void Key(Keys k) => typeof(Control).GetMethod("OnPreviewKeyDown", BF).Invoke(Main, new object[] { new PreviewKeyDownEventArgs(k) });
+
+        [Fact]
+        public void Job1_NewMapFromPsd_TopLayersColumnsFoldersRows()
+        {
+            Load();
+            Assert.Equal("0,0:bg 1,0:grp/ 1,1:a 1,2:sub/ 1,3:c 1,4:b", Cubes());
+            Assert.Equal(new byte[] { 0, 1, 1, 2, 1 }, (byte[])C(data, "Floor.GetFloor"));
+            Assert.Equal(new Size(16, 16), G(data, "MySize"));
+        }
+
+        [Fact]
+        public void Job2_SaveTsdWithPieces_OpensTheSame()
+        {
+            Load(); Show();
+            Band(0, 0, 1, 1); Btn("BtCSend");
+            Band(1, 0, 1, 1); Btn("BtCGroup");
+            var tsd = Save();
+            Assert.NotEmpty(Directory.GetFiles(Path.Combine(dir, "proj"), "*.it"));
+
+            using (var f2 = new Cooperate.SR.SendReturnForm())
+            {
+                var u2 = G(G(f2.Controls[0], "Core"), "SrUnit"); var d2 = G(G(f2.Controls[0], "Core"), "SrData");
+                Assert.True((bool)C(u2, "GnL.Start.DropFileRun", tsd));
+                var before = Cubes();
+                var bytes = L(G(data, "Cubes")).Select(c => ((ImageCD.CipeByte)G(c, "MyData")).Data?.Sum(b => b)).ToArray();
+                var rects = L(G(data, "SendList")).Concat(L(G(data, "Groups")).Select(g => G(g, "Region"))).Select(r => C(r, "GetPointRect")).ToArray();
+                Assert.Equal(before, Cubes(d2));
+                Assert.Equal(bytes, L(G(d2, "Cubes")).Select(c => ((ImageCD.CipeByte)G(c, "MyData")).Data?.Sum(b => b)).ToArray());
+                Assert.Equal(rects, L(G(d2, "SendList")).Concat(L(G(d2, "Groups")).Select(g => G(g, "Region"))).Select(r => C(r, "GetPointRect")).ToArray());
+                Assert.Equal((byte[])C(data, "Floor.GetFloor"), (byte[])C(d2, "Floor.GetFloor"));
+                Assert.Equal(G(data, "MySize"), G(d2, "MySize"));
+            }
+        }
+
+        [Fact]
+        public void Job3_CanvasSizeThroughSizeBox()
+        {
+            Load(); Show();
+            Assert.Equal(new Size(16, 16), ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
+            // the size dialog's box (SizeChagner) gets "64" typed into its left half and "48" into its right
+            var sc = Activator.CreateInstance(G(unit, "GnL").GetType().Assembly.GetType("Cooperate.SR.SizeChagner"), BF, null, new object[] { G(data, "MySize") }, null);
+            var sv = G(sc, "sv");
+            C(sv, "EndToolStripInput", new TextBox { Text = "64" }, true);
+            C(sv, "EndToolStripInput", new TextBox { Text = "48" }, false);
+            var size = (Size)C(sc, "GetSize");
+            Assert.Equal(new Size(64, 48), size);
+            // what SizeChange does on OK
+            S(data, "MySize", size); C(unit, "Rel.Sub.SizeReload");
+            Assert.Equal(size, ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
+            Band(0, 0, 1, 1); Btn("BtCSend");
+            var sd = L(G(data, "SendList")).Single();
+            S(sd, "Option.HeadName", "sized");
+            Save();
+            C(unit, "SD.SR.Send", sd, false);
+            var psd = new PsdConvert.PsdData(Path.Combine(dir, "sized.psd"));
+            Assert.Equal(new Size(64, 48), psd.Size);
+        }
+
+        [Fact]
+        public void Job4_Selection_CellBandColumnsRows()
+        {
+            Load(); Show();
+            var c = Cell(2, 2);
+            M("Down", c.X, c.Y); M("Up", c.X, c.Y);
+            Assert.Equal(new Point(2, 2), G(lcl, "SelectPoint"));
+            // the band ends on the closed folder "sub", so its hidden row (c) is taken in
+            Band(0, 0, 2, 3);
+            Assert.Equal(new Rectangle(0, 0, 1, 3), C(lcl, "SelectRegion.GetPointRect"));
+            Band(1, 0, 2, 0);
+            Assert.Equal(new Point(0, 1), C(lcl, "Slct.TopRegion.GetData"));
+            Assert.True((bool)G(lcl, "SelectRegion.IsEmpty"));
+            Band(0, 2, 0, 4);
+            Assert.Equal(new Point(1, 3), C(lcl, "Slct.HeadRegion.GetData"));
+            Assert.True((bool)G(lcl, "Slct.TopRegion.IsEmpty"));
+        }
 
         [Fact]
         public void Job5_SendAndGroupRegions_MenusDoubleClickRect()
@@ -194,44 +274,6 @@ namespace DropTray.Tests
             Assert.Empty(L(G(data, "Groups")));
         }
 
-        object Cube(string name) => L(G(data, "Cubes")).Single(c => ((ImageCD.CipeData)G(c, "MyData"))?.Name == name);
-
-        /// <summary>Red of the first pixel of a layer cube.</summary>
-        byte Red(string name) => ((ImageCD.CipeByte)G(Cube(name), "MyData")).Data[2];
-
-        /// <summary>Saves through the Save button over the project path (the path Save As would give).</summary>
-        string Save()
-        {
-            var tsd = Path.Combine(dir, "proj.tsd");
-            S(data, "LoadPath", tsd);
-            Btn("BtSave");
-            return tsd;
-        }
-
-        [Fact]
-        public void Job2_SaveTsdWithPieces_OpensTheSame()
-        {
-            Load(); Show();
-            Band(0, 0, 1, 1); Btn("BtCSend");
-            Band(1, 0, 1, 1); Btn("BtCGroup");
-            var tsd = Save();
-            Assert.NotEmpty(Directory.GetFiles(Path.Combine(dir, "proj"), "*.it"));
-
-            using (var f2 = new Cooperate.SR.SendReturnForm())
-            {
-                var u2 = G(G(f2.Controls[0], "Core"), "SrUnit"); var d2 = G(G(f2.Controls[0], "Core"), "SrData");
-                Assert.True((bool)C(u2, "GnL.Start.DropFileRun", tsd));
-                var before = Cubes();
-                var bytes = L(G(data, "Cubes")).Select(c => ((ImageCD.CipeByte)G(c, "MyData")).Data?.Sum(b => b)).ToArray();
-                var rects = L(G(data, "SendList")).Concat(L(G(data, "Groups")).Select(g => G(g, "Region"))).Select(r => C(r, "GetPointRect")).ToArray();
-                Assert.Equal(before, Cubes(d2));
-                Assert.Equal(bytes, L(G(d2, "Cubes")).Select(c => ((ImageCD.CipeByte)G(c, "MyData")).Data?.Sum(b => b)).ToArray());
-                Assert.Equal(rects, L(G(d2, "SendList")).Concat(L(G(d2, "Groups")).Select(g => G(g, "Region"))).Select(r => C(r, "GetPointRect")).ToArray());
-                Assert.Equal((byte[])C(data, "Floor.GetFloor"), (byte[])C(d2, "Floor.GetFloor"));
-                Assert.Equal(G(data, "MySize"), G(d2, "MySize"));
-            }
-        }
-
         [Fact]
         public void Job6_SendWritesRegionPsd_ReturnReadsItBack()
         {
@@ -258,11 +300,6 @@ namespace DropTray.Tests
             Assert.Equal(77, Red("a"));
             Assert.Equal(20, Red("b"));
         }
-
-        /// <summary>Right press on a whole-map cell, then the menu item.</summary>
-        void RightMenu(int x, int y, string item) { var c = Cell(x, y); M("Down", c.X, c.Y, MouseButtons.Right); M("Up", c.X, c.Y, MouseButtons.Right); Menu(item); }
-
-        int ViewRows() => (int)C(unit, "FL.Info.GetViewCount");
 
         [Fact]
         public void Job7_CubesAndRows()
@@ -298,10 +335,6 @@ namespace DropTray.Tests
             RightMenu(0, 5, "行を削除");
             Assert.Equal(4, ViewRows());
         }
-
-        int VpX() => (int)C(lcl, "VP.GetX");
-
-        void Key(Keys k) => typeof(Control).GetMethod("OnPreviewKeyDown", BF).Invoke(Main, new object[] { new PreviewKeyDownEventArgs(k) });
 
         [Fact]
         public void Job8_FramesStepAndPlay()
@@ -355,39 +388,6 @@ namespace DropTray.Tests
             var l0 = simple.Layers[0];
             Assert.Equal("16,16,10", $"{l0.W},{l0.H},{l0.FullData[2]}");
             Assert.Equal("12,4", $"{simple.Layers[1].W},{simple.Layers[1].H}"); // the folder column flattened into one layer
-        }
-
-        [Fact]
-        public void Job3_CanvasSizeThroughSizeBox()
-        {
-            Load(); Show();
-            Assert.Equal(new Size(16, 16), ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
-            // the size dialog's box (SizeChagner) gets "64" typed into its left half and "48" into its right
-            var sc = Activator.CreateInstance(G(unit, "GnL").GetType().Assembly.GetType("Cooperate.SR.SizeChagner"), BF, null, new object[] { G(data, "MySize") }, null);
-            var sv = G(sc, "sv");
-            C(sv, "EndToolStripInput", new TextBox { Text = "64" }, true);
-            C(sv, "EndToolStripInput", new TextBox { Text = "48" }, false);
-            var size = (Size)C(sc, "GetSize");
-            Assert.Equal(new Size(64, 48), size);
-            // what SizeChange does on OK
-            S(data, "MySize", size); C(unit, "Rel.Sub.SizeReload");
-            Assert.Equal(size, ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
-            Band(0, 0, 1, 1); Btn("BtCSend");
-            var sd = L(G(data, "SendList")).Single();
-            S(sd, "Option.HeadName", "sized");
-            Save();
-            C(unit, "SD.SR.Send", sd, false);
-            var psd = new PsdConvert.PsdData(Path.Combine(dir, "sized.psd"));
-            Assert.Equal(new Size(64, 48), psd.Size);
-        }
-
-        [Fact]
-        public void Job1_NewMapFromPsd_TopLayersColumnsFoldersRows()
-        {
-            Load();
-            Assert.Equal("0,0:bg 1,0:grp/ 1,1:a 1,2:sub/ 1,3:c 1,4:b", Cubes());
-            Assert.Equal(new byte[] { 0, 1, 1, 2, 1 }, (byte[])C(data, "Floor.GetFloor"));
-            Assert.Equal(new Size(16, 16), G(data, "MySize"));
         }
     }
 }
