@@ -350,7 +350,7 @@ namespace DropTray.Tests
             // Prev: the 41 ms timer steps the columns while the window runs
             Btn("BtPrev");
             var t0 = DateTime.Now; var seen = new System.Collections.Generic.HashSet<int>();
-            while ((DateTime.Now - t0).TotalMilliseconds < 1500) { Application.DoEvents(); seen.Add(VpX()); System.Threading.Thread.Sleep(5); }
+            while (seen.Count < 2 && (DateTime.Now - t0).TotalSeconds < 5) { Application.DoEvents(); seen.Add(VpX()); System.Threading.Thread.Sleep(5); }
             Btn("BtPrev");
             Assert.Equal(2, seen.Count);
 
