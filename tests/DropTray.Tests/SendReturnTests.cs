@@ -359,7 +359,7 @@ namespace DropTray.Tests
             S(data, "Frames", new byte[] { 2 });
             var steps = new System.Collections.Generic.List<int>();
             var prev = G(unit, "Frm.Prev");
-            S(prev, "ChargeTime", 0);
+            S(prev, "ChargeTime", 0); C(lcl, "VP.SetX", 1);
             for (int i = 0; i < 12; i++) { C(prev, "Tick"); steps.Add(VpX()); }
             Assert.Equal("0,0,0,1,1,1,1,1,0,0,0,1", string.Join(",", steps));
         }
