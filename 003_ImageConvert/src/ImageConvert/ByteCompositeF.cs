@@ -18,7 +18,7 @@ namespace ImageConvert
         /// </summary>
         public static void OneLayerFlt_IsCopy(byte[] can, Size canS, Point dif, byte[] dog, Size dogS, Func<int, bool> isCopy)
         {
-            Overlap(canS, dif, dogS, (c, d) =>
+            ByteComposite.Overlap(canS, dif, dogS, (c, d) =>
             {
                 if (dog[d + 3] != 0 && isCopy(ColorBit.GetColorInt_Prime(dog, d)))
                     ByteComposite.PixelComposite(can, c, dog, d);
@@ -30,7 +30,7 @@ namespace ImageConvert
         public static void OneLayerFlt_OneColor(byte[] can, Size canS, Point dif, byte[] dog, Size dogS, byte[] col)
         {
             byte[] px = new byte[4];
-            Overlap(canS, dif, dogS, (c, d) =>
+            ByteComposite.Overlap(canS, dif, dogS, (c, d) =>
             {
                 if (dog[d + 3] == 0) return;
                 px[0] = col[0]; px[1] = col[1]; px[2] = col[2]; px[3] = dog[d + 3];
@@ -43,7 +43,7 @@ namespace ImageConvert
         public static void OneLayerFlt_Convert(byte[] can, Size canS, Point dif, byte[] dog, Size dogS, Dictionary<int, byte[]> dic, bool through)
         {
             byte[] px = new byte[4];
-            Overlap(canS, dif, dogS, (c, d) =>
+            ByteComposite.Overlap(canS, dif, dogS, (c, d) =>
             {
                 if (dog[d + 3] == 0) return;
                 Array.Copy(dog, d, px, 0, 4);
@@ -71,7 +71,7 @@ namespace ImageConvert
         /// </summary>
         public static void OneLayer_ColorMask(byte[] can, Size canS, Point dif, byte[] mask, Size maskS, byte[] color, ConvData conv)
         {
-            Overlap(canS, dif, maskS, (c, m) =>
+            ByteComposite.Overlap(canS, dif, maskS, (c, m) =>
             {
                 int r = conv[mask[m + 3]];
                 for (int k = 0; k < 3; k++)
@@ -84,7 +84,7 @@ namespace ImageConvert
         /// </summary>
         public static void OneLayer_Erase(byte[] can, Size canS, Point dif, byte[] mask, Size maskS, ConvData conv)
         {
-            Overlap(canS, dif, maskS, (c, m) =>
+            ByteComposite.Overlap(canS, dif, maskS, (c, m) =>
             {
                 int r = conv[mask[m + 3]];
                 can[c + 3] = (byte)(can[c + 3] * (255 - r) / 255);
@@ -106,20 +106,6 @@ namespace ImageConvert
             {
                 bt[i] = bt[i + 1] = bt[i + 2] = 0;
             }
-        }
-        /// <summary>
-        /// Calls act with the byte offsets (canvas, layer) of every pixel where the layer, centred
-        /// on the canvas centre plus dif, lies on the canvas.
-        /// </summary>
-        static void Overlap(Size canS, Point dif, Size dogS, Action<int, int> act)
-        {
-            int ox = canS.Width / 2 - dogS.Width / 2 + dif.X;
-            int oy = canS.Height / 2 - dogS.Height / 2 + dif.Y;
-            int x0 = Math.Max(0, -ox), x1 = Math.Min(dogS.Width, canS.Width - ox);
-            int y0 = Math.Max(0, -oy), y1 = Math.Min(dogS.Height, canS.Height - oy);
-            for (int y = y0; y < y1; y++)
-                for (int x = x0; x < x1; x++)
-                    act(((y + oy) * canS.Width + x + ox) * 4, (y * dogS.Width + x) * 4);
         }
     }
 }
