@@ -77,6 +77,13 @@ namespace DropTray.Tests
             File.WriteAllBytes(path, green);
             Pump(() => Leaves(row.MainBank).First().Data[1] == 255, 15000);
             Assert.Equal(new byte[] { 0, 255, 0, 255 }, Leaves(row.MainBank).First().Data.Take(4));
+
+            // a renew whose load fails gives the button lock back
+            IceForm.Watch.EnableRaisingEvents = false;
+            File.WriteAllBytes(path, green.Take(40).ToArray());
+            Assert.ThrowsAny<Exception>(() => RawBankRenew.RenewStart(IceForm.MyRaw, path, true));
+            Assert.False(IceSub.BtLockOn());
+            IceSub.BtLockOff();
         }
 
         /// <summary>The output image of frame 0, collected as RangeOut.OutPut_First collects it.</summary>

@@ -58,6 +58,25 @@ namespace DropTray.Tests
         }
 
         [Fact]
+        public void ReadPsdOfOtherWriters_NegativeLayerCount_RawChannels_LayerWithoutAlphaIsOpaque()
+        {
+            var psd = new PsdBytes(8, 8) { Raw = true, NegativeCount = true };
+            var opaque = Enumerable.Range(0, 3 * 2 * 4).Select(i => (byte)(i * 9)).ToArray();
+            var half = Enumerable.Range(0, 2 * 3 * 4).Select(i => (byte)(200 - i * 5)).ToArray();
+            psd.Layers.Add(new PsdBytes.Layer { Name = "L1", X = 1, Y = 2, W = 3, H = 2, Bgra = opaque, NoAlpha = true });
+            psd.Layers.Add(new PsdBytes.Layer { Name = "L2", X = 5, Y = 4, W = 2, H = 3, Bgra = half });
+            var path = Path.Combine(TempDir(), "other.psd");
+            File.WriteAllBytes(path, psd.ToArray());
+
+            var read = PsdTryLoader.Start(path);
+
+            Assert.Equal(new[] { "L1", "L2" }, read.Layers.Select(l => l.Name));
+            Assert.Equal(new[] { new Rectangle(1, 2, 3, 2), new Rectangle(5, 4, 2, 3) }, read.Layers.Select(l => new Rectangle(l.X, l.Y, l.W, l.H)));
+            Assert.Equal(opaque.Select((b, i) => i % 4 == 3 ? (byte)255 : b), read.Layers[0].FullData);
+            Assert.Equal(half, read.Layers[1].FullData);
+        }
+
+        [Fact]
         public void WritePsd_ReadsBackTheSameTree()
         {
             var bank = new CipeBankPS { ProjectSize = new Size(10, 6) };

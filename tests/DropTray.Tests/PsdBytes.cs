@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace DropTray.Tests
 {
     /// <summary>
-    /// Builds a layered 8-bit RGB PSD file byte by byte, channels RLE-compressed, for tests of the reader.
+    /// Builds a layered 8-bit RGB PSD file byte by byte, channels RLE-compressed (or raw), for tests of the reader.
     /// </summary>
     class PsdBytes
     {
@@ -14,7 +15,7 @@ namespace DropTray.Tests
             public string Name;
             public int X, Y, W, H;
             public byte[] Bgra;
-            public bool Hidden, Clip;
+            public bool Hidden, Clip, NoAlpha;
             public int Section; // 0 none, 1 open folder, 3 folder end marker
             public int MaskX, MaskY, MaskW, MaskH;
             public byte[] Mask;
@@ -22,14 +23,16 @@ namespace DropTray.Tests
 
         readonly int width, height;
         public readonly List<Layer> Layers = new List<Layer>(); // bottom first
+        public bool Raw, NegativeCount; // channels stored uncompressed; layer count written negative
 
         public PsdBytes(int w, int h) { width = w; height = h; }
 
         static void Int(BinaryWriter w, long v, int n) { for (int i = n - 1; i >= 0; i--) w.Write((byte)(v >> (8 * i))); }
 
-        static byte[] Rle(byte[] plane, int w, int h)
+        byte[] Rle(byte[] plane, int w, int h)
         {
             var ms = new MemoryStream(); var bw = new BinaryWriter(ms);
+            if (Raw) { Int(bw, 0, 2); bw.Write(plane); return ms.ToArray(); }
             Int(bw, 1, 2);
             for (int y = 0; y < h; y++) Int(bw, w + 1, 2);
             for (int y = 0; y < h; y++) { bw.Write((byte)(w - 1)); bw.Write(plane, y * w, w); }
@@ -45,7 +48,7 @@ namespace DropTray.Tests
                 var chans = new List<(short, byte[])>();
                 if (l.W > 0)
                 {
-                    foreach (var (id, k) in new (short, int)[] { (-1, 3), (0, 2), (1, 1), (2, 0) })
+                    foreach (var (id, k) in new (short, int)[] { (-1, 3), (0, 2), (1, 1), (2, 0) }.Skip(l.NoAlpha ? 1 : 0))
                     {
                         var plane = new byte[l.W * l.H];
                         for (int i = 0; i < plane.Length; i++) plane[i] = l.Bgra[i * 4 + k];
@@ -79,7 +82,7 @@ namespace DropTray.Tests
             Int(o, height, 4); Int(o, width, 4); Int(o, 8, 2); Int(o, 3, 2);
             Int(o, 0, 4); Int(o, 0, 4);
             long info = 2 + recs.Length + data.Length;
-            Int(o, info + 4, 4); Int(o, info, 4); Int(o, Layers.Count, 2);
+            Int(o, info + 4, 4); Int(o, info, 4); Int(o, NegativeCount ? -Layers.Count : Layers.Count, 2);
             o.Write(recs.ToArray()); o.Write(data.ToArray());
             return f.ToArray();
         }

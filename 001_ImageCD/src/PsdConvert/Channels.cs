@@ -73,6 +73,7 @@ namespace PsdConvert
         protected LayerData LyData;
         public uint DataSize;
         private bool dataReading = true;
+        private bool raw;
 
         private byte[] Prime;
         public long dataStart;
@@ -95,15 +96,16 @@ namespace PsdConvert
         }
 
         // 先ずこっち
-        public void SizesRead(byte[] read, ref long I)
+        public void SizesRead(byte[] read, ref long I, int compression)
         {
-            if ((long)LayerH * 2 > read.Length - I) throw new InvalidDataException();
+            raw = compression == 0;
+            if (!raw && (long)LayerH * 2 > read.Length - I) throw new InvalidDataException();
             data = new byte[LayerH][];
             // Height分のバイト数情報を得る。
             long total = 0;
             for (int a = 0; a < LayerH; a++)
             {
-                var len = Reader.ReadUInt(read, ref I, 2);
+                var len = raw ? (uint)LayerW : Reader.ReadUInt(read, ref I, 2);
                 total += len;
                 if (total > read.Length) throw new InvalidDataException();
                 data[a] = new byte[len];
@@ -133,6 +135,8 @@ namespace PsdConvert
                         index++;
                     }
                 }
+                //無圧縮の行はRLEにして持つ
+                if (raw) data[a] = RLECreate2(data[a]);
             }
 
             dataReading = true;

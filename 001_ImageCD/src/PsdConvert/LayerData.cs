@@ -79,6 +79,8 @@ namespace PsdConvert
             get
             {
                 byte[] bt = new byte[W * H * 4];
+                //透明チャンネルの無いレイヤーは不透明
+                if (!channels.Exists(c => c.ID == -1)) for (int i = 3; i < bt.Length; i += 4) bt[i] = 255;
                 Mask_Channel mask = null;
                 foreach (ChannelData d in channels)
                 {
@@ -173,7 +175,7 @@ namespace PsdConvert
             {
                 var p = I;
                 compression = Reader.ReadInt(read, ref I, 2);
-                channels[i].SizesRead(read, ref I);
+                channels[i].SizesRead(read, ref I, compression);
                 channels[i].DataRead_Set(read, ref I);
                 I = p + channels[i].DataSize;
             }

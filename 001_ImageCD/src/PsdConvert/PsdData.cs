@@ -68,7 +68,7 @@ namespace PsdConvert
             I += Header.ImageResourceSize; //ImageResourceのスキップ
             InfoBlockSize = Reader.ReadInt(bts, ref I, 4); //4byte
             LyInfoSize = Reader.ReadInt(bts, ref I, 4); //4byte
-            LayNum = Reader.ReadInt(bts, ref I, 2);
+            LayNum = System.Math.Abs(Reader.ReadShort(bts, ref I, 2)); //負数は合成画像にアルファあり
 
             //Layer
             for (int i = 0; i < LayNum; i++)

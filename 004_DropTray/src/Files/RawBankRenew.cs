@@ -14,9 +14,11 @@ namespace DropTray.Files
     {
         public static void RenewStart(RawBar tray,string path,bool all)
         {
-            // Returns at once while another run holds the lock; the lock is released only at the
-            // end, so an exception leaves it set.
+            // Returns at once while another run holds the lock; the lock is released in finally,
+            // so a failed load does not leave it set.
             if (IceSub.BtLockOn()) return;
+            try
+            {
 
             //対象列挙
             List<JointPrime> targets = tray.GetAllRaws().Where(rw => rw is JointPrime)
@@ -39,8 +41,8 @@ namespace DropTray.Files
                     AutoTraceRun(tray);
                 }
             }
-
-            IceSub.BtLockOff();
+            }
+            finally { IceSub.BtLockOff(); }
         }
 
         public static void AutoTraceRun(RawBar rw)
