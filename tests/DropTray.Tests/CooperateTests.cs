@@ -289,9 +289,15 @@ namespace DropTray.Tests
             {
                 var data = F(ctl, "Data");
                 var dataL = F(ctl, "DataL");
-                Call(ctl, "OnDragDrop", Drop(DataFormats.FileDrop, new[] { FolderPsd() }));
                 var heads = (IList)F(data, "HeadsL");
+                // the left panel paints the heads it holds once the drop has been handled
+                Application.DoEvents();
+                var painted = -1;
+                ((Control)F(dataL, "Left")).Paint += (s, e) => painted = heads.Count;
+                Call(ctl, "OnDragDrop", Drop(DataFormats.FileDrop, new[] { FolderPsd() }));
+                Application.DoEvents();
                 Assert.Single(heads);
+                Assert.Equal(1, painted);
 
                 // the head's core dragged over the grid and dropped on its first free cell
                 var core = F(heads[0], "ThisCore");

@@ -201,10 +201,21 @@ namespace DropTray.Tests
             string view = ProjectPath.DefaultViewPath, main = ProjectPath.MainSettingPath;
             try
             {
-                var vf = new Forms.ViewSettingForm(IceForm.MyProj);
-                var nums = vf.Controls.OfType<NumericUpDown>().ToList();
-                nums[0].Value = 320; nums[2].Value = 12;
-                vf.ProjectSave();
+                // a double-click on the fps label opens the size/fps dialog: width 320, 12 fps, OK
+                const System.Reflection.BindingFlags bf = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                var label = (Label)typeof(IceForm).GetField("labelFPS", bf).GetValue(form);
+                var t = new Timer { Interval = 100 };
+                t.Tick += (s, e) =>
+                {
+                    t.Stop();
+                    var vf = Application.OpenForms.OfType<Forms.ViewSettingForm>().Single();
+                    var nums = vf.Controls.OfType<NumericUpDown>().ToList();
+                    nums[0].Value = 320; nums[2].Value = 12;
+                    ((Button)vf.AcceptButton).PerformClick();
+                };
+                t.Start();
+                typeof(Control).GetMethod("OnMouseDoubleClick", bf).Invoke(label, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0) });
+                Assert.StartsWith("12fps", label.Text);
                 Assert.Equal(320, IceForm.MyProj.W);
                 Assert.Equal(320, Datas.ViewParams.Default.W);
                 Assert.Equal(12f, Datas.ViewParams.Default.FPS);

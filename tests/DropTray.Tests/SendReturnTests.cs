@@ -187,15 +187,31 @@ namespace DropTray.Tests
         {
             Load(); Show();
             Assert.Equal(new Size(16, 16), ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
-            // the size dialog's box (SizeChagner) gets "64" typed into its left half and "48" into its right
-            var sc = Activator.CreateInstance(G(unit, "GnL").GetType().Assembly.GetType("Cooperate.SR.SizeChagner"), BF, null, new object[] { G(data, "MySize") }, null);
-            var sv = G(sc, "sv");
-            C(sv, "EndToolStripInput", new TextBox { Text = "64" }, true);
-            C(sv, "EndToolStripInput", new TextBox { Text = "48" }, false);
-            var size = (Size)C(sc, "GetSize");
-            Assert.Equal(new Size(64, 48), size);
-            // what SizeChange does on OK
-            S(data, "MySize", size); C(unit, "Rel.Sub.SizeReload");
+            // a double-click on the size box opens the size dialog (SizeChagner); a click on its box's left half
+            // opens a drop-down text box that gets "64" and Return, its right half "48" and Return, then OK
+            var t = new Timer { Interval = 100 };
+            t.Tick += (s, e) =>
+            {
+                t.Stop();
+                var sc = Application.OpenForms.OfType<DalnoBex.MockForm>().Single().Controls[0];
+                var sv = (Control)G(sc, "sv");
+                foreach (var (x, text) in new[] { (5, "64"), (sv.Width - 5, "48") })
+                {
+                    typeof(Control).GetMethod("OnMouseClick", BF).Invoke(sv, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0) });
+                    // Mono keeps its tool strips, the open drop-down among them, in ToolStripManager.toolstrips
+                    var tb = ((System.Collections.Generic.List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BF).GetValue(null))
+                        .Select(w => w.Target).OfType<ToolStripDropDown>().Last(d => d.Visible)
+                        .Items.OfType<ToolStripControlHost>().Single().Control.Controls.OfType<TextBox>().Single();
+                    tb.Text = text;
+                    typeof(Control).GetMethod("OnKeyDown", BF).Invoke(tb, new object[] { new KeyEventArgs(Keys.Return) });
+                    Application.DoEvents();
+                }
+                sc.Controls.OfType<Button>().Single().PerformClick();
+            };
+            t.Start();
+            typeof(Control).GetMethod("OnDoubleClick", BF).Invoke(G(lcl, "Sizer"), new object[] { EventArgs.Empty });
+            var size = new Size(64, 48);
+            Assert.Equal(size, G(data, "MySize"));
             Assert.Equal(size, ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
             Band(0, 0, 1, 1); Btn("BtCSend");
             var sd = L(G(data, "SendList")).Single();

@@ -102,6 +102,7 @@ namespace Cooperate.BR {
 			myLayout   .LayoutCross();
 			mySubLayout.LayoutUnder();
 			Main.Refresh();
+			DataL.Left.Invalidate();
 		}
 		/// <summary>
 		/// 右側を再レイアウト

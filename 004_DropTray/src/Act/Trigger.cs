@@ -18,6 +18,7 @@ namespace DropTray.Act
             {
                 form.ProjectSave();
                 IceForm.ReFree(OnView.ViewReflect.Freeze);
+                IceForm.IcePartsRefresh();
             }
         }
 

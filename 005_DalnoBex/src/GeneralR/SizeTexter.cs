@@ -195,13 +195,13 @@ namespace GeneralR {
             var tool = pn.GetDDStraight();
             tool.Show_ControlUnder(this, new Point(x, -5));
 
-            // Return closes the drop-down; the value is committed when the box loses focus.
+            // Return or a click away closes the drop-down; the value is committed when it closes.
             tb.KeyDown += ((s, e) => {
                 if (e.KeyCode == Keys.Return) {
                     tool.Close();
                 }
             });
-            tb.LostFocus += ((s, e) => EndToolStripInput(tb, left));
+            tool.Closed += ((s, e) => EndToolStripInput(tb, left));
             tb.Focus(); 
         }
 
