@@ -3,25 +3,13 @@ using System.Drawing;
 using System.IO;
 using DalnoBex;
 using GeneralR;
+using ImageCD;
 using Xunit;
 
 namespace DropTray.Tests
 {
     public class DalnoBexTests
     {
-        class Item : ICipe
-        {
-            public List<ICipe> In = new List<ICipe>();
-            public string Name { get; set; }
-            public byte[] Data => null;
-            public Point Point { get; set; }
-            public Size Size { get; set; }
-            public CipeFlag FlagData { get; set; }
-            public List<ICipe> InCdatas() => In;
-            public List<ICipe> InClayers() => In;
-        }
-        class Bank : Item, ICbank { }
-
         [Fact]
         public void SaveLoad_KeepsLines_SkipsBlank_AndEmptyDeletes()
         {
@@ -51,11 +39,11 @@ namespace DropTray.Tests
         [Fact]
         public void CipeStatic_BoundsAndNestedBanks()
         {
-            var a = new Item { Point = new Point(10, 10), Size = new Size(4, 4) };
-            var b = new Item { Point = new Point(20, 30), Size = new Size(10, 2) };
-            var empty = new Item { Point = new Point(500, 500), Size = new Size(0, 9) };
-            var inner = new Bank { In = { b } };
-            var top = new Bank { In = { a, inner, empty } };
+            var a = new CipeByte { Point = new Point(10, 10), Size = new Size(4, 4) };
+            var b = new CipeByte { Point = new Point(20, 30), Size = new Size(10, 2) };
+            var empty = new CipeByte { Point = new Point(500, 500), Size = new Size(0, 9) };
+            var inner = new CipeBank { Datas = { b } };
+            var top = new CipeBank { Datas = { a, inner, empty } };
 
             var (size, point) = CipeStatic.GetSizePoint(new List<ICipe> { a, b, empty });
             Assert.Equal(new Size(17, 23), size);

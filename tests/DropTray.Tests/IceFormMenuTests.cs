@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DropTray.Datas.Sc;
 using DropTray.Files;
@@ -96,7 +97,7 @@ namespace DropTray.Tests
             SourceSet.RawScSet(row, Psd("src.psd", 0, 0, 255));
             // ProxyCreate.Start after its save dialog, with the path the dialog would give
             var proxy = Path.Combine(dir, "proxy.psd");
-            var bank = (IceBank)typeof(DropTray.Files.Out.ProxyCreate).GetMethod("BankCreate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            var bank = (IceBank)typeof(DropTray.Files.Out.ProxyCreate).GetMethod("BankCreate", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { DropTray.Images.CreateReadBlock.LetsGo(row, true, true) });
             ImageConvert.PsdFileCreateD.FileWrite(bank, new PsdConvert.PsdHeader(IceForm.MyProj.ViewSize), proxy);
             row.ThisSource.ProxyPath = proxy;
@@ -111,7 +112,7 @@ namespace DropTray.Tests
         public void Job7_NewPaperIsBlankPsdWithBlackMarginAtViewSizeOverZoom()
         {
             // ImageOut.NewPsdCreate after its save dialog, with the path the dialog would give
-            var bmp = (Bitmap)typeof(DropTray.Files.Out.ImageOut).GetMethod("OutBlank_Image", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            var bmp = (Bitmap)typeof(DropTray.Files.Out.ImageOut).GetMethod("OutBlank_Image", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { 2f });
             var bank = new IceBank();
             bank.Datas.Add(new ZeroSizeData());
@@ -142,13 +143,13 @@ namespace DropTray.Tests
             Assert.True(row.Invisible);
             row.Invisible = false;
 
+            // a left drag from cube 1 to cube 2 through the Freezer's own mouse handlers
             IceForm.Free.SetRects();
-            var cube = row.GetRaws(RawsMode.Joint)[0];
-            RawSub.Select(IceForm.MyRaw, new Rectangle(cube.ContRect.X + 1, cube.ContRect.Y + 1, 10, 10));
-            Assert.True(cube.Selected);
-            Assert.False(row.GetRaws(RawsMode.Joint)[1].Selected);
-            RawSub.Select(IceForm.MyRaw, Rectangle.Empty);
-            Assert.False(cube.Selected);
+            var cubes = row.GetRaws(RawsMode.Joint);
+            Point a = cubes[1].ContRect.Location + new Size(2, 2), b = cubes[2].ContRect.Location + new Size(2, 2);
+            foreach (var (on, p) in new[] { ("OnMouseDown", a), ("OnMouseMove", b), ("OnMouseUp", b) })
+                typeof(Control).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(IceForm.Free, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+            Assert.Equal(new[] { false, true, true }, cubes.Select(c => c.Selected));
         }
 
         [Fact]
@@ -220,7 +221,7 @@ namespace DropTray.Tests
             {
                 IceParam.AutoTrace = false;
                 File.Delete(view); File.Delete(main);
-                typeof(Datas.ViewParams).GetField("_project", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                typeof(Datas.ViewParams).GetField("_project", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
         }
 
@@ -240,11 +241,19 @@ namespace DropTray.Tests
             SourceSet.RawScSet(row, path);
             Assert.Equal(Color.FromArgb(255, 255, 0, 0), OutputFrame().GetPixel(OutputFrame().Width / 2, OutputFrame().Height / 2));
 
-            // what PalletUsing.PalletSettingFormShow does on OK
-            var f = new Utility.Forms.PalletSettingForm();
-            f.SetList(DropTray.Images.PalletUsing.PalletNames, ImageConvert.PalletRuns.PalletFilterCode.CodeList_Full);
-            f.SetCurrent(null, ImageConvert.PalletRuns.PalletFilterCode.BlackOnly, null);
-            row.ThisPalletInfo = new ImageConvert.PalletRuns.PalletInfo { PalletName = f.PalletName, AddCode = f.AddName, Pattern = f.FlagText };
+            // the row menu's palette dialog (PalletUsing.PalletSettingFormShow), answered while it is up
+            var cms = new ContextMenuStrip();
+            IceForm.MyRaw.GetMenus(cms, new MapPoint(Freeze.MapName.Head));
+            EventHandler answer = (s, e) =>
+            {
+                var f = Application.OpenForms.OfType<Utility.Forms.PalletSettingForm>().FirstOrDefault();
+                if (f == null) return;
+                f.Controls.OfType<ComboBox>().Last().SelectedItem = ImageConvert.PalletRuns.PalletFilterCode.BlackOnly;
+                f.AcceptButton.PerformClick();
+            };
+            Application.Idle += answer;
+            Item(cms.Items, "パレット設定画面").PerformClick();
+            Application.Idle -= answer;
             var bmp = OutputFrame();
             Assert.Equal(0, bmp.GetPixel(bmp.Width / 2, bmp.Height / 2).A);
         }

@@ -92,7 +92,7 @@ namespace Cooperate.MyRoot {
 				var core = i.ToView();
 				var pos = core.Pos;
 				var can = core.Img;
-				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.None);
+				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
 			}
 
 			var rea = ddd.GetDrawRectF();
@@ -118,7 +118,7 @@ namespace Cooperate.MyRoot {
 			foreach(var dt in datas) {
 				var pos = new Pos(dt.XY);
 				var can = dt.Img;
-				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.None);
+				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
 			}
 
 			var rea = ddd.GetDrawRectF();

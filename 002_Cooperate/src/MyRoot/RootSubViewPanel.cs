@@ -59,7 +59,7 @@ namespace Cooperate.MyRoot {
 				var core = i.ToView();
 				var pos = core.Pos;
 				var can = core.Img;
-				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.None);
+				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
 			}
 
 			// The red rectangle marks the header's area as placed in the view.

@@ -70,7 +70,7 @@ namespace Cooperate.SC
             foreach (var cld in img.InObjects())
             { 
                 var sp = cld.ToView();
-                ImageDrawD.DrawToView(g, sp.Img, sp.Pos, new PointF(cW, cH), viewZoom, ViewFilter.None);
+                ImageDrawD.DrawToView(g, sp.Img, sp.Pos, new PointF(cW, cH), viewZoom, ViewFilter.none);
             }
 
             float sw = sz.Width * viewZoom;
