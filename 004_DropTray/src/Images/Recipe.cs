@@ -142,6 +142,8 @@ namespace DropTray.Images
 		private static void TaskOut(Recipe rc, bool isBank)
 		{
 			StateShow(false, isBank);
+			// the task ends on a worker thread: Run's Add takes the same lock
+			lock (lockKey)
 			if (going.ContainsKey(rc))
 			{
 				going.Remove(rc);
