@@ -210,7 +210,7 @@ namespace DropTray.Tests
             try
             {
                 // a double-click on the fps label opens the size/fps dialog: width 320, 12 fps, OK
-                const System.Reflection.BindingFlags bf = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                const BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
                 var label = (Label)typeof(IceForm).GetField("labelFPS", bf).GetValue(form);
                 var t = new Timer { Interval = 100 };
                 t.Tick += (s, e) =>
