@@ -32,13 +32,13 @@ namespace ImageCD {
             var ds = new List<CipeByte>();
 
             foreach (var item in l) {
-                // The bank test comes second, so a CipeBank, being a CipeByte, is added as one
-                // item and its children are never expanded.
-                if (item as CipeByte is CipeByte c) {
-                    ds.Add(c);
-                }
-                else if (item as CipeBank is CipeBank cb) {
+                // The bank test comes first, so a CipeBank, though a CipeByte, has its children
+                // expanded.
+                if (item as CipeBank is CipeBank cb) {
                     ds.AddRange(GetBytes(cb.Datas));
+                }
+                else if (item as CipeByte is CipeByte c) {
+                    ds.Add(c);
                 }
             }
 
