@@ -165,6 +165,9 @@ namespace Cooperate.OM.Disasem
             if (r == 255 && g == 0 && b == 0) { return Rint; }
             if (r == 0 && g == 255 && b == 0) { return Gint; }
             if (r == 0 && g == 0 && b == 255) { return Bint; }
+            if (r == 255 && g == 255 && b == 0) { return Yint; }
+            if (r == 0 && g == 255 && b == 255) { return Cint; }
+            if (r == 255 && g == 0 && b == 255) { return Pint; }
             // Pure black is caught above, so this catches only greys between black and white.
             if (r == g && g == b) {
                 ratio = (255 - r) / 255f;
