@@ -106,7 +106,22 @@ namespace Cooperate.SC
 				var c2 = n as IceDatas.IceBank;
 				if (c2 == null)
 					continue;
-				if (SearchBank(cb, c2))
+				if (SearchInner(c2, bank))
+				{
+					cb.Open = true;
+					return true;
+				}
+			}
+			return false;
+		}
+		private static bool SearchInner(IceDatas.IceBank c1, IceDatas.IceBank bank)
+		{
+			if (c1 == bank)
+				return true;
+			foreach (var n in c1.InDataList(false))
+			{
+				var c2 = n as IceDatas.IceBank;
+				if (c2 != null && SearchInner(c2, bank))
 					return true;
 			}
 			return false;
