@@ -46,10 +46,11 @@ namespace Cooperate.SR.Fler
     {
       var data = Floor.GetFloor();
       int erR = EraseRange(viewRow);
+      int fullRow = unit.FL.Base.RowChangeFull(viewRow);
 
-      // EraseRange returns 0 for a row outside the floor, and that case still passes this check.
+      // EraseRange returns 0 for a row outside the floor; a non-negative such row still passes this check.
       // RemoveRange with a count of 0 then does nothing.
-      if (data.Length < erR + 1)
+      if (fullRow < 0 || data.Length < erR + 1)
       {
         return false;
       }
