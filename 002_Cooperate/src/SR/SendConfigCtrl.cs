@@ -38,11 +38,13 @@ namespace Cooperate.SR
         {
             var rst = unit.Dat.GetSendCores();
             LeftData.PrepareL(rst);
+            LeftData.LayoutL(Lr);
             RightData.SetList(rst);
 
             //表示クリアを対になるようにしておく
             RightData.TargetSelect(LeftData.Index);
             RightData.DataReload(unit);
+            this.Invalidate();
         }
         /// <summary>
         /// 内容を設置しインデックスの選択を受ける
