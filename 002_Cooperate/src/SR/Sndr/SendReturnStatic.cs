@@ -111,9 +111,9 @@ namespace Cooperate.SR.Sndr
             var joins = block.GetJoins();
             if ( isBankUnder )
             {
-                // Inside a group only set cubes were written, so the empty joins are dropped here
+                // Inside a group only banks and set cubes were written, so the empty joins are dropped here
                 // to keep the indexes aligned.
-                joins = joins.Where(b => b.IsCubeSetted).ToList();
+                joins = joins.Where(b => b.IsCubeSetted || b.IsBank || b.IsRegardBank).ToList();
                 //歯抜け情報が能動的に返ってくる
             }
 
