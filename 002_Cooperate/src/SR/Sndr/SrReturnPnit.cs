@@ -22,9 +22,9 @@ namespace Cooperate.SR.Sndr
 
 			if(isBankUnder)
 			{
-				// Inside a bank, only cubes were written, so blocks without a cube are filtered
-				// out to keep the indexes matching.
-				children = children.Where(b => b.IsCubeSetted).ToList();
+				// Inside a bank, only cubes and nested banks were written, so other blocks without
+				// a cube are filtered out to keep the indexes matching.
+				children = children.Where(b => b.IsCubeSetted || b.IsBank || b.IsRegardBank).ToList();
 			}
 
 			for(int i = 0; i < children.Count; i++)

@@ -51,8 +51,7 @@ namespace Cooperate.SR.Sndr
 				else
 				{
 					// Placeholders for positions without a cube are kept only at the top level.
-					// Inside a bank they are dropped, which is why reading a bank later filters to
-					// cubes only.
+					// Inside a bank they are dropped, and reading a bank later drops the same blocks.
 					SetEmpty(result, "null", isTop);
 				} 
 				
