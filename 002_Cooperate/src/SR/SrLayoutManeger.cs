@@ -166,17 +166,17 @@ namespace Cooperate.SR
             Control top = unit.Lay.TopControl;
             // Right panel width is the fixed base width but never more than 20% of the top
             // control; for a width of 1000 it is at most 200.
-            int width = Math.Min(LayBase2.RightWidth, (int)(top.Width * 0.2f));
+            int width = Math.Min(LayBase2.RightWidth, (int)(top.ClientSize.Width * 0.2f));
 
             
             rp.Parent = top;
             rp.Width =width;
-            rp.Height = top.Height;
-            rp.Left = top.Width - rp.Width;
+            rp.Height = top.ClientSize.Height;
+            rp.Left = top.ClientSize.Width - rp.Width;
 
             // Main and under panels shrink to end where the right panel starts, and are restored
             // to full width when it is hidden.
-            int x = top.Width - rp.Width;
+            int x = top.ClientSize.Width - rp.Width;
             lcl.MainPanel.Width = x;
             lcl.UnderPanel.Width = x;
         }
@@ -185,8 +185,8 @@ namespace Cooperate.SR
         {
             lcl.RightPanel.Parent = null;
             Control top = unit.Lay.TopControl;
-            lcl.MainPanel.Width = top.Width;
-            lcl.UnderPanel.Width = top.Width;
+            lcl.MainPanel.Width = top.ClientSize.Width;
+            lcl.UnderPanel.Width = top.ClientSize.Width;
         }
     }
 
