@@ -69,6 +69,8 @@ namespace Cooperate.SR.Svldr
             cat.Cubes.AddRange(cubes);
             cat.SendList.Clear();
             cat.SendList.AddRange(sendolds);
+            cat.Sends.Clear();
+            cat.Sends.AddRange(sends);
             cat.Groups.Clear();
             cat.Groups.AddRange(groups);
             // A fresh default is used when the file had no output option.
