@@ -10,7 +10,7 @@ namespace Cooperate.SR.Svldr
   {
     string[] MemoConfig;
     /// <summary>
-    /// Writes the settings only when they differ from what was last loaded. When there is nothing
+    /// Writes the settings only when they differ from what was last loaded or written. When there is nothing
     /// to store, the file is deleted instead.
     /// </summary>
     internal void Save()
@@ -22,11 +22,13 @@ namespace Cooperate.SR.Svldr
         if (!CompareStrings(sts))
         {
           FileCreate(sts);
+          MemoConfig = sts;
         }
       }
       else
       {
         FileVanish();
+        MemoConfig = null;
       }
     }
 
