@@ -94,6 +94,11 @@ namespace Cooperate.SSR
 
             var cipe = alt.Cipe;
             var wC = alt.BlockLen;
+            if (cipe == null)
+            {
+                alt.CipeMap = new List<ICipe>();
+                return;
+            }
 
             CipeMapCreate(alt, cipe, wC);
         }
