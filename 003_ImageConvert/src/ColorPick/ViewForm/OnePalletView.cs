@@ -433,6 +433,10 @@ namespace ColorPick.ViewForm
 		{
 			
 			int X = GetXYPoint(e.X, e.Y).X;
+			if(X == -3)
+				X = MyData.LinesCount();
+			else if(X < 0)
+				X = 0;
 			CPoint.X = X;
 
 
