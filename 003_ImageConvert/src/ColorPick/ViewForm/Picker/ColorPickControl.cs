@@ -518,7 +518,7 @@ namespace ColorPick.ViewForm.Picker
 			foreach (string file in (string[])e.Data.GetData(
 				DataFormats.FileDrop, false))
 			{
-				string sub = Path.GetExtension(file);
+				string sub = Path.GetExtension(file).ToLowerInvariant();
 				if (sub == ".png" || sub == ".bmp" ||
 					sub == ".jpg" || sub == ".jpeg")
 				{
@@ -527,7 +527,8 @@ namespace ColorPick.ViewForm.Picker
 					FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 					try
 					{
-						Bitmap bmp = (Bitmap)Bitmap.FromStream(fs);
+						Bitmap bmp;
+						using (Image img = Image.FromStream(fs)) { bmp = new Bitmap(img); }
 
 						string name = Path.GetFileNameWithoutExtension(file);
 						ImagePanel Picture = new ImagePanel(name, bmp, this.MainBox.Size, this.SubBox.Size);
