@@ -154,10 +154,10 @@ namespace ColorPick.ViewForm.Picker
             int ww = (canvus.Width + 1) / 2;
             int hh = (canvus.Height + 1) / 2;
             float zoom = FinalZoom;
-            // Inverse of GetClickPoint. The (int) cast truncates toward zero, so offsets of -0.5
-            // and 0.5 both give 0.
-            newX = (int)((x - ww) / zoom + UserPoint.X);
-            newY = (int)((hh - y) / zoom + _userPoint.Y);
+            // Inverse of GetClickPoint. X is floored and Y is rounded up (centered Y points up), so
+            // each point maps to the pixel drawn under it.
+            newX = (int)Math.Floor((x - ww) / zoom + UserPoint.X);
+            newY = (int)Math.Ceiling((hh - y) / zoom + _userPoint.Y);
         }
         Color __GetColor(int x,int y)
         {
