@@ -297,10 +297,9 @@ namespace ImageConvert.ByteImages
                     {
                         if (dic.TryGetValue(cn, out var to1))
                         {
-                            // The second lookup uses the same key and dictionary as the first, so
-                            // with more set it returns the same value and 4 or 5 behave the same
-                            // as 2 or 3.
-                            if (more && dic.TryGetValue(cn, out var to2)) to1 = to2;
+                            // With more set, the second lookup chains on the first result, so 4
+                            // or 5 shift two steps where 2 or 3 shift one.
+                            if (more && dic.TryGetValue(to1, out var to2)) to1 = to2;
                             return (true, to1);
                         }
                         return (false, 0);
