@@ -66,6 +66,7 @@ namespace ImageConvert.PalletRuns
         internal static byte[] ToCheekByte(byte[] dog, System.Drawing.Size size, PalletName pn, CheekData cd)
         {
             string head = cd.ImageHead;
+            if (head.IsNothing()) return dog;
             if (!ImageDic.ContainsKey(head)) CheakPattarnCreate(head);
             Bitmap cov;
             if (!ImageDic.TryGetValue(head, out cov)) return dog;
