@@ -20,7 +20,7 @@ namespace ImageConvert.PalletRuns
             var colorNum = 2;
             // A bank with no mask layers produces one colour per base instead of two.
             if (Layers[1].Count == 0) colorNum = 1;
-            if (pattern == "b") colorNum = 1;//mode:bは暗部色のedit
+            if (PalletRun.FlagCheck(pattern, "b")) colorNum = 1;//mode:bは暗部色のedit
             var dicColorRow = pd.GetColorsDic();
             var dicReactColor = pd.GetReactDic();
             if (PalletRun.FlagCheck(pattern, "h"))
