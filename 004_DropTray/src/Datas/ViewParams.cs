@@ -34,14 +34,14 @@ namespace DropTray.Datas
 		{
 			// Reads back the full width as a percent of the core: W 640 with blankW 160 gives 125.
 			get { return (W + blankW) / (float)W * 100; }
-			// The sign is (100 - value), the reverse of Blank, so 125 on W 640 stores -160. Values
+			// Same rule as Blank, so 125 on W 640 stores 160. Values
 			// of 100 or less leave the margin unchanged.
-			set { if (value > 100) blankW = (int)((100 - value) * W / 100f); }
+			set { if (value > 100) blankW = (int)((value - 100) * W / 100f); }
 		}
 		public float HBlankPer
 		{
 			get { return (H + blankH) / (float)H * 100; }
-			set { if (value > 100) { blankH = (int)((100 - value) * H / 100f); } }
+			set { if (value > 100) { blankH = (int)((value - 100) * H / 100f); } }
 		}
 
 		public int OutBlankW { get { return outblankW; } set { outblankW = value; if (outblankW < 0) { outblankW = 0; } if (defaultMax < outblankW) { outblankW = defaultMax; } } }
@@ -57,12 +57,12 @@ namespace DropTray.Datas
 		public float WOutBlankPer
 		{
 			get { return (W + outblankW) / (float)W * 100f; }
-			set { if (value > 100) outblankW = (int)((100 - value) * W / 100f); }
+			set { if (value > 100) outblankW = (int)((value - 100) * W / 100f); }
 		}
 		public float HOutBlankPer
 		{
 			get { return (H + outblankH) / (float)H * 100f; }
-			set { if (value > 100) { outblankH = (int)((100 - value) * H / 100f); } }
+			set { if (value > 100) { outblankH = (int)((value - 100) * H / 100f); } }
 		}
 
 		/// <summary>
@@ -126,8 +126,7 @@ namespace DropTray.Datas
 
 		}
 		/// <summary>
-		/// Core size plus margin; the margin can be negative after a percent setter, making this
-		/// smaller than the core.
+		/// Core size plus margin.
 		/// </summary>
 		public int FullWidth { get { return W + blankW; } }
 		public int FullHeight { get { return H + blankH; } }
