@@ -46,7 +46,7 @@ namespace DropTray.Files
             {
                 try
                 {
-                    Process.Start(app, file);
+                    Process.Start(app, "\"" + file + "\"");
                     return true;
                 }
                 catch { }
