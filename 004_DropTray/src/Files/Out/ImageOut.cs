@@ -66,6 +66,7 @@ namespace DropTray.Files.Out
 			if ( savefd.ShowDialog() == DialogResult.OK ) {
 				string path = savefd.FileName;
 				if ( File.Exists( prime ) ) {
+					if ( File.Exists( path ) && !string.Equals( Path.GetFullPath( path ), Path.GetFullPath( prime ), System.StringComparison.OrdinalIgnoreCase ) ) File.Delete( path );
 					File.Move( prime, path );
 				}
 				return path;
