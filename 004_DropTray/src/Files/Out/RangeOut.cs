@@ -271,8 +271,13 @@ namespace DropTray.Files.Out
                 // following the first child down.
                 if (main is Raws.Joint.JointRaw_Row r)
                 {
-                    // When that search finds no Line, refer becomes null.
+                    // When that search finds no Line, the export stops with an error mark.
                     refer = _GetRefLine(r);
+                    if (refer == null)
+                    {
+                        IceForm.State.Text += "[joint変換エラー]";
+                        return;
+                    }
                 }
 
                 Line_Joint(main, refer, second, Data);
@@ -329,6 +334,11 @@ namespace DropTray.Files.Out
         /// </summary>
         public static string NextNumFile(string st)
         {
+            if (st == null)
+            {
+                return null;
+            }
+
             var directory = Path.GetDirectoryName(st);
             var filename = Path.GetFileNameWithoutExtension(st);
             var extension = Path.GetExtension(st);
