@@ -57,15 +57,15 @@ namespace DropTray.Files.Out
 		}
 
 		/// <summary>
-		/// Reads back in test2's raw format of width, height and then 4 bytes per pixel, for
-		/// example 1000×1000×4 = 4,000,000 bytes. WriteTest fills the list with BMP files from
-		/// test1, which do not use that layout.
+		/// Reads back the BMP files that WriteTest fills the list with from test1, decoding each
+		/// one as a bitmap. rtes2 reads test2's raw format of width, height and then 4 bytes per
+		/// pixel, for example 1000×1000×4 = 4,000,000 bytes.
 		/// </summary>
 		public static void ReadTest()
 		{
 			if ( List == null ) return;
 			var sn = System.DateTime.Now;
-			rtes2();
+			rtes1();
 			double tm = (int)(System.DateTime.Now - sn).TotalMilliseconds;
 			string result = "R:  " + tm.ToString() + "ms";
 			IceForm.State.Text = result;
