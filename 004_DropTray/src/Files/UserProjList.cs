@@ -88,6 +88,7 @@ namespace DropTray.Files
             foreach (string path in projects)
             {
                 string name = Path.GetFileName(path);
+                if (dic.ContainsKey(name)) name = path;
                 if (Directory.Exists(path))
                     dic.Add(name, path);
                 else
