@@ -80,7 +80,15 @@ namespace DropTray.Forms
                 return;
             }
 
-            string[] dirs = System.IO.Directory.GetDirectories(dir, "*", System.IO.SearchOption.TopDirectoryOnly);
+            string[] dirs;
+            try
+            {
+                dirs = System.IO.Directory.GetDirectories(dir, "*", System.IO.SearchOption.TopDirectoryOnly);
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return;
+            }
           
             foreach (string d in dirs)
             {
