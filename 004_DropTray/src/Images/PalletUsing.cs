@@ -62,7 +62,7 @@ namespace DropTray.Images
 			if (name == null) return null;
 			// Names of the form "??" plus eight alphanumerics refer to per-tray palettes; anything
 			// else is looked up in the palette folder.
-			if (Regex.IsMatch(name, "^??[0-9,a-z,A-Z]{8}$"))
+			if (Regex.IsMatch(name, @"^\?\?[0-9,a-z,A-Z]{8}$"))
 			{
 				var m = Regex.Match(name, "[0-9,a-z,A-Z]{8}");
 				if (m.Success)
