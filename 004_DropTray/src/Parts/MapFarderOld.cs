@@ -188,7 +188,7 @@ namespace DropTray.Parts
             {
                 // In HeightMode the axes swap: vertical drag pans, and horizontal drag (negated)
                 // resizes Len.
-                var tmp = dY; dY = -dNum; dNum = tmp;
+                var tmp = dY; dY = -dX; dNum = (tmp / this.mapWidth) * 100.0f;
             }
 
             // Dragging down shortens the bar; mapflex sets how many Len units one full track
