@@ -193,8 +193,8 @@ namespace DropTray.Parts {
             // In HeightMode the vertical drag moves the value and the horizontal drag is the cross
             // movement, with its sign flipped.
             if(HeightMode) {
-                float t = mvY;
-                mvY = -backup;
+                float t = mvY / mapWidth * 100f;
+                mvY = -mvX;
                 backup = t;
             }
             MouseMove_Ups(mvY ,ref backup);
