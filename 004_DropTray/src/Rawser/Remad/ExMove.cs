@@ -29,18 +29,29 @@ namespace DropTray.Rawser.Remad
             // items take the place of the first removed one.
             int index = GetAddIndex(target, rems);
             //入れ替えに入る前に構成をチェック。
+            var added = new List<KeyValuePair<RawBar, RawBar>>();
+            var removed = new List<KeyValuePair<int, RawBar>>();
             foreach (var rw in GetReverse(adds))
             {
-                // A failing add returns false with earlier adds already inserted; nothing here
-                // rolls them back.
-                if (!target.AddJoinner(rw, index)) return false;
+                var from = rw.Parent;
+                // A failing add returns false after the earlier adds are taken out again.
+                if (!target.AddJoinner(rw, index)) { Ex_Rollback(target, added, removed); return false; }
+                // Fitter may insert a converted raw, so the one now at index is kept with the old parent.
+                added.Add(new KeyValuePair<RawBar, RawBar>(target.GetRaws(RawsMode.Joint)[index], from));
             }
             //消してチェック用ブロック
             foreach (var rw in rems)
             {
-                if (!target.RemoveJoint(rw)) return false;
+                int at = 0;
+                if (!target.RemoveJoint(rw, ref at)) { Ex_Rollback(target, added, removed); return false; }
+                removed.Add(new KeyValuePair<int, RawBar>(at, rw));
             }
             return true;
+        }
+        private static void Ex_Rollback(JointPrime target, List<KeyValuePair<RawBar, RawBar>> added, List<KeyValuePair<int, RawBar>> removed)
+        {
+            for (int i = removed.Count - 1; i >= 0; i--) target.AddJoinner(removed[i].Value, removed[i].Key);
+            foreach (var a in added) { target.RemoveJoint(a.Key); a.Key.Parent = a.Value; }
         }
         private static bool Ex_PreChecks(JointPrime target, List<RawBar> rems, List<RawBar> adds,JointPrime addP = null)
         {
