@@ -56,8 +56,9 @@ namespace DropTray.Test
             Task.Factory.StartNew(()=>{System.Console.Write("StartNew");});
 
             Label f = new Label();
-            // Invoke needs the control's window handle, and this Label is never shown, so the call
-            // depends on whether a handle exists yet.
+            // Invoke needs the control's window handle, and this Label is never shown, so the
+            // handle is created by reading Handle before the call.
+            var handle = f.Handle;
             f.Invoke(new MethodInvoker(() => { }));
 
         }
