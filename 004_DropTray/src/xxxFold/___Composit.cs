@@ -39,7 +39,11 @@ namespace DropTray.xxxFold
             {
                 // A transparency below 100 draws a new faded copy, so the caller's bitmap is not
                 // changed.
-                source = AlphaConvert(source, pos.Alpha);
+                using (var faded = AlphaConvert(source, pos.Alpha))
+                {
+                    g.DrawImage(faded, x, y, wed, hed);
+                }
+                return;
             }
 
             g.DrawImage(source, x, y, wed, hed);
@@ -96,6 +100,7 @@ namespace DropTray.xxxFold
             y = cH - (h / 2) + py;
 
             g.DrawImage(image, x, y, w, h);         
+            if (image != im) image.Dispose();
         }
 
         /// <summary>
