@@ -43,6 +43,7 @@ namespace DalnoBex
             // Gap between first and last, e.g. 200 usable over 5 points gives 50.
             float perW = more / (count - 1);
             t.Count = count;
+            t.AllLen = t.Start + t.EndPad + (int)more;
             t.OneW = t.AbsFit ? perW : Math.Min(oneW, perW);
         }
 
