@@ -61,6 +61,7 @@ namespace DalnoBex {
 			if(frm == null) {
 				frm = new MockForm(cont);
 				dic.Add(cont, frm);
+				frm.FormClosed += (s, e) => dic.Remove(cont);
 				frm.Show();
 			} else {
 				frm.Activate();
