@@ -17,8 +17,8 @@ namespace DalnoBex
 		{
 			if ( Extend_None.IsNothing(path)){ return null; }
 			string ex = System.IO.Path.GetExtension(path);
-			// The extension match is case-sensitive, so ".PNG" is rejected by the default list.
-			if(!exList.Contains(ex)){ return null; }
+			// The extension match ignores case, so ".PNG" is accepted by the default list.
+			if(!exList.Contains(ex, StringComparer.OrdinalIgnoreCase)){ return null; }
 			return FromPath(path);
 		}
 
@@ -34,7 +34,10 @@ namespace DalnoBex
 					{
 						// The stream is closed after decoding. Any load error is swallowed and
 						// returns null.
-						bmp = (Bitmap)Bitmap.FromStream(fs);
+						using (var src = Bitmap.FromStream(fs))
+						{
+							bmp = new Bitmap(src);
+						}
 					}
 				}
 				catch {}
