@@ -45,8 +45,15 @@ namespace DalnoBex
 
             if (data.Length == 0)
             {
-                RemoveMode(path);
-                return true;
+                try
+                {
+                    RemoveMode(path);
+                    return true;
+                }
+                catch
+                {
+                    return false;
+                }
             }
 
             try
