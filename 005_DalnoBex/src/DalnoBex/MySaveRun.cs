@@ -28,7 +28,7 @@ namespace DalnoBex
         }
 
         /// <summary>
-        /// Empty data deletes the file, and the write cache is left as it was.
+        /// Empty data deletes the file, and the write cache is set to the empty data.
         /// </summary>
         public static void WriteRemoval(string path, SaveData data)
         {
@@ -42,6 +42,7 @@ namespace DalnoBex
                 {
                     File.Delete(path);
                 }
+                MyLoadRun.NewKeeping(path, data);
                 return;
             }
 
