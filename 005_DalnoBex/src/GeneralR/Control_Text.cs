@@ -58,6 +58,7 @@ namespace GeneralR
             Panel pan = new Panel();
 
             tb.Size = new Size(this.Width, this.Height);
+            tb.Text = ThisText ?? "";
             tb.Parent = pan;
 
             // The panel is hosted in a tool strip drop-down so the editor floats over the form
