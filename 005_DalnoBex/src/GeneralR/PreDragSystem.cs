@@ -16,6 +16,7 @@ namespace GeneralR
         private object obj;
         private int dif;
         private Point memo;
+        private Point press;
         private Control c;
 
         private Func<Point, object> ditem; // fetch item target
@@ -44,6 +45,7 @@ namespace GeneralR
         private void c_MouseDown(object sender, MouseEventArgs e)
         {
             memo = e.GetPoint();
+            press = memo;
 
             // A press only arms the tracking when the fetcher returns an item, so presses on empty
             // space cost nothing.
@@ -64,11 +66,11 @@ namespace GeneralR
         private void c_MouseMove(object sender, MouseEventArgs e)
         {
             Point p2 = e.GetPoint();
-            int dx = Math.Abs(p2.X - memo.X);
-            int dy = Math.Abs(p2.Y - memo.Y);
+            int dx = Math.Abs(p2.X - press.X);
+            int dy = Math.Abs(p2.Y - press.Y);
 
-            // The test runs per axis against the point from the previous move, so slow movement
-            // that never jumps more than dif in one step never starts the drag.
+            // The test runs per axis against the press point, so slow movement still starts the
+            // drag once the total distance on one axis passes dif.
             if (dx > dif || dy > dif)
             {
                 if (dstart != null) dstart();
