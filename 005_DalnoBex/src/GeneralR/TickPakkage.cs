@@ -21,8 +21,8 @@ namespace GeneralR
         }
 
         /// <summary>
-        /// Elapsed fires on a thread-pool thread. The label update and the action therefore run off
-        /// the UI thread.
+        /// Elapsed fires on a thread-pool thread. The action therefore runs off the UI thread; the
+        /// label update is passed to the label's own thread.
         /// </summary>
         private void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -61,6 +61,11 @@ namespace GeneralR
             Label a = label;
             if (a != null)
             {
+                if (a.InvokeRequired)
+                {
+                    a.BeginInvoke(new Action(() => { a.Text = st; a.Refresh(); }));
+                    return;
+                }
                 a.Text = st;
                 a.Refresh();
             }
