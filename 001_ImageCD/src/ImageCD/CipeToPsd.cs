@@ -223,18 +223,18 @@ namespace ImageCD {
             return ToByteList(prime).Count;
         }
         /// <summary>
-        /// Unlike GetLayers it checks CipeByte first, so a nested bank counts as one item.
+        /// Like GetLayers it checks CipeBank first, so a nested bank counts its layers.
         /// </summary>
         private List<CipeByte> ToByteList(CipeBank bank) {
             var list = new List<CipeByte>();
 
             foreach (var item in bank.Datas) {
-                if (item as CipeByte is CipeByte one) {
-                    list.Add(one);
-                    continue;
-                }
                 if (item as CipeBank is CipeBank set) {
                     list.AddRange(ToByteList(set));
+                    continue;
+                }
+                if (item as CipeByte is CipeByte one) {
+                    list.Add(one);
                     continue;
                 }
                 throw new Exception();
