@@ -25,7 +25,7 @@ namespace DropTray.Files.Input
                 return null;
             }
 
-            string extension = Path.GetExtension(path);
+            string extension = Path.GetExtension(path).ToLowerInvariant();
 
             if (extension == ".psd")
             {
