@@ -12,8 +12,7 @@ namespace PsdConvert {
                 return null;
             }
 
-            // The comparison is case-sensitive, so a file ending in ".PSD" is rejected.
-            if (Path.GetExtension(path)!=".psd") {
+            if (Path.GetExtension(path).ToLowerInvariant()!=".psd") {
                 return null;
             }
 
