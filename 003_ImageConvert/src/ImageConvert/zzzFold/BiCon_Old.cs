@@ -62,7 +62,8 @@ namespace ImageConvert.zzzFold
 
             if(pos.Alpha != 100)
             {
-                source = AlphaConvert(source, pos.Alpha);
+                using (var faded = AlphaConvert(source, pos.Alpha)) g.DrawImage(faded, x, y, w, h);
+                return;
             }
 
             
