@@ -120,7 +120,10 @@ namespace DropTray.Files
                 foreach (string folder in folders)
                 {
                     //ドロップファイルが見つかる時
-                    if (0 < Directory.GetFiles(folder, "*.ln", SearchOption.TopDirectoryOnly).Length)
+                    string[] lns;
+                    try { lns = Directory.GetFiles(folder, "*.ln", SearchOption.TopDirectoryOnly); }
+                    catch (UnauthorizedAccessException) { continue; }
+                    if (0 < lns.Length)
                     {
                         string name = Path.GetFileName(folder);
                         list.Items.Add(name);
