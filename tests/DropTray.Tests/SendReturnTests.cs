@@ -318,6 +318,28 @@ namespace DropTray.Tests
         }
 
         [Fact]
+        public void Job6_ReturnIntoFolderWithCubelessFolderRow()
+        {
+            Load(); Show();
+            // open "sub" and delete its cube: "c" now sits under an empty cell inside "grp",
+            // which the send writes as a folder of its own between "a" and "b"
+            var sub = Cell(0, 3);
+            M("Down", sub.X, sub.Y); M("Up", sub.X, sub.Y); M("DoubleClick", sub.X, sub.Y);
+            RightMenu(2, 3, "削除");
+            Band(0, 0, 2, 5); Btn("BtCSend");
+            var sd = L(G(data, "SendList")).Single();
+            S(sd, "Option.HeadName", "col");
+            Save(); Application.DoEvents();
+            var s = Mid((Rectangle)G(sd, "SdRect")); var rt = Mid((Rectangle)G(sd, "RtRect"));
+            M("Down", s.X, s.Y); M("Up", 0, 0);
+            M("Down", rt.X, rt.Y); M("Up", 0, 0); // Return of the unedited file gives every cube its own layer back
+            Assert.Equal("0,0:bg 1,0:grp/ 1,1:a 1,3:c 1,4:b", Cubes());
+            Assert.Equal(40, Red("a"));
+            Assert.Equal(30, Red("c"));
+            Assert.Equal(20, Red("b"));
+        }
+
+        [Fact]
         public void Job7_CubesAndRows()
         {
             Load(); Show();
@@ -350,6 +372,10 @@ namespace DropTray.Tests
             Assert.Equal(5, ViewRows());
             RightMenu(0, 5, "行を削除");
             Assert.Equal(4, ViewRows());
+            // the row one past the last can get a new row but has nothing to delete
+            var end = Cell(0, 5);
+            M("Down", end.X, end.Y, MouseButtons.Right); M("Up", end.X, end.Y, MouseButtons.Right);
+            Assert.Equal(new[] { "行を挿入" }, ((ContextMenuStrip)C(G(unit, "MN"), "GetAssign")).Items.Cast<ToolStripItem>().Select(i => i.Text));
         }
 
         [Fact]
