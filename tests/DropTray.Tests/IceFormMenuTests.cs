@@ -183,6 +183,18 @@ namespace DropTray.Tests
                 UserProjList.DataList_DoubleClick();
                 Assert.Contains("a.ln", IceForm.DataList.Items.Cast<object>());
 
+                // back at the top, a second project folder of the same name under another parent
+                // (PathsForm hands it to MyAdd) is listed by its full path and opens
+                IceForm.DataList.SelectedItem = "<Top Directory>";
+                UserProjList.DataList_DoubleClick();
+                var other = Directory.CreateDirectory(Path.Combine(dir, "y", "proj")).FullName;
+                File.WriteAllText(Path.Combine(other, "b.ln"), "");
+                UserProjList.MyAdd(other);
+                IceForm.DataList.SelectedItem = other;
+                UserProjList.DataList_DoubleClick();
+                Assert.Equal(other, UserProjList.CurrentFolder);
+                Assert.Contains("b.ln", IceForm.DataList.Items.Cast<object>());
+
                 var app = Path.Combine(dir, "app.sh");
                 File.WriteAllText(app, "#!/bin/sh\necho \"$1\" > \"$1.ran\"\n");
                 System.Diagnostics.Process.Start("chmod", "+x " + app).WaitForExit();
@@ -195,6 +207,7 @@ namespace DropTray.Tests
             }
             finally
             {
+                UserProjList.MyRemove(1, false);
                 UserProjList.MyRemove(0, false);
                 ExStarter.MyRemove(".zzz");
                 UserProjList.CurrentFolder = ProjectPath.IceTopFolder;
@@ -274,6 +287,34 @@ namespace DropTray.Tests
             Application.Idle -= answer;
             var bmp = OutputFrame();
             Assert.Equal(0, bmp.GetPixel(bmp.Width / 2, bmp.Height / 2).A);
+        }
+
+        [Fact]
+        public void Job12_PaletteNamedWithEightLettersIsFoundInThePaletteFolder()
+        {
+            // palette1.itpn listing skin.itpd in the palette folder beside the exe
+            var folder = ProjectPath.PalletFolder;
+            bool made = !Directory.Exists(folder);
+            Directory.CreateDirectory(folder);
+            var pd = new ImageCD.PalletData.PalletData_ForTray { LoadFile = Path.Combine(folder, "skin.itpd") };
+            pd.Lines.Add(new ImageCD.PalletData.ColorRowLine { Name = "face" });
+            ImageCD.PalletData.PalletData_SaveLoad.DataSave(pd);
+            File.WriteAllLines(Path.Combine(folder, "palette1.itpn"), new[] { "skin" });
+            try
+            {
+                // the palette list as read at start; Recipe.Go_DataCreate asks for the row's palette by name
+                Images.PalletUsing.Load();
+                var pp = Images.PalletUsing.PalletCreate("palette1");
+                Assert.NotNull(pp);
+                Assert.Equal(new[] { "face" }, pp.ColorLines.Select(l => l.Name));
+            }
+            finally
+            {
+                File.Delete(pd.LoadFile);
+                File.Delete(Path.Combine(folder, "palette1.itpn"));
+                if (made) Directory.Delete(folder);
+                Images.PalletUsing.Load();
+            }
         }
     }
 }
