@@ -359,6 +359,19 @@ namespace DropTray.Tests
                 Assert.Equal(new[] { "c01", "c02", "c03" }, Names(outDir).Where(n => n[0] == 'c'));
                 using (var b = new Bitmap(Path.Combine(outDir, "c03.png")))
                     Assert.Equal(Rgb[2].ToArgb(), b.GetPixel(b.Width / 2, b.Height / 2).ToArgb());
+
+                // An old-format line with no cubes, turned into a tray by the freezer menu's 新ライン変換,
+                // put out per child with OverCut: no children, nothing written, no error.
+                var ln = Path.Combine(dir, "empty.ln");
+                File.WriteAllLines(ln, new[] { "Line------", "Name", "empty", "LineEnd------", "Project------", "FPS", "8", "ProjectEnd------" });
+                SaveLoad.Raw_Load(ln);
+                var cms = new ContextMenuStrip();
+                MenuF.Freeze2(cms, Free);
+                cms.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "新ライン変換").PerformClick();
+                Assert.Empty(Row.GetRaws(RawsMode.Joint));
+                Row.OutData = new Datas.OutPutData(Datas.OutPutMode.Normal) { OutFolder = outDir, MyHead = "e" };
+                RangeOut.OutPut_First(Row);
+                Assert.DoesNotContain(Names(outDir), n => n[0] == 'e');
             }
             finally { OutputForm.IsFrame = false; OutputForm.OverCut = true; }
         }
