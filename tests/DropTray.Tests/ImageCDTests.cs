@@ -124,6 +124,10 @@ namespace DropTray.Tests
             var view = CipeConvert.ToOneView(list);
             Assert.Equal((one.Point, one.Size), (view.XY, view.WH));
             Assert.Equal(one.Data, view.Img.ToByteData());
+
+            // A folder in the list is flattened, so its child's pixels are composed.
+            var folder = new CipeBank { Datas = { new CipeByte { Size = new Size(1, 1), Data = PsdBytes.Fill(1, 1, 0, 255, 0, 255) } } };
+            Assert.Equal(new byte[] { 0, 255, 0, 255 }, CipeConvert.ToOneByte(new List<CipeData> { folder }).Data);
         }
 
         [Fact]
