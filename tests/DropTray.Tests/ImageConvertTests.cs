@@ -110,6 +110,19 @@ namespace DropTray.Tests
                 F<Button>(cpc, "button1").PerformClick();
                 Assert.Equal(Color.FromArgb(12, 34, 56).ToArgb(), got.Value.ToArgb());
                 Assert.NotEqual(got.Value.ToArgb(), side.ToArgb());
+
+                // A 4x4 PNG is zoomed to fit; a click just left of and above the centre picks pixel (1, 1).
+                var grid = Path.Combine(TempDir(), "grid.png");
+                using (var bmp = new Bitmap(4, 4))
+                {
+                    for (int i = 0; i < 16; i++) bmp.SetPixel(i % 4, i / 4, Color.FromArgb(i % 4 * 60, i / 4 * 60, 7));
+                    bmp.Save(grid);
+                }
+                Raise(cpc, "OnDragDrop", Drop(grid));
+                Raise(panels[3], "OnClick", EventArgs.Empty);
+                Raise(main, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, (main.Width + 1) / 2 - 10, (main.Height + 1) / 2 - 10, 0));
+                F<Button>(cpc, "button1").PerformClick();
+                Assert.Equal(Color.FromArgb(60, 60, 7).ToArgb(), got.Value.ToArgb());
             }
         }
 
@@ -186,6 +199,14 @@ namespace DropTray.Tests
             Assert.Equal(new[] { 0, 0, 255 }, new int[] { Px(fb, 0).A, Px(fb, 1).A, Px(fb, 6).A });
             var plain = BitmapConvert.ToByteData(PalletRun.Run(RunBank(), new PalletInfo(), null).Img);
             Assert.Equal(Color.Red.ToArgb(), Px(plain, 0).ToArgb());
+
+            // Old-format cheek data (no Image= line) with a "cheek" folder: the run still draws.
+            File.WriteAllLines(Path.Combine(dir, "chk.itpa"), new[] { "<CheekData>", "BasePer = 20", "</CheekData>" });
+            File.WriteAllLines(Path.Combine(dir, "old.itpn"), new[] { "skin", "chk.itpa" });
+            var withCheek = RunBank();
+            withCheek.Datas.Insert(1, new IceBank(new List<IceImage> { new IceByte(new byte[] { 0, 0, 255, 255 }, new Size(1, 1), new Pos(Point.Empty)) { Name = "c" } }) { Name = "cheek" });
+            var cheek = PalletRun.Run(withCheek, new PalletInfo { Pattern = "o" }, PalletName.Loader.TryLoad(dir, "old"));
+            Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), Px(BitmapConvert.ToByteData(cheek.Img), 0).ToArgb());
         }
 
         // ---- job 5: Ice model ----
