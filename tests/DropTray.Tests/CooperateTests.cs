@@ -167,6 +167,10 @@ namespace DropTray.Tests
                 Assert.Equal(new[] { "blue.png", "red.png" }, Directory.GetFiles(Path.Combine(dir, "_colors")).Select(Path.GetFileName).OrderBy(x => x));
                 using (var red = new System.Drawing.Bitmap(Path.Combine(dir, "_colors", "red.png")))
                     Assert.Equal(255, red.GetPixel(0, 0).A + red.GetPixel(1, 0).A);
+                var upper = Path.Combine(TempDir(), "pic.PNG"); // an upper-case extension is taken too
+                File.Copy(png, upper);
+                DropFile(dis, upper);
+                Assert.Equal(new[] { "blue.png", "red.png" }, Directory.GetFiles(Path.Combine(Path.GetDirectoryName(upper), "_colors")).Select(Path.GetFileName).OrderBy(x => x));
 
                 ((RadioButton)((IList)F(F(dis, "pop"), "list"))[1]).Checked = true;
                 ((CheckBox)F(dis, "cbAllOut")).Checked = true;
@@ -174,6 +178,8 @@ namespace DropTray.Tests
                 var psd = new PsdConvert.PsdData(Path.Combine(dir, "_colors.psd"));
                 Assert.Equal(9, psd.Layers.Count); // folder "pic" with the seven layers
                 Assert.Contains(psd.Layers, l => l.Name == "purple");
+                DropFile(dis, upper);
+                Assert.Equal(9, new PsdConvert.PsdData(Path.Combine(Path.GetDirectoryName(upper), "_colors.psd")).Layers.Count);
             }
             finally { form.Dispose(); }
         }
