@@ -88,6 +88,7 @@ namespace DropTray.Files
             foreach (string path in projects)
             {
                 string name = Path.GetFileName(path);
+                if (dic.ContainsKey(name)) name = path;
                 if (Directory.Exists(path))
                     dic.Add(name, path);
                 else
@@ -119,7 +120,10 @@ namespace DropTray.Files
                 foreach (string folder in folders)
                 {
                     //ドロップファイルが見つかる時
-                    if (0 < Directory.GetFiles(folder, "*.ln", SearchOption.TopDirectoryOnly).Length)
+                    string[] lns;
+                    try { lns = Directory.GetFiles(folder, "*.ln", SearchOption.TopDirectoryOnly); }
+                    catch (UnauthorizedAccessException) { continue; }
+                    if (0 < lns.Length)
                     {
                         string name = Path.GetFileName(folder);
                         list.Items.Add(name);
