@@ -39,31 +39,31 @@ namespace Cooperate.FS {
 
 			GetParams(out int X, out int Y, out int W, out int H, margin);
 
-			var xxx = GetXPoints(X, W);
+			var xPoints = GetXPoints(X, W);
 			// The row step is the icon height plus the gap, 100 + 8 = 108.
 			var sx = oneSize.Height + space;
 
 			int xId = 0;
-			for(int dndF = 0; dndF < Data.List.Count; dndF++) {
-				var ee = Data.List[dndF];
+			for(int i = 0; i < Data.List.Count; i++) {
+				var ee = Data.List[i];
 				ee.Size = oneSize;
-				ee.Left = xxx[xId];
+				ee.Left = xPoints[xId];
 				ee.Top = Y;
 
 				xId++;
 				// When the columns run out, the next entry goes to the first column of a new row.
-				if(xxx.Count - 1 < xId) {
+				if(xPoints.Count - 1 < xId) {
 					xId = 0;
 					Y += sx;
 				}
 			}
 		}
 		private void GetParams(out int X, out int Y, out int W, out int H, int margin) {
-			var baz = Fs.GetContSize();
+			var contSize = Fs.GetContSize();
 			int x = 0;
 			int y = 0;
-			int wid = baz.Width;
-			int hgt = baz.Height;
+			int wid = contSize.Width;
+			int hgt = contSize.Height;
 			x += margin;
 			y += margin;
 			wid -= margin * 2;
