@@ -212,14 +212,14 @@ namespace Cooperate.SR
             int hg = Lr.Height - pad * 2;
             Rs = new Rectangle[this.Ts.Length];
             // Max(1, …) avoids dividing by zero when the list is empty.
-            int huv = Math.Max(1, Rs.Length);
+            int rowCount = Math.Max(1, Rs.Length);
             // The row height is the available height divided by the row count, capped at 55 px;
             // with 220 px and 2 rows each row is 55, with 5 rows each is 44.
-            int fha = Math.Min(hg / huv, min);
+            int rowHeight = Math.Min(hg / rowCount, min);
             for (int i = 0; i < Rs.Length; i++) { 
                 Rs[i] = new Rectangle(
-                    lx, topy + (fha * i),
-                    rw, fha); 
+                    lx, topy + (rowHeight * i),
+                    rw, rowHeight); 
             }
         }
 
@@ -261,11 +261,11 @@ namespace Cooperate.SR
                 // the corners stay drawn.
                 int x = r.Right-5;
                 int w = 10;
-                int rbbdn = r.Y + 1;
-                int nhhf = r.Height - 2;
+                int y = r.Y + 1;
+                int h = r.Height - 2;
                 return new Rectangle(
-                    x, rbbdn,
-                    w, nhhf);
+                    x, y,
+                    w, h);
             }
             return Rectangle.Empty;
         }
