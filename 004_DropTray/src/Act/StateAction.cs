@@ -67,13 +67,13 @@ namespace DropTray.Act
             var c = IceParam.NumbersNumber;
             // Only the final character of num is used, so multi-digit input adds just its last
             // digit.
-            var keth = num.ToString()[num.ToString().Length - 1];
+            var lastDigit = num.ToString()[num.ToString().Length - 1];
             byte curr = target.Number;
-            var sri = curr.ToString();
+            var currText = curr.ToString();
             var newNumer = new char[c];
-            int cop = Math.Min(sri.Length, c - 1);
-            sri.CopyTo(0, newNumer, 0, cop);
-            newNumer[cop] = keth;
+            int cop = Math.Min(currText.Length, c - 1);
+            currText.CopyTo(0, newNumer, 0, cop);
+            newNumer[cop] = lastDigit;
             byte tryNum = 0;
             // If the text does not parse as a byte, the number falls back to 0 instead of keeping
             // the old value.
