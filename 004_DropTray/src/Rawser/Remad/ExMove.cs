@@ -74,12 +74,12 @@ namespace DropTray.Rawser.Remad
         /// <returns></returns>
         private static int GetAddIndex(JointPrime target, List<RawBar> rems)
         {
-            var yanis = target.GetRaws(RawsMode.Joint);
+            var joints = target.GetRaws(RawsMode.Joint);
             // Starts at Count, so an empty rems list means the adds are appended at the end.
-            int addIndex = yanis.Count;
+            int addIndex = joints.Count;
             foreach (var rw in rems)
             {
-                int ixs = yanis.IndexOf(rw);
+                int ixs = joints.IndexOf(rw);
                 if (ixs < addIndex) addIndex = ixs;
             }
             // IndexOf gives -1 for a missing item, which would make the minimum negative;
@@ -171,14 +171,14 @@ namespace DropTray.Rawser.Remad
         {
             int index = 0;
             if (!Split_PreCheck(target,cb,amari,ref index))return false;
-            MainCube byelMai = new MainCube();
+            MainCube rest = new MainCube();
             // Split: the new cube gets the remainder, the original keeps amari; Len 10 with amari
             // 3 gives a new cube of 7 and the original at 3.
-            byelMai.Len = cb.Len - amari;
-            byelMai.StateCopy(cb);
+            rest.Len = cb.Len - amari;
+            rest.StateCopy(cb);
             cb.SecretLen = amari;
             // The new cube goes right after the original.
-            return target.AddJoinn(byelMai, index + 1);
+            return target.AddJoinn(rest, index + 1);
         }
         //極めて単純なメッソス
         internal static bool Split_PreCheck(JointPrime target,MainCube cb,int amari,ref int index)
