@@ -588,8 +588,8 @@ namespace DropTray
             cms.Items.AddRange(new ToolStripMenuItem[] { old, cllct });
             cms.Items.Add(new ToolStripSeparator());
             //pallet
-            ToolStripMenuItem trst = new ToolStripMenuItem("パレットrowテスト");
-            trst.Click += (s, e) =>
+            ToolStripMenuItem palletRowTestItem = new ToolStripMenuItem("パレットrowテスト");
+            palletRowTestItem.Click += (s, e) =>
             {
                 // The first two results are discarded; only the third is shown.
                 ImageCD.PalletData.ProwNumTest.GetByteLineString();
@@ -597,10 +597,10 @@ namespace DropTray
                 MessageBox.Show(ImageCD.PalletData.ProwNumTest.GetUpDicString());
 
             };
-            cms.Items.Add(trst);
+            cms.Items.Add(palletRowTestItem);
             //testrgx
-            ToolStripMenuItem tstr = new ToolStripMenuItem("rgxテスト");
-            tstr.Click += (s, e) =>
+            ToolStripMenuItem rgxTestItem = new ToolStripMenuItem("rgxテスト");
+            rgxTestItem.Click += (s, e) =>
             {
                 // Fixed sample input: the pattern takes an optional minus and one digit before
                 // "=", then trims the rest. Here num parses "-0" to 0, and group 2 is
@@ -618,7 +618,7 @@ namespace DropTray
                     }
                 }
             };
-            cms.Items.Add(tstr);
+            cms.Items.Add(rgxTestItem);
             //rgx test
             ToolStripMenuItem st2 = new ToolStripMenuItem("rgxテスト2");
             st2.Click += (s, e) =>

@@ -293,8 +293,8 @@ namespace DropTray
                     act();
                 };
 
-                var Item_out_endow = new ToolStripMenuItem("Posデータ破棄");
-                Item_out_endow.Click += (s, e) =>
+                var Item_out_discard = new ToolStripMenuItem("Posデータ破棄");
+                Item_out_discard.Click += (s, e) =>
                 {
                     // Discard option: the children keep their own Pos and the line's offset is
                     // dropped.
@@ -304,7 +304,7 @@ namespace DropTray
                 Item_out.DropDownItems.AddRange(new ToolStripMenuItem[]
                 {
                     Item_out_syn,
-                    Item_out_endow,
+                    Item_out_discard,
                 });
             }
 

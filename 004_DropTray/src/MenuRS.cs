@@ -209,13 +209,13 @@ namespace DropTray
 			ToolStripMenuItem tsm1 = new ToolStripMenuItem("設定フォーム");
 			tsm1.Click += (a, b) =>
 			{
-				Forms.OutputForm osrs = new Forms.OutputForm(rw);
-				DialogResult dr = osrs.ShowDialog();
+				Forms.OutputForm outputForm = new Forms.OutputForm(rw);
+				DialogResult dr = outputForm.ShowDialog();
 				// The output data is rebuilt from the form only on OK; cancelling keeps the old
 				// settings.
 				if (dr == DialogResult.OK)
 				{
-					rw.OutData = new OutPutData(osrs);
+					rw.OutData = new OutPutData(outputForm);
 					IceForm.ReFree(ViewReflect.Freeze);
 				}
 			};
@@ -226,7 +226,7 @@ namespace DropTray
 
 			OutPut_OneTatch(out_, rw);
 
-			List<ToolStripItem> tsms2 = new List<ToolStripItem>();
+			List<ToolStripItem> outItems = new List<ToolStripItem>();
 
 			if (IceForm.Clip != null && IceForm.Clip.GetType() == typeof(OutPutData))
 			{
@@ -237,21 +237,21 @@ namespace DropTray
 					IceForm.Clip = null;
 					IceForm.ReFree(ViewReflect.Freeze);
 				};
-				tsms2.Add(tsm);
+				outItems.Add(tsm);
 			}
 
 			if (rw.OutData != null)
 			{
-				OutPut_NotNull(tsms2,rw);
+				OutPut_NotNull(outItems,rw);
 
 			}
 
 
 			// The trailing separator is added only when paste or the existing-output items exist,
 			// so no bare separator is left at the end.
-			if (tsms2.Count == 0) return;
+			if (outItems.Count == 0) return;
 			out_.DropDownItems.Add(new ToolStripSeparator());
-			out_.DropDownItems.AddRange(tsms2.ToArray());
+			out_.DropDownItems.AddRange(outItems.ToArray());
 		}
 
 

@@ -157,8 +157,8 @@ namespace DropTray.Images
 				// the tray palette.
 				string name = "??" + id;
 				var tp = tray.MyPalletData != null;
-				var atiim = GetManuItemOne(tp ? "【個別パレット】" : "【個別パレットなし】", raw, name, null, cPallet, cFilter);
-				setMenu.DropDownItems.Add(atiim);
+				var ownPalletItem = GetManuItemOne(tp ? "【個別パレット】" : "【個別パレットなし】", raw, name, null, cPallet, cFilter);
+				setMenu.DropDownItems.Add(ownPalletItem);
 			}
 		}
 		public static void PalletSettingFormShow(ContextMenuStrip cms, JointRaw raw)

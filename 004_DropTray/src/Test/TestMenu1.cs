@@ -71,10 +71,10 @@ namespace DropTray.Test
             var TrayItem = new ToolStripMenuItem("PaletteName");
             TrayItem.Click += delegate { var f = new MockForm(new ColorPick.ViewForm.Append.PalletAndAppend()); f.Show(); };
 
-            var CoryfIItem = new ToolStripMenuItem("ColorPick");
-            CoryfIItem.Click += delegate { var f = new MockForm(new ColorPickControl()); f.Show(); };
+            var ColorPickItem = new ToolStripMenuItem("ColorPick");
+            ColorPickItem.Click += delegate { var f = new MockForm(new ColorPickControl()); f.Show(); };
 
-            cms.Items.AddRange(new[] { TrayItem, CoryfIItem });
+            cms.Items.AddRange(new[] { TrayItem, ColorPickItem });
         }
 
 
@@ -115,9 +115,9 @@ namespace DropTray.Test
 
                 // uint.MaxValue - 2 is 4294967293, which is past int.MaxValue, so the label shows
                 // whether the full unsigned range prints.
-                uint iatA = uint.MaxValue - 2;
+                uint nearMax = uint.MaxValue - 2;
 
-                IceForm.State.Text = iatA.ToString();
+                IceForm.State.Text = nearMax.ToString();
             };
             cms.Items.Add(uintItem);
 

@@ -135,8 +135,8 @@ namespace DropTray.Test
             };
             cms.Items.Add(imgk);
 
-            var mek = new ToolStripMenuItem("memory");
-            mek.Click += (sender, e) =>
+            var memoryItem = new ToolStripMenuItem("memory");
+            memoryItem.Click += (sender, e) =>
             {
                 TimeCheck.Start();
                 // A million streams stay held; one in every twelve gets 15 bytes written.
@@ -148,7 +148,7 @@ namespace DropTray.Test
                 }
                 TimeCheck.Result(false);
             };
-            cms.Items.Add(mek);
+            cms.Items.Add(memoryItem);
 
         }
     }

@@ -155,18 +155,18 @@ namespace ColorPick.ViewForm
 			}
 			else if(e.Button == MouseButtons.Right)
 			{
-				var atsu = new ToolStripMenuItem("別ファイルとして保存");
+				var saveAsItem = new ToolStripMenuItem("別ファイルとして保存");
 
 				//別保存
-				atsu.Click += (s, a) => PalletData_SaveLoad.DataSave(MyData);
+				saveAsItem.Click += (s, a) => PalletData_SaveLoad.DataSave(MyData);
 
 
 
-				var atu = new ContextMenuStrip();
-				atu.Items.AddRange(new ToolStripItem[] { atsu });
+				var saveMenu = new ContextMenuStrip();
+				saveMenu.Items.AddRange(new ToolStripItem[] { saveAsItem });
 
 				var con = this.BtSave;
-				atu.Show(con, new Point(0, con.Height));
+				saveMenu.Show(con, new Point(0, con.Height));
 			}
 		}
 
@@ -757,9 +757,9 @@ namespace ColorPick.ViewForm
 
 				cms.Items.AddRange(new ToolStripItem[]{rt, ATT});
 
-				var atu = MyData.Lines[x];
-				if(!(atu is ImageCD.PalletData.BorderCRL))
-					this.__FlagMenu(cms, atu);
+				var line = MyData.Lines[x];
+				if(!(line is ImageCD.PalletData.BorderCRL))
+					this.__FlagMenu(cms, line);
 			}
 		}
 
