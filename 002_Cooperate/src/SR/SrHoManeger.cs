@@ -175,22 +175,22 @@ namespace Cooperate.SR
         private void Operation2 ()
         {
             unit.Rel.State("psdファイル読込━━");
-            PsdConvert.PsdData temp0 = PsdConvert.PsdTryLoader.Start(path);
-            if (temp0 == null) { unit.Rel.State("エラー:psd読み込み"); return; }
+            PsdConvert.PsdData psd = PsdConvert.PsdTryLoader.Start(path);
+            if (psd == null) { unit.Rel.State("エラー:psd読み込み"); return; }
 
             unit.Rel.State("レイヤーデータ変換━━");
-            ImageCD.PsdToCipeRoad temp1 = new ImageCD.PsdToCipeRoad();
-            temp1.Prepare(temp0);
-            temp1.Operation();
+            ImageCD.PsdToCipeRoad road = new ImageCD.PsdToCipeRoad();
+            road.Prepare(psd);
+            road.Operation();
 
-            ImageCD.CipeBankPS temp2 = temp1.GetResult();
-            if (temp2 == null) { unit.Rel.State("エラー:レイヤー変換"); return; }
+            ImageCD.CipeBankPS bank = road.GetResult();
+            if (bank == null) { unit.Rel.State("エラー:レイヤー変換"); return; }
 
             // クリッピング除外の段階だな
             unit.Rel.State("除外レイヤー削除━━");
             // Excluded and clipped layers are removed from the bank before the map is built.
-            ImageCD.CipeVanish.OmitAndClip((ImageCD.CipeBank)temp2);
-            Operation_Last(temp2);
+            ImageCD.CipeVanish.OmitAndClip((ImageCD.CipeBank)bank);
+            Operation_Last(bank);
         }
 
         private void Operation_Last (ImageCD.CipeBankPS bank)
