@@ -52,13 +52,13 @@ namespace Cooperate.OM
         void c_MouseMove(object sender, MouseEventArgs e)
         {
             Point p = e.GetPoint();
-            int hab = Math.Abs(memo.X - p.X);
-            int tab = Math.Abs(memo.Y - p.Y);
+            int dx = Math.Abs(memo.X - p.X);
+            int dy = Math.Abs(memo.Y - p.Y);
 
             // The drag starts once the pointer moves more than 15 px on either axis from the press
             // point. Pressing at (100,100) and moving to (116,100) starts it; moving to (115,115)
             // does not.
-            if(15 < hab || 15 < tab)
+            if(15 < dx || 15 < dy)
             {
                 // This must run before StandbyEnd, which clears Draged, the value DragStart reads.
                 DragStart(sender);

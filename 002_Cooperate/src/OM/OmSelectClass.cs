@@ -228,9 +228,9 @@ namespace Cooperate.OM
         /// </summary>
         private void Click_Junction(Control c, MouseEventArgs e)
         {
-            SelectStock asa = SearchStock(c);
+            SelectStock stock = SearchStock(c);
             // With no rectangles, the click is ignored.
-            Rectangle[] rs = asa.Rects;
+            Rectangle[] rs = stock.Rects;
             if (rs.Length == 0)
                 return;
             Point p = e.GetPoint();
@@ -239,8 +239,8 @@ namespace Cooperate.OM
             {
                 if (rs[i].Contains(p))
                 {
-                    asa.Active.Set(i);
-                    SelectData select = asa.GetActive();
+                    stock.Active.Set(i);
+                    SelectData select = stock.GetActive();
                     ActiveReload(select);
 
                     // A right click also arms a drag from the selected entry after it has been

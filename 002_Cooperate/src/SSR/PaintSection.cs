@@ -65,11 +65,11 @@ internal class PaintSection : SsSection
     private void BandPaint(Graphics g, Rectangle rect)
     {
         //明示条件//
-        RowBand? runa = L.Cipe.TopBand;
+        RowBand? topBand = L.Cipe.TopBand;
         // Nothing is drawn for the grid when no band is loaded.
-        if (runa == null) { return; }
+        if (topBand == null) { return; }
         GridDataSs band = Lcl.Points.Dot.ToGridData();
-        int wC = runa.BlockCount(); int hC; hC = runa.RowCount();
+        int wC = topBand.BlockCount(); int hC; hC = topBand.RowCount();
 
         for (int y = 0; y < hC; y++)
         {
@@ -79,8 +79,8 @@ internal class PaintSection : SsSection
                 // An inner rectangle is shrunk again by 0.05 so free rows show a double outline.
                 RectangleF r2 = r.GetDeflateR(0.05f);
                 // A cell without a name shows a dash.
-                string str = runa.GetName(x, y) ?? "─";
-                bool isFree = runa.TypeFree(y);
+                string str = topBand.GetName(x, y) ?? "─";
+                bool isFree = topBand.TypeFree(y);
                 
                 g.DrawString(str, FF.Font, DrawTool.BlackBrush, r, FF.Format);
                 g.DrawRectangle(DrawTool.Pen, r);
@@ -88,8 +88,8 @@ internal class PaintSection : SsSection
             }
         }
 
-        BandHeadPaint(g, band, runa);
-        BandCompoPaint(g, band, wC, runa);
+        BandHeadPaint(g, band, topBand);
+        BandCompoPaint(g, band, wC, topBand);
     }
 
     private void BandHeadPaint(Graphics g, GridDataSs grid, RowBand band)

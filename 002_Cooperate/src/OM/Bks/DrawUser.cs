@@ -236,17 +236,17 @@ namespace Cooperate.OM.Bks
         private void pb_SizeChanged(object sender, EventArgs e)
         {
             //情報
-            Size knm = data.S;
+            Size size = data.S;
             // No layout is done while the data size is empty.
-            if (DalnoBex.Extend_None.IsNothing(knm)) { return; }
+            if (DalnoBex.Extend_None.IsNothing(size)) { return; }
             //ピクチャーボックスサイズ
             int wc = pb.Width - 2;
             int hc = pb.Height - 2;
             //倍率
-            myratio = DalnoBex.ImageSizes.GetFitRatio(knm.Width, knm.Height, wc, hc);
+            myratio = DalnoBex.ImageSizes.GetFitRatio(size.Width, size.Height, wc, hc);
             //画像等倍サイズ
-            int wp = (int)(knm.Width * myratio);
-            int hp = (int)(knm.Height * myratio);
+            int wp = (int)(size.Width * myratio);
+            int hp = (int)(size.Height * myratio);
             //中央合わせ座標
             int xp = wc / 2 - wp / 2;
             int yp = hc / 2 - hp / 2;

@@ -63,13 +63,13 @@ namespace Cooperate.SR.Cubr
                 }
             }
         }
-        private bool CheckEmpty(CipeData mig)
+        private bool CheckEmpty(CipeData data)
         {
             // Null data or an empty byte layer counts as empty; other kinds are never empty.
-            if (mig == null) { return true; }
+            if (data == null) { return true; }
 
             // byteに限って
-            var mb = mig as CipeByte;
+            var mb = data as CipeByte;
             if (mb != null && mb.IsEmpty()) { return true; }
 
             return false;

@@ -88,9 +88,9 @@ namespace Cooperate.SR.Sndr
                 return;
             }
 
-            var inj = new CipeByte();
-            inj.Name = name;
-            result.Add(inj);
+            var placeholder = new CipeByte();
+            placeholder.Name = name;
+            result.Add(placeholder);
         }
 
         #endregion
