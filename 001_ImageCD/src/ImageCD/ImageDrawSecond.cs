@@ -9,8 +9,8 @@ namespace ImageCD {
         /// then outlines the canvas in red.
         /// </summary>
         public static void SubViewCoreDraw(Graphics g, ICipe img, Size headSize, Size viewSize) {
-            var ddd = new DrawParamsData(viewSize, headSize, 0);
-            ddd.GetParams1(out PointF zero, out float zoom);
+            var drawParams = new DrawParamsData(viewSize, headSize, 0);
+            drawParams.GetParams1(out PointF zero, out float zoom);
 
             foreach (var i in img.InClayers()) {
                 var v = CipeConvert.ByteToView(i);
@@ -21,8 +21,8 @@ namespace ImageCD {
                 v.Img.Dispose();
             }
 
-            var rea = ddd.GetDrawRectF();
-            g.DrawRectangle(DrawTool.RedPen, rea.X, rea.Y, rea.Width, rea.Height);
+            var drawRect = drawParams.GetDrawRectF();
+            g.DrawRectangle(DrawTool.RedPen, drawRect.X, drawRect.Y, drawRect.Width, drawRect.Height);
         }
 
         /// <summary>

@@ -85,8 +85,8 @@ namespace Cooperate.MyRoot {
 			PointF param1 = default(PointF);
 			float param2 = 0;
 
-			var ddd = new DrawParamsData(viewSize, headSize, 0);
-			ddd.GetParams1(out param1, out param2);
+			var drawParams = new DrawParamsData(viewSize, headSize, 0);
+			drawParams.GetParams1(out param1, out param2);
 
 			foreach(var i in img.InObjects()) {
 				var core = i.ToView();
@@ -95,8 +95,8 @@ namespace Cooperate.MyRoot {
 				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
 			}
 
-			var rea = ddd.GetDrawRectF();
-			g.DrawRectangle(DrawTool.RedPen, rea.X, rea.Y, rea.Width, rea.Height);
+			var drawRect = drawParams.GetDrawRectF();
+			g.DrawRectangle(DrawTool.RedPen, drawRect.X, drawRect.Y, drawRect.Width, drawRect.Height);
 		}
 
 
@@ -112,8 +112,8 @@ namespace Cooperate.MyRoot {
 			PointF param1 = default(PointF);
 			float param2 = 0;
 
-			var ddd = new DrawParamsData(viewSize, headSize, pad);
-			ddd.GetParams1(out param1, out param2);
+			var drawParams = new DrawParamsData(viewSize, headSize, pad);
+			drawParams.GetParams1(out param1, out param2);
 
 			foreach(var dt in datas) {
 				var pos = new Pos(dt.XY);
@@ -121,8 +121,8 @@ namespace Cooperate.MyRoot {
 				ImageDrawD.DrawToView(g, can, pos, param1, param2, ViewFilter.Non);
 			}
 
-			var rea = ddd.GetDrawRectF();
-			g.DrawRectangle(DrawTool.RedPen, rea.X, rea.Y, rea.Width, rea.Height);
+			var drawRect = drawParams.GetDrawRectF();
+			g.DrawRectangle(DrawTool.RedPen, drawRect.X, drawRect.Y, drawRect.Width, drawRect.Height);
 		}
 		#endregion
 	}

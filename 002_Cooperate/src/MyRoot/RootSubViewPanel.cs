@@ -52,8 +52,8 @@ namespace Cooperate.MyRoot {
 			float param2 = 0;
 
 			// A padding of 3 keeps the red outline inside the view's edge.
-			var ddd = new DrawParamsData(view.Size, header, 3);
-			ddd.GetParams1(out param1, out param2);
+			var drawParams = new DrawParamsData(view.Size, header, 3);
+			drawParams.GetParams1(out param1, out param2);
 
 			foreach(var i in img.InObjects()) {
 				var core = i.ToView();
@@ -63,8 +63,8 @@ namespace Cooperate.MyRoot {
 			}
 
 			// The red rectangle marks the header's area as placed in the view.
-			var rea = ddd.GetDrawRectF();
-			g.DrawRectangle(DrawTool.RedPen, rea.X, rea.Y, rea.Width, rea.Height);
+			var drawRect = drawParams.GetDrawRectF();
+			g.DrawRectangle(DrawTool.RedPen, drawRect.X, drawRect.Y, drawRect.Width, drawRect.Height);
 		}
 	}
 }
