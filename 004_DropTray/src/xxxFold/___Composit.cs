@@ -235,10 +235,10 @@ namespace DropTray.xxxFold
 
                 // Multiplies alpha by per/100, truncating: 200 at 50 becomes 100. A per above 100
                 // can exceed 255 and wrap in the byte cast.
-                float tsecret = cat[i * 4 + 3];
-                tsecret *= (per / 100.0f);
+                float alpha = cat[i * 4 + 3];
+                alpha *= (per / 100.0f);
 
-                cat[i * 4 + 3] = (byte)(int)tsecret;
+                cat[i * 4 + 3] = (byte)(int)alpha;
             }
         }
 

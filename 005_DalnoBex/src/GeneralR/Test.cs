@@ -7,8 +7,8 @@ using DalnoBex;
 using System.IO;
 
 namespace GeneralR {
-    public class XXXRecter : PushRecter {
-        public XXXRecter() {
+    public class CrossRecter : PushRecter {
+        public CrossRecter() {
             var s = 18;
             this.Size = new Size(s, s);
         }
