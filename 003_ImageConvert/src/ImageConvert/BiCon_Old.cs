@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
-namespace ImageConvert.zzzFold
+namespace ImageConvert
 {
     /// <summary>
     /// Converts between Bitmaps and 32bpp ARGB byte arrays (B,G,R,A in memory) and edits alpha and

@@ -1,4 +1,4 @@
-namespace DropTray.xxxFold
+namespace DropTray
 {
     using System.Drawing;
     using System.Drawing.Imaging;
@@ -6,7 +6,7 @@ namespace DropTray.xxxFold
 
     using IceDatas;
 
-    static class ___Composit
+    static class Composit
     {
         #region ネット上引用
 

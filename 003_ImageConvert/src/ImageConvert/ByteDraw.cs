@@ -1,6 +1,6 @@
 using DalnoBex;
 
-namespace ImageConvert.zzzFold
+namespace ImageConvert
 {
     public static class ByteDraw
     {

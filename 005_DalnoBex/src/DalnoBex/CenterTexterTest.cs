@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace DalnoBex.__Fold
+namespace DalnoBex
 {
     internal class CenterTexterTest : UserControl
     {

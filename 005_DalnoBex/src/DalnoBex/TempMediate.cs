@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace DalnoBex.__Fold
+namespace DalnoBex
 {
     public static class TempMediate
     {

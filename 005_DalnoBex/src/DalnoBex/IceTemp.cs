@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace DalnoBex.__Fold
+namespace DalnoBex
 {
     internal static class IceTemp
     {
