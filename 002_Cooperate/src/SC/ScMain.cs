@@ -6,7 +6,6 @@ using IceDatas;
 using DalnoBex;
 using Cooperate.MyRoot;
 
-using UC = System.Windows.Forms.UserControl;
 
 namespace Cooperate.SC
 {

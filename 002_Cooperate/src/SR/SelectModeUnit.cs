@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using DalnoBex;
 using GeneralR;
 
-using CooperationMiles = System.EventHandler;
-using CD_Control = System.Windows.Forms.Control;
 using System.ComponentModel;
 
 namespace Cooperate.SR

@@ -7,8 +7,6 @@ using DalnoBex;
 using GeneralR;
 using System.IO;
 
-using CooperationMiles = System.EventHandler;
-using CD_Control = System.Windows.Forms.Control;
 
 
 namespace Cooperate.SR

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using DalnoBex;
-using Dra=DalnoBex.DrawTool;
 using Draw = DalnoBex.DrawTemp;
 using BankLoad = ImageConvert.BankLoad.BankLoader;
 using ImageCD;

@@ -2,9 +2,6 @@ using System.Drawing;
 
 namespace Cooperate.SR.Fler
 {
-  using POINT = Point;
-  using SIZER = Rectangle;
-
   //█████
   //基本的な座標ルール
   //−２= 1行目の上
@@ -168,7 +165,7 @@ namespace Cooperate.SR.Fler
     /// Converts one coordinate of a point from the full layout to region input. Oppo applies the
     /// end-point options used for the far corner.
     /// </summary>
-    internal int GetPinPoint(POINT p, bool IsX, bool Oppo)
+    internal int GetPinPoint(Point p, bool IsX, bool Oppo)
     {
       int x = p.X;
       int y = p.Y;
@@ -194,7 +191,7 @@ namespace Cooperate.SR.Fler
     }
 
     /// <summary>全体座標から選択領域の入力座標に当てはめる</summary>
-    internal SIZER MapToRegion(SIZER prime, bool reverse)
+    internal Rectangle MapToRegion(Rectangle prime, bool reverse)
     {
       int left 	= prime.X;
       int up 		= prime.Y;
@@ -215,7 +212,7 @@ namespace Cooperate.SR.Fler
       int bottom2 = prnt.TotalChangeY(bottom, opt);
 
 
-      return new SIZER(left2, up2, right2 - left2, bottom2 - up2);
+      return new Rectangle(left2, up2, right2 - left2, bottom2 - up2);
     }
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using Drawing = System.Drawing.Color;
+using System.Drawing;
 
 namespace ImageCD.PalletData.ApData
 {
@@ -225,7 +225,7 @@ namespace ImageCD.PalletData.ApData
         void SetColor(string target, string cString)
         {
             if (target == null || cString == null) return;
-            Drawing color = DalnoBex.ColorBit.StringToColor(cString);
+            Color color = DalnoBex.ColorBit.StringToColor(cString);
             if (color.A == 0) return;
 
             // The int result is discarded; this class stores only the byte form.
@@ -306,7 +306,7 @@ namespace ImageCD.PalletData.ApData
         }
         void SetMethod(string s)
         {
-            Drawing c = DalnoBex.ColorBit.StringToColor(s);
+            Color c = DalnoBex.ColorBit.StringToColor(s);
             // Colours with zero alpha are skipped, so a transparent colour cannot be erased by
             // listing it.
             if (c.A == 0) return;
@@ -372,8 +372,8 @@ namespace ImageCD.PalletData.ApData
         void SetColor(string c1, string c2)
         {
             if (c1 == null || c2 == null) return;
-            Drawing col1 = DalnoBex.ColorBit.StringToColor(c1);
-            Drawing col2 = DalnoBex.ColorBit.StringToColor(c2);
+            Color col1 = DalnoBex.ColorBit.StringToColor(c1);
+            Color col2 = DalnoBex.ColorBit.StringToColor(c2);
             // Both colours must be non-transparent; the same source colour listed again overwrites
             // the earlier target.
             if (col1.A == 0 || col2.A == 0) return;
@@ -487,8 +487,8 @@ namespace ImageCD.PalletData.ApData
         /// </summary>
         void SetColorAssign(string c1 , string c2)
         {
-            Drawing col1 = DalnoBex.ColorBit.StringToColor(c1);
-            Drawing col2 = DalnoBex.ColorBit.StringToColor(c2);
+            Color col1 = DalnoBex.ColorBit.StringToColor(c1);
+            Color col2 = DalnoBex.ColorBit.StringToColor(c2);
             if (col1.A == 0) return;
 
             // A transparent target is stored as an empty byte array rather than skipped, marking
@@ -544,8 +544,8 @@ namespace ImageCD.PalletData.ApData
         void SetColor(string c1, string c2)
         {
             if (c1 == null || c2 == null) return;
-            Drawing col1 = DalnoBex.ColorBit.StringToColor(c1);
-            Drawing col2 = DalnoBex.ColorBit.StringToColor(c2);
+            Color col1 = DalnoBex.ColorBit.StringToColor(c1);
+            Color col2 = DalnoBex.ColorBit.StringToColor(c2);
             if (col1.A == 0) return;
 
             int num1 = DalnoBex.ColorBit.ToColorInt(col1);

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ImageCD;
-using GeneralAlzO = DalnoBex;
 using DalnoBex;
 
 namespace ColorPick.ViewForm.Picker
@@ -171,7 +170,7 @@ namespace ColorPick.ViewForm.Picker
             {
                 int ptn = AReadY * img.Width + AReadX;
                 if (bt[ptn * 4 + 3] == 0) return Color.Empty;
-                return GeneralAlzO.ColorBit.GetColor(bt, ptn);
+                return ColorBit.GetColor(bt, ptn);
             }
             return Color.Empty;
         }
