@@ -9,7 +9,7 @@ namespace DropTray.Datas
 		/// Upper bound for every clamped size and margin; width and height are kept in 1..10000,
 		/// margins in 0..10000.
 		/// </summary>
-		const int defaultMax = 10000;
+		internal const int defaultMax = 10000;
 		public float FPS;
 		int _w;
 		int _h;

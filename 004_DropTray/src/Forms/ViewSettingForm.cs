@@ -24,13 +24,13 @@ namespace DropTray.Forms
             this.StartPosition = FormStartPosition.CenterParent;
             this.ClientSize = new Size(320, 200);
 
-            nW = Row("サイズ (幅×高さ)", 10, vp.W, 1, 10000, 0, 130);
-            nH = Row(null, 10, vp.H, 1, 10000, 0, 220);
+            nW = Row("サイズ (幅×高さ)", 10, vp.W, 1, ViewParams.defaultMax, 0, 130);
+            nH = Row(null, 10, vp.H, 1, ViewParams.defaultMax, 0, 220);
             nFps = Row("FPS", 45, (decimal)vp.FPS, 1, 1000, 3, 130);
-            nBlankW = Row("表示余白 (幅×高さ)", 80, vp.BlankW, 0, 10000, 0, 130);
-            nBlankH = Row(null, 80, vp.BlankH, 0, 10000, 0, 220);
-            nOutW = Row("出力余白 (幅×高さ)", 115, vp.OutBlankW, 0, 10000, 0, 130);
-            nOutH = Row(null, 115, vp.OutBlankH, 0, 10000, 0, 220);
+            nBlankW = Row("表示余白 (幅×高さ)", 80, vp.BlankW, 0, ViewParams.defaultMax, 0, 130);
+            nBlankH = Row(null, 80, vp.BlankH, 0, ViewParams.defaultMax, 0, 220);
+            nOutW = Row("出力余白 (幅×高さ)", 115, vp.OutBlankW, 0, ViewParams.defaultMax, 0, 130);
+            nOutH = Row(null, 115, vp.OutBlankH, 0, ViewParams.defaultMax, 0, 220);
 
             Button btOK = new Button() { Text = "OK", DialogResult = DialogResult.OK, Parent = this, Left = 130, Top = 160 };
             Button btNO = new Button() { Text = "キャンセル", DialogResult = DialogResult.Cancel, Parent = this, AutoSize = true, Left = 220, Top = 160 };
