@@ -309,14 +309,14 @@ namespace DropTray.Raws.Joint
 				}
 			}
 			if (st == "ReadTrain") TrainReading = true;
-			__Joint01(st, sr, path);
-			__Joint02(st, sr, path);
+			LoadCubeLineChild(st, sr, path);
+			LoadTrayDualChild(st, sr, path);
 		}
 		/// <summary>
 		/// Each tag matches one type's head text; several children still go through
 		/// ActRigger.AddLoad, so the checks of the add path apply while loading.
 		/// </summary>
-		void __Joint01(string st, System.IO.StreamReader sr, string path)
+		void LoadCubeLineChild(string st, System.IO.StreamReader sr, string path)
 		{
 			if (st == SaveLoad.SaveText(typeof(MainCube), SaveType.Head))
 			{
@@ -364,7 +364,7 @@ namespace DropTray.Raws.Joint
 				ActRigger.AddLoad(this, cb);
 			}
 		}
-		void __Joint02(string st, System.IO.StreamReader sr, string path)
+		void LoadTrayDualChild(string st, System.IO.StreamReader sr, string path)
 		{
 			if (st == SaveLoad.SaveText(typeof(ChildTray), SaveType.Head))
 			{
