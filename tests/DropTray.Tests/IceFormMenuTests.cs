@@ -15,7 +15,7 @@ using Xunit;
 
 namespace DropTray.Tests
 {
-    /// <summary>Issue 5, jobs 7-12: proxy, watch, row menus, list tab, settings dialogs, tray palette.</summary>
+    /// <summary>The main window's proxy, watch, row menus, list tab, settings dialogs, tray palette.</summary>
     public class IceFormMenuTests : IDisposable
     {
         readonly IceForm form;
@@ -60,10 +60,10 @@ namespace DropTray.Tests
             return new[] { img };
         }
 
-        // ---- job 8: watch / renew ----
+        // ---- watch / renew ----
 
         [Fact]
-        public void Job8_ChangedSourceFileReloadsThroughWatcher()
+        public void ChangedSourceFileReloadsThroughWatcher()
         {
             var path = Psd("src.psd", 0, 0, 255);
             // made before watching: the watcher sees the whole folder, and a change of another file there
@@ -95,10 +95,10 @@ namespace DropTray.Tests
             return list.OfType<IceView>().First().Img;
         }
 
-        // ---- job 7: proxy ----
+        // ---- proxy ----
 
         [Fact]
-        public void Job7_ProxyIsLayeredPsdAtViewSizeAndBecomesTheSource()
+        public void ProxyIsLayeredPsdAtViewSizeAndBecomesTheSource()
         {
             var row = Row;
             SourceSet.RawScSet(row, Psd("src.psd", 0, 0, 255));
@@ -116,7 +116,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job7_NewPaperIsBlankPsdWithBlackMarginAtViewSizeOverZoom()
+        public void NewPaperIsBlankPsdWithBlackMarginAtViewSizeOverZoom()
         {
             // ImageOut.NewPsdCreate after its save dialog, with the path the dialog would give
             var bmp = (Bitmap)typeof(DropTray.Files.Out.ImageOut).GetMethod("OutBlank_Image", BindingFlags.NonPublic | BindingFlags.Static)
@@ -135,13 +135,13 @@ namespace DropTray.Tests
             Assert.Equal(0, ly.FullData[((ly.H / 2 + 3) * ly.W + ly.W / 2 + 3) * 4 + 3]);
         }
 
-        // ---- job 9: row menus, rubber band, keys ----
+        // ---- row menus, rubber band, keys ----
 
         static ToolStripMenuItem Item(ToolStripItemCollection items, string text) =>
             items.OfType<ToolStripMenuItem>().SelectMany(i => new[] { i }.Concat(i.DropDownItems.OfType<ToolStripMenuItem>())).First(i => i.Text == text);
 
         [Fact]
-        public void Job9_RowMenuHidesRowAndRubberBandSelects()
+        public void RowMenuHidesRowAndRubberBandSelects()
         {
             var row = Row;
             var cms = new ContextMenuStrip();
@@ -160,7 +160,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job9_DigitKeyOverCubeSetsItsNumber()
+        public void DigitKeyOverCubeSetsItsNumber()
         {
             var cubes = Row.GetRaws(RawsMode.Joint);
             // a click on the content at frame 3 of row 0, then the key as IceForm_KeyDown hands it on
@@ -169,10 +169,10 @@ namespace DropTray.Tests
             Assert.Equal(new byte[] { 0, 3, 0 }, cubes.Select(c => c.Number));
         }
 
-        // ---- job 10: list tab, launcher ----
+        // ---- list tab, launcher ----
 
         [Fact]
-        public void Job10_ProjectFolderListsLnFilesAndLauncherRunsAppByExtension()
+        public void ProjectFolderListsLnFilesAndLauncherRunsAppByExtension()
         {
             var proj = Directory.CreateDirectory(Path.Combine(dir, "proj")).FullName;
             File.WriteAllText(Path.Combine(proj, "a.ln"), "");
@@ -214,10 +214,10 @@ namespace DropTray.Tests
             }
         }
 
-        // ---- job 11: size/fps and environment settings ----
+        // ---- size/fps and environment settings ----
 
         [Fact]
-        public void Job11_SettingDialogsChangeAndSaveTheirFiles()
+        public void SettingDialogsChangeAndSaveTheirFiles()
         {
             string view = ProjectPath.DefaultViewPath, main = ProjectPath.MainSettingPath;
             try
@@ -256,10 +256,10 @@ namespace DropTray.Tests
             }
         }
 
-        // ---- job 12: tray palette ----
+        // ---- tray palette ----
 
         [Fact]
-        public void Job12_PaletteSettingIsAppliedToTheOutput()
+        public void PaletteSettingIsAppliedToTheOutput()
         {
             var row = Row;
             // PalletRun works on banks: the cube's share must be a folder, not a single layer
@@ -290,7 +290,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job12_PaletteNamedWithEightLettersIsFoundInThePaletteFolder()
+        public void PaletteNamedWithEightLettersIsFoundInThePaletteFolder()
         {
             // palette1.itpn listing skin.itpd in the palette folder beside the exe
             var folder = ProjectPath.PalletFolder;

@@ -24,7 +24,7 @@ using Xunit;
 namespace DropTray.Tests
 {
     /// <summary>
-    /// The main window IceForm (issue 5, jobs 1-6), driven through the handlers and units it joins.
+    /// The main window IceForm, driven through the handlers and units it joins.
     /// An empty tray holds one NewLine of three cubes, two frames each.
     /// </summary>
     public class IceFormTests : IDisposable
@@ -107,10 +107,10 @@ namespace DropTray.Tests
 
         static void Same(Color want, Color got) => Assert.Equal(want.ToArgb(), got.ToArgb());
 
-        // ---------------- job 1: start ----------------
+        // ---------------- start ----------------
 
         [Fact]
-        public void Job1_Start_NoArgumentOneTray_LnOpensOnce_ItpdOpensPaletteWindow()
+        public void Start_NoArgumentOneTray_LnOpensOnce_ItpdOpensPaletteWindow()
         {
             Show();
             Assert.Equal(1, IceForm.TrTab.TabCount);
@@ -142,10 +142,10 @@ namespace DropTray.Tests
             finally { pal?.Dispose(); }
         }
 
-        // ---------------- job 2: sources ----------------
+        // ---------------- sources ----------------
 
         [Fact]
-        public void Job2_PsdSource_FramesShowInFreezerAndComposite()
+        public void PsdSource_FramesShowInFreezerAndComposite()
         {
             Show();
             // IceDrop.HeaderDrop_Sc hands a dropped path on to SourceSet.RawScSet.
@@ -158,7 +158,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job2_NumberedPngSequence_OneFilePerCube_StopsAtGap()
+        public void NumberedPngSequence_OneFilePerCube_StopsAtGap()
         {
             Show();
             for (int i = 0; i < 3; i++)
@@ -174,10 +174,10 @@ namespace DropTray.Tests
             Same(Rgb[1], Composite(2));
         }
 
-        // ---------------- job 3: playback and keys ----------------
+        // ---------------- playback and keys ----------------
 
         [Fact]
-        public void Job3_PlaybackAtTrayFps_KeysStepFramesAndCubes()
+        public void PlaybackAtTrayFps_KeysStepFramesAndCubes()
         {
             Show();
             Free.Raw.ViewSet.FPS = 10;
@@ -213,10 +213,10 @@ namespace DropTray.Tests
             Assert.Equal(new[] { 2, 1, 0, 5, 0, 2, 4, 2, 3, 0 }, steps);
         }
 
-        // ---------------- job 4: position mode ----------------
+        // ---------------- position mode ----------------
 
         [Fact]
-        public void Job4_PositionMode_MoveZoomFade_NumericDialog_CopyPaste()
+        public void PositionMode_MoveZoomFade_NumericDialog_CopyPaste()
         {
             Show();
             ClickCube(0);
@@ -271,10 +271,10 @@ namespace DropTray.Tests
             Assert.Equal(set, IceForm.Clip);
         }
 
-        // ---------------- job 5: save and load ----------------
+        // ---------------- save and load ----------------
 
         [Fact]
-        public void Job5_SaveLoad_RoundTrip()
+        public void SaveLoad_RoundTrip()
         {
             Show();
             Directory.CreateDirectory(Path.Combine(dir, "img"));
@@ -300,7 +300,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job5_OldFormatLine_Loads()
+        public void OldFormatLine_Loads()
         {
             Show();
             var ln = Path.Combine(dir, "old.ln");
@@ -324,10 +324,10 @@ namespace DropTray.Tests
             Assert.Empty(painted);
         }
 
-        // ---------------- job 6: output ----------------
+        // ---------------- output ----------------
 
         [Fact]
-        public void Job6_Output_PerFrameAndPerChild_OverCut()
+        public void Output_PerFrameAndPerChild_OverCut()
         {
             Show();
             SourceSet.RawScSet(Row, Psd());

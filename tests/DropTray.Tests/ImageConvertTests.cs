@@ -43,7 +43,7 @@ namespace DropTray.Tests
             return pd;
         }
 
-        // ---- job 1: palette window ----
+        // ---- palette window ----
 
         [Fact]
         public void PaletteWindow_OpensItpd_PickerAppliesToCell_SaveLoadsBack()
@@ -79,7 +79,7 @@ namespace DropTray.Tests
             }
         }
 
-        // ---- job 2: colour picker ----
+        // ---- colour picker ----
 
         [Fact]
         public void ColorPicker_DroppedPngPanel_ClickPicksThatPixel()
@@ -126,7 +126,7 @@ namespace DropTray.Tests
             }
         }
 
-        // ---- job 3: name list and append panel ----
+        // ---- name list and append panel ----
 
         [Fact]
         public void NameAndAppend_EditAndSaveItpnAndItpaFlag()
@@ -160,7 +160,7 @@ namespace DropTray.Tests
             }
         }
 
-        // ---- job 4: palette run ----
+        // ---- palette run ----
 
         /// <summary>
         /// A run's bank: [base folder { 2x1 layer: red key, then an unknown colour }, top folder { an empty
@@ -209,7 +209,7 @@ namespace DropTray.Tests
             Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), Px(BitmapConvert.ToByteData(cheek.Img), 0).ToArgb());
         }
 
-        // ---- job 5: Ice model ----
+        // ---- Ice model ----
 
         static string LayeredPsd(string dir)
         {

@@ -150,7 +150,7 @@ namespace DropTray.Tests
         void Key(Keys k) => typeof(Control).GetMethod("OnPreviewKeyDown", BF).Invoke(Main, new object[] { new PreviewKeyDownEventArgs(k) });
 
         [Fact]
-        public void Job1_NewMapFromPsd_TopLayersColumnsFoldersRows()
+        public void NewMapFromPsd_TopLayersColumnsFoldersRows()
         {
             Load();
             Assert.Equal("0,0:bg 1,0:grp/ 1,1:a 1,2:sub/ 1,3:c 1,4:b", Cubes());
@@ -159,7 +159,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job2_SaveTsdWithPieces_OpensTheSame()
+        public void SaveTsdWithPieces_OpensTheSame()
         {
             Load(); Show();
             Band(0, 0, 1, 1); Btn("BtCSend");
@@ -183,7 +183,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job3_CanvasSizeThroughSizeBox()
+        public void CanvasSizeThroughSizeBox()
         {
             Load(); Show();
             Assert.Equal(new Size(16, 16), ((GeneralR.SizeTexter)G(lcl, "Sizer")).GetSize);
@@ -223,7 +223,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job4_Selection_CellBandColumnsRows()
+        public void Selection_CellBandColumnsRows()
         {
             Load(); Show();
             var c = Cell(2, 2);
@@ -241,7 +241,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job5_SendAndGroupRegions_MenusDoubleClickRect()
+        public void SendAndGroupRegions_MenusDoubleClickRect()
         {
             Load(); Show();
             Band(0, 0, 2, 2);
@@ -291,7 +291,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job6_SendWritesRegionPsd_ReturnReadsItBack()
+        public void SendWritesRegionPsd_ReturnReadsItBack()
         {
             Load(); Show();
             Band(0, 0, 2, 2); Btn("BtCSend");
@@ -318,7 +318,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job6_ReturnIntoFolderWithCubelessFolderRow()
+        public void ReturnIntoFolderWithCubelessFolderRow()
         {
             Load(); Show();
             // open "sub" and delete its cube: "c" now sits under an empty cell inside "grp",
@@ -340,7 +340,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job7_CubesAndRows()
+        public void CubesAndRows()
         {
             Load(); Show();
             RightMenu(3, 1, "レイヤー作成");
@@ -379,7 +379,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job8_FramesStepAndPlay()
+        public void FramesStepAndPlay()
         {
             Load(); Show();
             var c = Cell(1, 1);
@@ -407,7 +407,7 @@ namespace DropTray.Tests
         }
 
         [Fact]
-        public void Job9_OutputWholeMapAndSimpleTest()
+        public void OutputWholeMapAndSimpleTest()
         {
             Load(); Show();
             Save();
