@@ -189,7 +189,7 @@ namespace Cooperate.SR
             // クリッピング除外の段階だな
             unit.Rel.State("除外レイヤー削除━━");
             // Excluded and clipped layers are removed from the bank before the map is built.
-            ImageCD.CipeVanish.OmitAndClip((ImageCD.CipeBank)bank);
+            ImageCD.CipeVanish.OmitAndClip(bank);
             Operation_Last(bank);
         }
 
