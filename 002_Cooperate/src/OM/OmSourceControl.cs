@@ -76,8 +76,7 @@ namespace Cooperate.OM{
 
 		private void LoadFile(string path){
 			if( !File.Exists(path)          ){ return; }
-			// The comparison is case-sensitive, so ".PSD" is rejected.
-			if( Path.GetExtension(path)!=".psd" ){ return; }
+			if( Path.GetExtension(path).ToLowerInvariant()!=".psd" ){ return; }
 
 			var bank = Cooperate.MyRoot.RootLoadP.CreateCipe(path); //重い処理
 			if(bank == null){ return; }

@@ -125,8 +125,7 @@ namespace Cooperate.SR
         }
         internal bool DropFileRun (string path)
         {
-            string ext = System.IO.Path.GetExtension(path);
-            // The extension is compared case-sensitively, so ".PSD" is not accepted.
+            string ext = System.IO.Path.GetExtension(path).ToLowerInvariant();
             if (ext == ".tsd")
             {
                 unit.SV.Load_FromDrop(path);
@@ -167,7 +166,7 @@ namespace Cooperate.SR
             // A missing or wrong path is a caller error, not a user error, so it throws instead of
             // reporting state.
             if (path == null) { throw new Exception(); }
-            if (System.IO.Path.GetExtension(path) != ".psd") { throw new Exception(); }
+            if (System.IO.Path.GetExtension(path).ToLowerInvariant() != ".psd") { throw new Exception(); }
             if (!File.Exists(path)) { unit.Rel.State("ファイルが見つかりません"); return; }
             Operation2();
         }

@@ -80,8 +80,7 @@ namespace Cooperate.SSR
                 return;
             if (!System.IO.File.Exists(path))
                 return;
-            // The extension comparison is case-sensitive, so ".PSD" is rejected.
-            if (System.IO.Path.GetExtension(path) != ".psd")
+            if (System.IO.Path.GetExtension(path).ToLowerInvariant() != ".psd")
                 return;
             PsdConvert.PsdData psd = PsdConvert.PsdTryLoader.Start(path);
             if (psd == null)
