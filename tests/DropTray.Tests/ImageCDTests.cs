@@ -91,7 +91,11 @@ namespace DropTray.Tests
 
             Cipe_O_Psd.FileWrite(bank, path);
 
-            var back = Psd_O_Cipe.Convert(new PsdData(path));
+            // each section length counts the bytes after its own length field
+            var psd = new PsdData(path);
+            var rest = new FileInfo(path).Length - psd.Header.ByteSize - 4;
+            Assert.Equal((rest, rest - 4), ((long)psd.InfoBlockSize, (long)psd.LyInfoSize));
+            var back = Psd_O_Cipe.Convert(psd);
             Assert.Equal(new Size(10, 6), back.ProjectSize);
             var a2 = (CipeByte)back.Datas[0];
             Assert.Equal(("a", new Point(-3, 1)), (a2.Name, a2.Point));

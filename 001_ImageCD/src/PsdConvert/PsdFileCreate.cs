@@ -25,9 +25,9 @@ namespace PsdConvert {
             psd.Header.ByteWrite(file, ref i);
             // The section length excludes its own 4 bytes; the inner length then excludes the next
             // length field too.
-            Writer.WriteInt(file, ref i, 4, info);
-
             Writer.WriteInt(file, ref i, 4, info - 4);
+
+            Writer.WriteInt(file, ref i, 4, info - 8);
             Writer.WriteInt(file, ref i, 2, psd.Layers.Count);
 
 
