@@ -281,6 +281,10 @@ namespace DropTray.Tests
                 var view = (Control)F(data, "MyView");
                 Assert.True((bool)F(data, "SubViewActive"));
                 view.Refresh();
+
+                // a second file loaded leaves no cube of the first one selected
+                Cooperate.SourcePageForm.ThisShow(FolderPsd());
+                Assert.Null(F(data, "ActiveCube"));
             }
             finally { (F(data, "MyView") as Control)?.FindForm()?.Dispose(); SourcePage().Dispose(); }
         }

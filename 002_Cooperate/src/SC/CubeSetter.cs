@@ -105,11 +105,12 @@ namespace Cooperate.SC
 
 
         /// <summary>
-        /// Detaches the controls from their parents before the lists are cleared; reference rows in
-        /// LinesS are kept.
+        /// Detaches the controls from their parents before the lists are cleared and drops the
+        /// selection; reference rows in LinesS are kept.
         /// </summary>
         private void ResetItems()
         {
+            Data.ActiveCube = null;
             List<CubeLineCC> li = Data.Lines;
             foreach (CubeLineCC ln in li)
             {
