@@ -32,12 +32,13 @@ namespace DropTray.Images
 			if (isLock) return null;
 			isLock = true;
 			lock (lockKey)
+			try
 			{
 				var result = ThrowData(data, run, notPallarel);
-				isLock = false;
 				if (result != null)
 					return result;
 			}
+			finally { isLock = false; }
 			if (CreatedData == null) return null;
 			return CreatedData.ToView();
 		}
