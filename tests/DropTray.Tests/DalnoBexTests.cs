@@ -23,6 +23,11 @@ namespace DropTray.Tests
             MySaveRun.WriteRemoval(path, new SaveData());
             Assert.False(File.Exists(path));
             Assert.Null(MyLoadRun.ReadKeepable(path));
+
+            // a write that fails reaches the caller
+            var dir = Path.GetDirectoryName(path);
+            Assert.Throws<System.UnauthorizedAccessException>(() => MySaveRun.WriteRemoval(dir, data));
+            Assert.Throws<System.UnauthorizedAccessException>(() => MySaveRun.Write(dir, data));
         }
 
         [Fact]

@@ -6,8 +6,7 @@ namespace DalnoBex
     public static class MySaveRun
     {
         /// <summary>
-        /// Null arguments throw. IO errors during the write are swallowed, so the caller gets no
-        /// sign of failure.
+        /// Null arguments throw. IO errors during the write reach the caller.
         /// </summary>
         public static void Write(string path, SaveData data)
         {
@@ -23,7 +22,7 @@ namespace DalnoBex
             }
             catch
             {
-
+                throw;
             }
         }
 
@@ -67,7 +66,7 @@ namespace DalnoBex
             }
             catch
             {
-
+                throw;
             }
         }
 
