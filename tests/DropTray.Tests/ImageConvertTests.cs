@@ -135,7 +135,7 @@ namespace DropTray.Tests
             var itpn = Path.Combine(dir, "set.itpn");
             var itpa = Path.Combine(dir, "set.itpa");
             File.WriteAllLines(itpn, new[] { "skin", "hair" });
-            File.WriteAllLines(itpa, new[] { "DefaultFlag", "ab" });
+            File.WriteAllLines(itpa, new[] { "DefaultFlag", "ab", "CheekBaseAlpha", "40" });
             using (var form = new Form())
             {
                 var pa = new PalletAndAppend { Parent = form };
@@ -153,10 +153,13 @@ namespace DropTray.Tests
                 var tb = F<TextBox>(append, "tbFlag");
                 Assert.Equal("ab", tb.Text);
                 tb.Text = "+o";
+                Assert.Equal("40", F<TextBox>(append, "tbCkBase").Text);
+                F<TextBox>(append, "tbCkPtn").Text = "55";
                 F<Button>(append, "btSave").PerformClick();
                 var back = new PalletName();
                 AppendSaveLoad.ReadAppend(itpa, back.Apnd);
                 Assert.Equal("+o", back.Apnd.DefaultFlag);
+                Assert.Equal(((byte)40, (byte)55), (back.Apnd.CheekDefaultData.BaseAlphaPer, back.Apnd.CheekDefaultData.PtnAlphaPer));
             }
         }
 

@@ -207,7 +207,8 @@ namespace ColorPick.ViewForm.Append
 
 
     /// <summary>
-    /// Edits the append settings file (.itpa); only DefaultFlag is loaded and saved here.
+    /// Edits the append settings file (.itpa); DefaultFlag and the cheek alphas are loaded and
+    /// saved here.
     /// </summary>
     public class PalletAppendControl:UserControl
     {
@@ -344,6 +345,8 @@ namespace ColorPick.ViewForm.Append
             AppendSaveLoad.ReadAppend(path, pn.Apnd);
 
             this.tbFlag.Text = this.pn.Apnd.DefaultFlag;
+            this.tbCkBase.Text = this.pn.Apnd.CheekDefaultData.BaseAlphaPer.ToString();
+            this.tbCkPtn.Text = this.pn.Apnd.CheekDefaultData.PtnAlphaPer.ToString();
 
             LoadFile = path;
         }
@@ -368,13 +371,23 @@ namespace ColorPick.ViewForm.Append
             using (StreamWriter w = new StreamWriter(new FileStream(path, FileMode.Create, System.IO.FileAccess.Write, FileShare.ReadWrite), Encoding.UTF8))
             {
                 string st = tbFlag.Text;
-                // An empty flag still truncates the file and leaves it empty, because the stream
+                // An empty box writes no line, yet the file is still truncated, because the stream
                 // is already opened with Create.
                 if (0 < st.Length)
                 {
                     // The key line comes first and the value on the next line.
                     w.WriteLine("DefaultFlag");
                     w.WriteLine(st);
+                }
+                if (0 < tbCkBase.Text.Length)
+                {
+                    w.WriteLine("CheekBaseAlpha");
+                    w.WriteLine(tbCkBase.Text);
+                }
+                if (0 < tbCkPtn.Text.Length)
+                {
+                    w.WriteLine("CheekPatternAlpha");
+                    w.WriteLine(tbCkPtn.Text);
                 }
             }
         }
