@@ -68,7 +68,10 @@ namespace DropTray.Tests
             var path = Path.Combine(TempDir(), "other.psd");
             File.WriteAllBytes(path, psd.ToArray());
 
-            var read = PsdTryLoader.Start(path);
+            PsdData read;
+            // a file another program holds open is read all the same
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                read = PsdTryLoader.Start(path);
 
             Assert.Equal(new[] { "L1", "L2" }, read.Layers.Select(l => l.Name));
             Assert.Equal(new[] { new Rectangle(1, 2, 3, 2), new Rectangle(5, 4, 2, 3) }, read.Layers.Select(l => new Rectangle(l.X, l.Y, l.W, l.H)));

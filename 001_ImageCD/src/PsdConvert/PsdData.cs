@@ -23,7 +23,7 @@ namespace PsdConvert
         {
             if (!File.Exists(path)) return;
 
-            FileStream fs = new FileStream(path, FileMode.Open);
+            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             byte[] bts = new byte[fs.Length];
             fs.Read(bts, 0, (int)fs.Length);
             fs.Dispose();
